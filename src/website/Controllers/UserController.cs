@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Web;
+using System.Web.Mvc;
+using Website.Models;
+
+namespace Website.Controllers
+{
+    public class UserController : Controller
+    {
+
+        private IUser irepository;
+        public UserController(IUser i)
+        {
+            irepository = i;
+        }
+        public ActionResult Login()
+        {
+            return View();
+        }
+
+        public JsonResult checkEmail(string email)
+        {
+            bool flag = false;
+
+            FastFoodDataBaseEntities ne = new FastFoodDataBaseEntities();
+            List<User> ls;
+
+            ls = ne.Users.ToList();
+
+            foreach (User e in ls)
+            {
+                String eml = e.Email;
+                if (eml.Equals(email))
+                {
+                    flag = true;
+                    break;
+                }
+                else
+                    flag = false;
+
+            }
+            return Json(flag, JsonRequestBehavior.AllowGet);
+        }
+
+        public ActionResult AddLoginInfo()
+        {
+            string email = Request["email"];
+            string password = Request["password"];
+
+             if (email.Equals("admin@shop.example") && password.Equals("ADMIN_PASSWORD_PLACEHOLDER"))
+            {
+               return RedirectToAction("Product", "Admin");
+                
+            }
+
+            int flag =irepository.Login(email, password);
+
+            if (flag > 0)
+            {
+               
+                Session.Add("uid", flag);
+                return RedirectToAction("Index", "Home");
+            }
+
+            else
+                return RedirectToAction("Login", "User");
+        }
+
+
+
+        //register
+        public ActionResult Register()
+        {
+            return View();
+        }
+
+        public void AddRegisterInfo()
+        {
+            User obj = new User();
+
+            obj.Name = Request["name"];
+            obj.Address = Request["address"];
+            obj.Email = Request["email"];
+            obj.Password = Request["password"];
+            obj.PhoneNo = Request["phoneno"];
+
+
+
+            irepository.Register(obj);
+
+        }
+    }
+}

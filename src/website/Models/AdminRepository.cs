@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web;
+
+namespace Website.Models
+{
+    public class AdminRepository:IAdmin
+    {
+
+
+        public List<User> ViewUser()
+        {
+            FastFoodDataBaseEntities obj = new FastFoodDataBaseEntities();
+
+            List<User> ls;
+
+            ls = obj.Users.Select(x => x).ToList();
+
+            return ls;
+        }
+
+        public void DeleteUser(int id, User u)
+        {
+            FastFoodDataBaseEntities obj = new FastFoodDataBaseEntities();
+
+            User get = obj.Users.Find(id);
+
+            obj.Users.Remove(get);
+
+
+
+            obj.SaveChanges();
+        }
+
+        public void UpdateUser(User u, int id)
+        {
+            FastFoodDataBaseEntities obj = new FastFoodDataBaseEntities();
+
+
+            var user = obj.Users.Find(id);
+
+            user.Name = u.Name;
+            user.Password = u.Password;
+            user.PhoneNo = u.PhoneNo;
+            user.Email = u.Email;
+            user.Address = u.Address;
+
+            obj.SaveChanges();
+
+        }
+
+        //Add Product
+
+
+        public void AddProduct(Product product)
+        {
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
+
+            db.Products.Add(product);
+
+            db.SaveChanges();
+
+        }
+        //delete product
+        public void DeleteProduct(int id, string cat)
+        {
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
+
+
+            var category = db.Products.Find(id);
+            db.Products.Remove(category);
+            db.SaveChanges();
+        }
+
+
+        //update product
+        public void UpdateProduct(Product o, int id)
+        {
+
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
+            var get11 = db.Products.Find(id);
+            get11.Name = o.Name;
+            get11.Path = o.Path;
+            get11.Price = o.Price;
+            get11.Category = o.Category;
+            db.SaveChanges();
+
+        }
+
+
+        //Admin Login
+        public Boolean Login(Admin obj)
+        {
+            Boolean flag = false;
+
+            FastFoodDataBaseEntities ne = new FastFoodDataBaseEntities();
+            List<Admin> ls;
+
+            ls = ne.Admins.Select(x => x).ToList();
+
+            foreach (Admin e in ls)
+            {
+                if (e.Email.Equals(obj.Email) && e.Password.Equals(obj.Password))
+                {
+                    flag = true;
+                }
+
+            }
+            return flag;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebSite
+{
+    public partial class PicDetails
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlImage myImg;
+    }
+}

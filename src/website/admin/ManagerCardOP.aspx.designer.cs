@@ -1,0 +1,15 @@
+//------------------------------------------------------------------------------
+// <自动生成>
+//     此代码由工具生成。
+// </自动生成>
+//------------------------------------------------------------------------------
+
+namespace WebSite.admin
+{
+    public partial class ManagerCardOP {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.TextBox txtUserName;
+        protected global::System.Web.UI.WebControls.TextBox txtPwd;
+        protected global::System.Web.UI.WebControls.Button Button1;
+    }
+}

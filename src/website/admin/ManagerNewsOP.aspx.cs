@@ -1,0 +1,62 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+using WebSite;
+
+namespace WebSite.admin
+{
+    public partial class ManagerNewsOP : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!this.Page.IsPostBack)
+            {
+                if (Request.QueryString["action"] == "edit")
+                {
+                    string mystr;
+                    SqlDataReader myr;
+                    mystr = "id=@id";
+                    string id = Request.QueryString["id"];
+                    myr = wDAL.ReturnReader("ID,title,content", "News", mystr, 0, new SqlParameter("@id", id));
+                    if (myr.Read())
+                    {
+                        txtUserName.Text = myr["title"].ToString();
+                        txtPwd.Text = myr["content"].ToString();
+                    }
+                }
+            }
+        }
+
+        protected void Button1_Click(object sender, EventArgs e)
+        {
+            string mystr;
+            if (Request.QueryString["action"] == "edit")
+            {
+                mystr = "update card set title=@title,content=@content,pubTime=@pubTime where id=@id";
+                string id = Request.QueryString["id"];
+                string username = txtUserName.Text.Replace("'", "");
+                string pwd = txtPwd.Text.Replace("'", "");
+                wDAL.RunSQL(mystr,
+                    new SqlParameter("@title", username),
+                    new SqlParameter("@content", pwd),
+                    new SqlParameter("@pubTime", System.DateTime.Now),
+                    new SqlParameter("@id", id));
+            }
+            else//添加事件
+            {
+                mystr = "insert into card(title,content,pubTime) values(@title,@content,@pubTime)";
+                string username = txtUserName.Text.Replace("'", "");
+                string pwd = txtPwd.Text.Replace("'", "");
+                wDAL.RunSQL(mystr,
+                    new SqlParameter("@title", username),
+                    new SqlParameter("@content", pwd),
+                    new SqlParameter("@pubTime", System.DateTime.Now));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+//------------------------------------------------------------------------------
+// <自动生成>
+//     此代码由工具生成。
+// </自动生成>
+//------------------------------------------------------------------------------
+
+namespace WebSite.admin
+{
+    public partial class ManagerAdmin {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Repeater Repeater1;
+    }
+}

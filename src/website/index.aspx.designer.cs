@@ -1,0 +1,8 @@
+namespace WebSite
+{
+    public partial class index
+    {
+        protected global::System.Web.UI.WebControls.Literal Lit;
+        protected global::System.Web.UI.WebControls.Repeater RepNews;
+    }
+}
