@@ -1,63 +1,12 @@
-using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Threading;
+using Tests.Shared;
 using Xunit;
 
 namespace Website.Tests
 {
-    /// <summary>Starts the website web app through serve.sh on free loopback ports; stops it by process id.</summary>
-    public class WebsiteFixture : IDisposable
+    /// <summary>The website web app, started once for the tests of the "website" collection.</summary>
+    public class WebsiteFixture : WebHost
     {
-        public static readonly string Root = FindRoot();
-        public readonly HttpClient Client;
-        readonly Process host;
-
-        public WebsiteFixture()
-        {
-            int port = FreePort();
-            var start = new ProcessStartInfo("bash", $"serve.sh website {port} {FreePort()}") { WorkingDirectory = Root };
-            start.Environment["NO_BUILD"] = "1";
-            host = Process.Start(start);
-            Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = false })
-            { BaseAddress = new Uri($"http://127.0.0.1:{port}/"), Timeout = TimeSpan.FromMinutes(2) };
-            for (int i = 0; ; i++)
-            {
-                try
-                {
-                    using (var r = Client.GetAsync("Default.2.aspx").Result)
-                        if (r.StatusCode != HttpStatusCode.BadGateway || i >= 120) break;
-                }
-                catch (AggregateException) when (i < 120) { }
-                Thread.Sleep(1000);
-            }
-        }
-
-        public static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        static string FindRoot()
-        {
-            var dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "serve.sh"))) dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
-
-        public void Dispose()
-        {
-            Client.Dispose();
-            Process.Start("kill", host.Id.ToString()).WaitForExit();
-            host.WaitForExit(30000);
-        }
+        public WebsiteFixture() : base("website", "Default.2.aspx") { }
     }
 
     [CollectionDefinition("website")]
