@@ -21,7 +21,7 @@ namespace EADProject.Controllers
 
             var consstr = new FastFoodDataBaseEntities();
 
-            object id = Session["Userid"];
+            object id = Session["uid"];
             int customerid = (int)id; ;
 
             var query = consstr.Orders.Where(j => j.UserId == customerid);
@@ -62,7 +62,7 @@ namespace EADProject.Controllers
         {
             var consstr = new FastFoodDataBaseEntities();
 
-            int customerid = (int)Session["customerid"];
+            int customerid = (int)Session["uid"];
 
             var query = consstr.Orders.Where(j => j.UserId == customerid);
 

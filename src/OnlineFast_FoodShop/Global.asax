@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="OnlineFast_FoodShop.MvcApplication" Language="C#" %>
