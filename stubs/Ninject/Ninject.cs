@@ -82,13 +82,6 @@ namespace Ninject
             return SelfBindable(service) ? Create(service) : null;
         }
 
-        public T Get<T>()
-        {
-            object o = TryGet(typeof(T));
-            if (o == null) throw new InvalidOperationException("Error activating " + typeof(T).Name + ": no binding is available.");
-            return (T)o;
-        }
-
         public IEnumerable<object> GetAll(Type service)
         {
             return BindingsOf(service).Select(p => p(this)).ToList();
