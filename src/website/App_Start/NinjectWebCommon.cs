@@ -64,6 +64,7 @@ namespace Website.App_Start
         {
             kernel.Bind<IAdmin>().To<AdminRepository>();
             kernel.Bind<IUser>().To<UserRepository>();
+            kernel.Bind<website.Models.IwebsiteRepository>().To<website.Models.websiteRepository>();
         }        
     }
 }

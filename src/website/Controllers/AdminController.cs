@@ -162,7 +162,7 @@ namespace website.Controllers
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
-            d.Entry(i).State = (System.Data.EntityState.Modified);
+            d.Entry(i).State = (EntityState.Modified);
             d.SaveChanges();
             return View("update", d.Books.ToList());
         }
@@ -195,7 +195,7 @@ namespace website.Controllers
             inter.add_b(b);
 
               HttpPostedFileBase the_File = Request.Files[0];
-              string path = Server.MapPath(String.Concat("~\\image\\", Path.GetFileName(the_File.FileName)));
+              string path = Server.MapPath(String.Concat("~/image/", Path.GetFileName(the_File.FileName)));
               the_File.SaveAs(path);
                
          return View("Menu");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Entity;
 using System.Linq;
 using System.Web.Mvc;
 using website.Models;
@@ -148,7 +149,7 @@ namespace website.Controllers
                 var bookAll = signin.Books.ToList();
                 return View("shopping", bookAll);
             }
-            return View("SignUp");
+            return View("signUp");
         }
 
         public ActionResult find(Customer a)
@@ -210,8 +211,8 @@ namespace website.Controllers
 
             Publisher p = buy.Publishers.First(b => b.Name == it.Publisher);
             p.Rating = p.Rating + 1;
-            buy.Entry(p).State = System.Data.EntityState.Modified;
-            buy.Entry(it).State = System.Data.EntityState.Modified;
+            buy.Entry(p).State = EntityState.Modified;
+            buy.Entry(it).State = EntityState.Modified;
 
 
             OrderDetail od = new OrderDetail();
@@ -223,7 +224,7 @@ namespace website.Controllers
 
             ViewData["Cart"] = Quantity;
 
-            buy.Entry(o).State = System.Data.EntityState.Modified;
+            buy.Entry(o).State = EntityState.Modified;
             buy.SaveChanges();
 
 
