@@ -12,7 +12,7 @@ namespace website
             Website.FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
             RouteTable.Routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             RouteTable.Routes.MapRoute("Default", "{controller}/{action}/{id}",
-                new { controller = "Home", action = "home", id = UrlParameter.Optional });
+                new { controller = "Home", action = "Index", id = UrlParameter.Optional });
         }
     }
 }

@@ -7,6 +7,9 @@ namespace Website.Tests
     public class WebsiteFixture : WebHost
     {
         public WebsiteFixture() : base("website", "Default.2.aspx") { }
+
+        // the bookstore's database starts fresh: the app makes it again from App_Data/Database1.sql
+        static WebsiteFixture() { System.IO.File.Delete(BookstoreTests.Database); }
     }
 
     [CollectionDefinition("website")]

@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
+using Tests.Shared;
+using Xunit;
+
+namespace Website.Tests
+{
+    /// <summary>The bookstore (Home, Client and Admin controllers) over HTTP; each test is one visitor with its own cookies.</summary>
+    [Collection("website")]
+    public class BookstoreTests
+    {
+        public static readonly string Database = Path.Combine(WebHost.Root, "src/website/App_Data/Database1.sqlite");
+        readonly HttpClient client;
+        readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
+        public BookstoreTests(WebsiteFixture site) { client = site.Client; }
+
+        string Send(HttpMethod method, string url, HttpContent content = null)
+        {
+            var request = new HttpRequestMessage(method, url) { Content = content };
+            if (cookies.Count > 0) request.Headers.Add("Cookie", string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)));
+            using (var response = client.SendAsync(request).Result)
+            {
+                if (response.Headers.TryGetValues("Set-Cookie", out var set))
+                    foreach (var pair in set.Select(c => c.Split(';')[0].Split('=', 2))) cookies[pair[0]] = pair[1];
+                var body = response.Content.ReadAsStringAsync().Result;
+                Assert.True(response.StatusCode == HttpStatusCode.OK, url + ": " + body);
+                return body;
+            }
+        }
+
+        string Get(string url) => Send(HttpMethod.Get, url);
+
+        string Post(string url, params string[] fields) =>
+            Send(HttpMethod.Post, url, new FormUrlEncodedContent(Enumerable.Range(0, fields.Length / 2)
+                .Select(i => new KeyValuePair<string, string>(fields[2 * i], fields[2 * i + 1]))));
+
+        static string Token(string html) =>
+            Regex.Match(html, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value;
+
+        static string Page(string html) => html.Substring(html.IndexOf("id=\"main\""));
+
+        static long Scalar(string sql)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + Database))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = sql;
+                return (long)command.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void HomePageShowsCatagoriesTwoToFiveAndFourPublishersByRating()
+        {
+            var html = Page(Get("Home/home"));
+            var list = Regex.Match(html, "id=\"catagories\">(.*?)</ul>").Groups[1].Value;
+            Assert.Equal(new[] { "Fiction", "Science", "History", "Computing" }, Regex.Matches(list, ">([^<]+)</a>").Select(m => m.Groups[1].Value));
+            list = Regex.Match(html, "id=\"publishers\">(.*?)</ul>").Groups[1].Value;
+            Assert.Equal(new[] { "Wiley", "Oxford", "Pearson", "Penguin" }, Regex.Matches(list, ">([^<]+)</a>").Select(m => m.Groups[1].Value));
+        }
+
+        [Theory]
+        [InlineData("Home/show_c/Fiction", "Animal Farm", "SPQR")]
+        [InlineData("Home/show_a/Hawking", "A Brief History of Time", "1984")]
+        [InlineData("Home/show_p/Pearson", "The Art of Computer Programming", "1984")]
+        public void BooksByCatagoryAuthorAndPublisher(string url, string found, string other)
+        {
+            var html = Page(Get(url));
+            Assert.Contains(found, html);
+            Assert.DoesNotContain(other, html);
+        }
+
+        [Theory]
+        [InlineData("Home")]
+        [InlineData("Client")]
+        [InlineData("Admin")]
+        public void AdvancedSearchMatchesAllFourFields(string controller)
+        {
+            Assert.Contains("name=\"Title\"", Get(controller + "/advance"));
+            var found = Page(Post(controller + "/advance_s", "Catagory", "Science", "Author", "Hawking", "Publisher", "Oxford", "Title", "A Brief History of Time"));
+            Assert.Contains("A Brief History of Time", found);
+            var none = Page(Post(controller + "/advance_s", "Catagory", "Science", "Author", "Knuth", "Publisher", "Oxford", "Title", "A Brief History of Time"));
+            Assert.DoesNotContain("A Brief History of Time", none);
+        }
+
+        [Fact]
+        public void SignUpValidatesStoresAndTakesTheName()
+        {
+            var token = Token(Get("Client/signUp"));
+            Assert.Equal("true", Get("Client/CheckUserName?Name=carol"));
+            var invalid = Post("Client/sign", "__RequestVerificationToken", token, "Name", "carol", "Password", "pw", "Email", "", "Phone", "5", "Address", "");
+            Assert.Contains("Field can&#39;t be empty", invalid);
+            Assert.Contains("Enter Address", invalid);
+            Assert.Equal("true", Get("Client/CheckUserName?Name=carol"));
+            var valid = Post("Client/sign", "__RequestVerificationToken", token, "Name", "carol", "Password", "pw", "Email", "c@example.com", "Phone", "5", "Address", "1 Road");
+            Assert.Contains("action=\"/Client/find\"", valid);
+            Assert.Equal("false", Get("Client/CheckUserName?Name=carol"));
+        }
+
+        [Fact]
+        public void CustomerLogin()
+        {
+            Assert.Contains("Invalid Username or Password", Post("Client/find", "Name", "ali", "Password", "wrong"));
+            Assert.Contains("/Client/Buy_Book/1", Post("Client/find", "Name", "ali", "Password", "1234"));
+        }
+
+        [Fact]
+        public void BuyBookChangesStockRatingAndCart()
+        {
+            long stock = Scalar("SELECT Quantity FROM Book WHERE Id = 1"), rating = Scalar("SELECT Rating FROM Publisher WHERE Name = 'Penguin'");
+            Post("Client/find", "Name", "ali", "Password", "1234");
+            Assert.Contains("/Client/Buy/1", Get("Client/Buy_Book/1"));
+            var books = Get("Client/Buy/1");
+            Assert.Contains("<span id=\"cart\">1</span>", books);
+            Assert.Contains("<span id=\"price\">300</span>", books);
+            Assert.Equal(stock - 1, Scalar("SELECT Quantity FROM Book WHERE Id = 1"));
+            Assert.Equal(rating + 1, Scalar("SELECT Rating FROM Publisher WHERE Name = 'Penguin'"));
+            Assert.Contains("/Client/Remove_Book/1", Get("Client/cart"));
+        }
+
+        [Fact]
+        public void RemoveBookAndEndOrderSavesAmount()
+        {
+            Post("Client/find", "Name", "ali", "Password", "1234");
+            Get("Client/Buy/1");
+            Get("Client/Buy/2");
+            var cart = Page(Get("Client/Remove_Book/1"));
+            Assert.DoesNotContain("1984", cart);
+            Assert.Contains("Animal Farm", cart);
+            Assert.Contains("action=\"/Client/find\"", Get("Client/End"));
+            Assert.Equal(200, Scalar("SELECT Amount FROM Orders ORDER BY Id DESC LIMIT 1"));
+        }
+
+        [Fact]
+        public void SearchAndCommentAnswer()
+        {
+            Assert.Equal("450Price", Post("Client/search", "Search", "450", "Type", "Price"));
+            Assert.Equal("hinice", Get("Client/comment?comment=nice"));
+        }
+
+        [Fact]
+        public void AdminLogin()
+        {
+            Assert.Contains("Invalid Username or Password", Post("Admin/find", "Name", "admin", "Password", "wrong"));
+            Assert.Contains("Admin menu", Post("Admin/find", "Name", "admin", "Password", "admin123"));
+        }
+
+        [Fact]
+        public void AdminAddsBookWithPicture()
+        {
+            var form = new MultipartFormDataContent();
+            foreach (var (name, value) in new[] { ("__RequestVerificationToken", Token(Get("Admin/add"))), ("Name", "Dune"), ("Price", "500"),
+                ("Quantity", "6"), ("Catagory", "Fiction"), ("Author", "Orwell"), ("Publisher", "Oxford") })
+                form.Add(new StringContent(value), name);
+            form.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), "picture", "dune-test.png");
+            var picture = Path.Combine(WebHost.Root, "src/website/image/dune-test.png");
+            try
+            {
+                Assert.Contains("Admin menu", Send(HttpMethod.Post, "Admin/add_b", form));
+                Assert.Equal(3, File.ReadAllBytes(picture).Length);
+                Assert.Contains("Dune", Page(Get("Home/books")));
+            }
+            finally { File.Delete(picture); }
+        }
+
+        [Fact]
+        public void AdminAddsCatagoryPublisherAndAuthor()
+        {
+            Post("Admin/add_c", "Name", "Poetry");
+            Post("Admin/add_p", "Name", "Acme", "Rating", "9");
+            Post("Admin/add_a", "Name", "Tolkien");
+            var html = Get("Home/books");
+            Assert.Contains("/Home/show_c/Poetry", html);
+            Assert.Contains("/Home/show_p/Acme", html);
+            Assert.Contains("/Home/show_a/Tolkien", html);
+        }
+
+        [Fact]
+        public void AdminDeletesBook()
+        {
+            var token = Token(Get("Admin/DeleteBook/5"));
+            Assert.DoesNotContain("SPQR", Page(Post("Admin/DeleteB", "__RequestVerificationToken", token, "Id", "5")));
+            Assert.Equal(0, Scalar("SELECT count(*) FROM Book WHERE Id = 5"));
+        }
+
+        [Fact]
+        public void AdminEditsBook()
+        {
+            Assert.Contains("value=\"900\"", Get("Admin/EditBook/4"));
+            var list = Post("Admin/Edit", "Id", "4", "Name", "The Art of Computer Programming", "Price", "950", "Quantity", "2",
+                "Catagory", "Computing", "Author", "Knuth", "Publisher", "Pearson");
+            Assert.Contains("The Art of Computer Programming</a> (950, 2)", list);
+        }
+
+        [Fact]
+        public void ContactMessageStoredOrFormRedisplayed()
+        {
+            Assert.Contains("Enter Message", Post("Home/add_contact", "Name", "Sam", "Email", "sam@example.com", "Message", ""));
+            Assert.Contains("Welcome to the bookstore", Post("Home/add_contact", "Name", "Sam", "Email", "sam@example.com", "Message", "Hello"));
+            Assert.Equal(1, Scalar("SELECT count(*) FROM Contact WHERE Message = 'Hello'"));
+        }
+    }
+}
