@@ -26,7 +26,7 @@ namespace Website.MonitorDataService.Classes
                 if (errorFileExists)
                     imagePath = errorImagePath;
                 else
-                    imagePath = HttpContext.Current.Server.MapPath("~/") + "images\\noimagefound.gif";
+                    imagePath = HttpContext.Current.Server.MapPath("~/") + "images/noimagefound.gif";
 
             System.Drawing.Image image = System.Drawing.Image.FromFile(imagePath);
 

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="MonitorDataService/MonitorDataReteiever.cs" Class="Website.MonitorDataService.MonitorDataReteiever" %>
