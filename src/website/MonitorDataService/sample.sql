@@ -1,5 +1,5 @@
 -- Sample data for tries: application HOME with one device (address 1) whose ch1 is the whole house.
--- Readings are dated back from the moment the script runs: a minute reading for each of the last three hours
+-- Readings are dated back from the moment the script runs: a reading every 30 seconds over the last three hours
 -- and an hourly row for each of the last 60 days, plus one hourly row in each of 2009-2014.
 --   sqlite3 monitor.db < schema.sql && sqlite3 monitor.db < sample.sql
 INSERT INTO applications (applicationid, totalpanelchannel, kwhcost1, monthlyconsumptiontarget) VALUES ('HOME', '11', 0.2, 600);
@@ -8,12 +8,12 @@ INSERT INTO applicationinfo VALUES ('HOME', 1, 'TRUE',
     '', '', '', '', '', '', '',
     'Whole house', 'Heat pump', 'Kitchen sockets', 'All lights', 'Washing machine', 'Office sockets', 'Garage sockets');
 
-WITH RECURSIVE m(n) AS (SELECT 1 UNION ALL SELECT n + 1 FROM m WHERE n < 180)
+WITH RECURSIVE m(n) AS (SELECT 1 UNION ALL SELECT n + 1 FROM m WHERE n < 360)
 INSERT INTO monitordata_minute (deviceaddress, date, ch1watt, ch2watt, aux1watt, aux2watt, aux3watt, aux4watt, aux5watt,
     ch1kwh, ch2kwh, aux1kwh, aux2kwh, aux3kwh, aux4kwh, aux5kwh, volt, ch1amps, ch2amps)
-SELECT 1, datetime('now', 'localtime', '-' || (180 - n) || ' minutes'),
+SELECT 1, datetime('now', 'localtime', '-' || ((360 - n) * 30) || ' seconds'),
     1200 + n % 7 * 50, 400 + n % 5 * 20, 150, 80, 60, 40, 20,
-    n * 0.02, n * 0.007, n * 0.0025, n * 0.0013, n * 0.001, n * 0.0007, n * 0.0003,
+    n * 0.01, n * 0.0035, n * 0.00125, n * 0.00065, n * 0.0005, n * 0.00035, n * 0.00015,
     230, 5.2 + n % 7 * 0.2, 1.7 + n % 5 * 0.1
 FROM m;
 
