@@ -39,14 +39,17 @@ namespace Website.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(db));
             File.Delete(db);
             foreach (var script in new[] { "schema.sql", "sample.sql" })
-            {
-                var p = Process.Start(new ProcessStartInfo("sqlite3", db) { RedirectStandardInput = true });
-                p.StandardInput.Write(File.ReadAllText(Path.Combine(WebHost.Root, "src/website/MonitorDataService", script)));
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
+                Sql(db, File.ReadAllText(Path.Combine(WebHost.Root, "src/website/MonitorDataService", script)));
             return db;
+        }
+
+        static void Sql(string db, string sql)
+        {
+            var p = Process.Start(new ProcessStartInfo("sqlite3", db) { RedirectStandardInput = true });
+            p.StandardInput.Write(sql);
+            p.StandardInput.Close();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
         }
 
         static void Configure(string db = null, string key = null, string disabled = "")
@@ -191,6 +194,7 @@ namespace Website.Tests
             yield return new object[] { "GetMonthlyKWH", "<date>" + days10.ToString("yyyy-MM-01") + "</date>" + Size + charts, 0.0 };
             yield return new object[] { "GetYearlyKWH", Size + charts, 7.5 };
             yield return new object[] { "GetDaysKWH", "<chartInfo>" + Chart("ch1kwh") + "</chartInfo>" + Size + "<subtractDays>7</subtractDays>", 0.0 };
+            yield return new object[] { "GetDaysKWH", "<chartInfo>" + Chart("ch1kwh") + "</chartInfo>" + Size + "<subtractDays>1</subtractDays>", 0.0 };
         }
 
         [Theory]
@@ -231,6 +235,10 @@ namespace Website.Tests
             r = Soap("GetConsumtionByChannelDate", "<applicationID>HOME</applicationID><deviceaddress>1</deviceaddress><channel>ch2kwh</channel>" + date);
             Assert.Equal(9.6, D(r, "ActualKWH"));
             AssertPng(V(r, "ChartUrl"));
+            // the application's total panel channel (device 1, channel 2) is the one GetConsumtionDate sums
+            Sql(Db, "UPDATE applications SET totalpanelchannel = '12'");
+            try { Assert.Equal(9.6, D(Soap("GetConsumtionDate", "<applicationID>HOME</applicationID>" + date), "ActualKWH")); }
+            finally { Sql(Db, "UPDATE applications SET totalpanelchannel = '11'"); }
         }
 
         [Fact]
