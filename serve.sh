@@ -8,6 +8,7 @@ ROOT=$(cd "$(dirname "$0")" && pwd)
 WEBROOT=$ROOT/src/$APP
 [ -f "$WEBROOT/$APP.csproj" ] || { echo "usage: $0 website|OnlineFast_FoodShop HTTP_PORT [FASTCGI_PORT]" >&2; exit 2; }
 [ -n "$NO_BUILD" ] || dotnet build "$WEBROOT/$APP.csproj" -nologo -v q
+[ -n "$NO_BUILD" ] || [ "$APP" != website ] || dotnet build "$ROOT/stubs/SqlServer/SqlServer.csproj" -nologo -v q
 RUN=$ROOT/run/$APP-$HTTP_PORT
 mkdir -p "$RUN/tmp"
 cat > "$RUN/nginx.conf" <<CONF
@@ -35,6 +36,20 @@ CONF
 PIDS=()
 stop() { trap - EXIT INT TERM; kill "${PIDS[@]}" 2>/dev/null; wait; exit 0; }
 trap stop EXIT INT TERM
+if [ "$APP" = website ]; then
+  # the company site's database: the SQL Server stand-in (stubs/SqlServer) on SQL_PORT (default: the port of
+  # Web.config's constring; a given SQL_PORT goes into local.config) with the database file SQL_DB
+  if [ -n "$SQL_PORT" ]; then
+    sed -n 's/.*\(<add key="constring" value="[^"]*127\.0\.0\.1,\)[0-9]*/<appSettings>\1'"$SQL_PORT"'/p' "$WEBROOT/Web.config" \
+      | sed 's|$|\n</appSettings>|' > "$WEBROOT/local.config"
+  else
+    rm -f "$WEBROOT/local.config"
+    SQL_PORT=$(grep -o 'key="constring" value="[^"]*127\.0\.0\.1,[0-9]*' "$WEBROOT/Web.config" | grep -o '[0-9]*$')
+  fi
+  dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" "$SQL_PORT" "${SQL_DB:-$ROOT/run/website.db}" "$WEBROOT/App_Data/website.sql" > "$RUN/sqlserver.log" 2>&1 &
+  PIDS+=($!)
+  for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null && break; sleep 0.1; done
+fi
 fastcgi-mono-server4 /applications=/:"$WEBROOT" /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 &
 PIDS+=($!)
 nginx -c "$RUN/nginx.conf" &
