@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Tests.Shared;
@@ -17,16 +19,31 @@ namespace Website.Tests
         public WebsiteFixture() : base("website", "Default.2.aspx", new Dictionary<string, string>
             { ["SQL_PORT"] = FreePort().ToString(), ["SQL_DB"] = Db }) { }
 
-        /// <summary>Posts a form of the page back to it: the page's hidden fields plus the given fields.</summary>
-        public string PostBack(string url, string cookie, params (string, string)[] fields)
+        /// <summary>Logs in through admin/index.aspx; the session cookie, or null when refused.</summary>
+        public string Login(string username, string pwd)
         {
-            var form = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(Send(HttpMethod.Get, url, cookie, null), "<input type=\"hidden\" name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
-                form.Add(new KeyValuePair<string, string>(m.Groups[1].Value, System.Net.WebUtility.HtmlDecode(m.Groups[2].Value)));
-            foreach (var (k, v) in fields) form.Add(new KeyValuePair<string, string>(k, v));
-            return Send(HttpMethod.Post, url, cookie, new FormUrlEncodedContent(form));
+            var html = Send(HttpMethod.Get, "admin/index.aspx", null, null);
+            using (var r = Client.PostAsync("admin/index.aspx", Form(html, ("username", username), ("pwd", pwd))).Result)
+                return r.Headers.Location?.ToString() == "/admin/main.html" ? r.Headers.GetValues("Set-Cookie").First().Split(';')[0] : null;
         }
 
+        /// <summary>Posts the page back: the hidden fields of its html (or of a fresh GET) and the given fields.</summary>
+        public string PostBack(string url, string cookie, params (string, string)[] fields) =>
+            Post(url, cookie, Send(HttpMethod.Get, url, cookie, null), fields);
+
+        public string Post(string url, string cookie, string html, params (string, string)[] fields) =>
+            Send(HttpMethod.Post, url, cookie, Form(html, fields));
+
+        static FormUrlEncodedContent Form(string html, params (string, string)[] fields)
+        {
+            var form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
+                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+            foreach (var (k, v) in fields) form[k] = v;
+            return new FormUrlEncodedContent(form);
+        }
+
+        /// <summary>The body, or "Location: URL" for a redirect.</summary>
         public string Send(HttpMethod method, string url, string cookie, HttpContent content)
         {
             var request = new HttpRequestMessage(method, url) { Content = content };

@@ -37,7 +37,7 @@ namespace WebSite.admin
             string mystr;
             if (Request.QueryString["action"] == "edit")
             {
-                mystr = "update card set title=@title,content=@content,pubTime=@pubTime where id=@id";
+                mystr = "update news set title=@title,content=@content,pubTime=@pubTime where id=@id";
                 string id = Request.QueryString["id"];
                 string username = txtUserName.Text.Replace("'", "");
                 string pwd = txtPwd.Text.Replace("'", "");
@@ -49,7 +49,7 @@ namespace WebSite.admin
             }
             else//添加事件
             {
-                mystr = "insert into card(title,content,pubTime) values(@title,@content,@pubTime)";
+                mystr = "insert into news(title,content,pubTime) values(@title,@content,@pubTime)";
                 string username = txtUserName.Text.Replace("'", "");
                 string pwd = txtPwd.Text.Replace("'", "");
                 wDAL.RunSQL(mystr,

@@ -15,7 +15,7 @@ namespace WebSite.admin
         {
             SqlDataReader reader = wDAL.ReturnReader("*", "config", "", 0);
 
-            if (reader.Read())
+            if (!this.Page.IsPostBack && reader.Read())
             {
                 TxtTitle.Text = reader["webTitle"].ToString();
                 TxtName.Text = reader["companyName"].ToString();

@@ -10,7 +10,7 @@ namespace WebSite.admin
 {
     public partial class webLogin : System.Web.UI.UserControl
     {
-        protected void Page_Load(object sender, EventArgs e)
+        protected void Page_Init(object sender, EventArgs e)
         {
             if ((Session["Login"]==null)||(Session["Login"]==""))
             {

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="managerpicLoad.ashx.cs" Class="WebSite.admin.ManagerPicLoad" %>
