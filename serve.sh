@@ -34,7 +34,7 @@ http {
 }
 CONF
 PIDS=()
-stop() { trap - EXIT INT TERM; kill "${PIDS[@]}" 2>/dev/null; wait; exit 0; }
+stop() { trap - EXIT INT TERM; kill "${PIDS[@]}" 2>/dev/null; wait; [ -z "$LOCAL" ] || ! grep -q "127.0.0.1,$SQL_PORT;" "$LOCAL" || rm -f "$LOCAL"; exit 0; }
 trap stop EXIT INT TERM
 if [ "$APP" = website ]; then
   # the company site's database: the SQL Server stand-in (stubs/SqlServer) on SQL_PORT (default: the port of
@@ -42,6 +42,7 @@ if [ "$APP" = website ]; then
   if [ -n "$SQL_PORT" ]; then
     sed -n 's/.*\(<add key="constring" value="[^"]*127\.0\.0\.1,\)[0-9]*/<appSettings>\1'"$SQL_PORT"'/p' "$WEBROOT/Web.config" \
       | sed 's|$|\n</appSettings>|' > "$WEBROOT/local.config"
+    LOCAL=$WEBROOT/local.config
   else
     rm -f "$WEBROOT/local.config"
     SQL_PORT=$(grep -o 'key="constring" value="[^"]*127\.0\.0\.1,[0-9]*' "$WEBROOT/Web.config" | grep -o '[0-9]*$')

@@ -11,7 +11,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
 
 static class Program
@@ -49,7 +49,7 @@ static class Program
         while (true)
         {
             var client = listener.AcceptTcpClient();
-            new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            _ = Serve(client);
         }
     }
 
@@ -63,7 +63,8 @@ static class Program
         return Regex.Replace(sql, @"\bgetdate\s*\(\s*\)", "(datetime('now','localtime'))", RegexOptions.IgnoreCase);
     }
 
-    static void Serve(TcpClient client)
+    // one task per connection: the site leaves many connections open and idle
+    static async Task Serve(TcpClient client)
     {
         try
         {
@@ -73,7 +74,7 @@ static class Program
                 byte packetId = 0;
                 while (true)
                 {
-                    byte[] msg = ReadMessage(stream, out byte type);
+                    var (msg, type) = await ReadMessage(stream);
                     if (msg == null) return;
                     var w = new Tds();
                     if (type == 0x12) w.Bytes(0x00, 0x00, 0x0B, 0x00, 0x06, 0x01, 0x00, 0x11, 0x00, 0x01, 0xFF, 0x0F, 0x00, 0x07, 0xD0, 0x00, 0x00, 0x02);
@@ -82,7 +83,7 @@ static class Program
                     else if (type == 0x03) Rpc(w, msg);
                     else if (type == 0x06) w.Done(0x20, 0, 0);
                     else { Error(w, 4002, "unsupported request"); w.Done(0x02, 0, 0); }
-                    Send(stream, w.ToArray(), ref packetId);
+                    packetId = Send(stream, w.ToArray(), packetId);
                 }
             }
         }
@@ -91,35 +92,33 @@ static class Program
         catch (ObjectDisposedException) { }
     }
 
-    static byte[] ReadMessage(Stream s, out byte type)
+    static async Task<(byte[], byte)> ReadMessage(Stream s)
     {
         var body = new MemoryStream();
         var head = new byte[8];
-        type = 0;
         while (true)
         {
-            if (!ReadFull(s, head, 8)) return null;
-            type = head[0];
+            if (!await ReadFull(s, head, 8)) return (null, 0);
             int len = (head[2] << 8) | head[3];
             var part = new byte[len - 8];
-            if (!ReadFull(s, part, part.Length)) return null;
+            if (!await ReadFull(s, part, part.Length)) return (null, 0);
             body.Write(part, 0, part.Length);
-            if ((head[1] & 0x01) != 0) return body.ToArray();
+            if ((head[1] & 0x01) != 0) return (body.ToArray(), head[0]);
         }
     }
 
-    static bool ReadFull(Stream s, byte[] buf, int count)
+    static async Task<bool> ReadFull(Stream s, byte[] buf, int count)
     {
         for (int got = 0; got < count;)
         {
-            int n = s.Read(buf, got, count - got);
+            int n = await s.ReadAsync(buf, got, count - got);
             if (n <= 0) return false;
             got += n;
         }
         return true;
     }
 
-    static void Send(Stream s, byte[] payload, ref byte packetId)
+    static byte Send(Stream s, byte[] payload, byte packetId)
     {
         const int size = 4096 - 8;
         int pos = 0;
@@ -135,6 +134,7 @@ static class Program
             s.Write(packet, 0, packet.Length);
             pos += n;
         } while (pos < payload.Length);
+        return packetId;
     }
 
     static void Login(Tds w)
@@ -253,9 +253,9 @@ static class Program
                     }
                 }
             }
-            catch (SqliteException e)
+            catch (Exception e)
             {
-                Error(w, 50000 + e.SqliteErrorCode, e.Message);
+                Error(w, 50000 + ((e as SqliteException)?.SqliteErrorCode ?? 0), e.Message);
                 w.Done(0x02, 0, 0);
             }
         }
