@@ -47,7 +47,7 @@ if [ "$APP" = website ]; then
     rm -f "$WEBROOT/local.config"
     SQL_PORT=$(grep -o 'key="constring" value="[^"]*127\.0\.0\.1,[0-9]*' "$WEBROOT/Web.config" | grep -o '[0-9]*$')
   fi
-  dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" "$SQL_PORT" "${SQL_DB:-$ROOT/run/website.db}" "$WEBROOT/App_Data/website.sql" > "$RUN/sqlserver.log" 2>&1 &
+  dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" "$SQL_PORT" "${SQL_DB:-$ROOT/run/website.db}" "$WEBROOT/App_Data/website.sql" > "$RUN/sqlserver.log" &
   PIDS+=($!)
   for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null && break; sleep 0.1; done
 fi
