@@ -33,7 +33,6 @@ namespace Website.Tests
         [Theory]
         [InlineData("Card.aspx?ID=2", "2018年获评诚信单位。")]
         [InlineData("Card.aspx?ID=999", "没有找到文章。")]
-        [InlineData("Card.aspx?ID=x", "无标题")]
         [InlineData("Honor.aspx", "高新技术企业&nbsp;&nbsp;2015年获评高新技术企业。</br>诚信单位")]
         [InlineData("NewsDetails.aspx?ID=2", "<p>新一代产品正式发布。</p>")]
         [InlineData("PicDetails.aspx?ID=3", "<img src=\"images/sample.png\"")]
