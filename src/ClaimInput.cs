@@ -11,6 +11,7 @@ using Microsoft.FSharp.Core;
 using Element = IntelliFactory.WebSharper.Html.Element;
 using Operators = IntelliFactory.WebSharper.Html.Operators;
 using MouseEvent = IntelliFactory.WebSharper.Html.Events.MouseEvent;
+using JQuery = IntelliFactory.WebSharper.JQuery.JQuery;
 
 public static partial class ClaimInput
 {
@@ -149,10 +150,10 @@ public static partial class ClaimInput
                 Element input = Default.Tags.NewTag("input", new[]
                     {
                         Default.Attr.Type("radio"), Default.Attr.Name("pchoice"),
-                        Default.Id("p" + p.pId), Default.Attr.Value(p.pId)
+                        Default.Id("p" + p.Id), Default.Attr.Value(p.Id)
                     });
-                Element label = Operators.op_MinusLess(Default.Tags.NewTag("label", new[] {Default.Attr.For("p" + p.pId)}),
-                    new[] {Default.Tags.Text(p.pText)});
+                Element label = Operators.op_MinusLess(Default.Tags.NewTag("label", new[] {Default.Attr.For("p" + p.Id)}),
+                    new[] {Default.Tags.Text(p.Type)});
                 return new[] {input, label};
         };
         // Order of children is legend, one radio/label pair per policy, then an empty paragraph;

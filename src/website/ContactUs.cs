@@ -10,11 +10,15 @@ using Attr = IntelliFactory.WebSharper.Html.Default.Attr;
 using Tags = IntelliFactory.WebSharper.Html.Default.Tags;
 using Html5Attr = IntelliFactory.WebSharper.Html.Default.HTML5.Attr;
 using HtmlOps = IntelliFactory.WebSharper.Html.Operators;
+using JQuery = IntelliFactory.WebSharper.JQuery.JQuery;
+using Events = IntelliFactory.WebSharper.Html.Events;
 
 namespace Website
 {
     public static class ContactUs
     {
+        internal static readonly System.Collections.Generic.List<string> feedbackKept = new System.Collections.Generic.List<string>();
+
         /// <summary>
         /// Marked for WebSharper remoting, so client code calls this through an asynchronous server
         /// request and receives the returned string as its result.
@@ -24,8 +28,8 @@ namespace Website
         {
             return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FSharpFunc<Unit, FSharpAsync<string>>.FromConverter(_ =>
             {
-                System.Diagnostics.Debug.Assert(false); // should never happen
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Return("();");
+                lock (feedbackKept) feedbackKept.Add(s);
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Return("Thank you for your feedback");
             }));
         }
         
