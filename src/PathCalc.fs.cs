@@ -19,7 +19,8 @@ public static partial class Path
                 // The head - the first item in the list. This is what we are interested in
                 var zThis = tour.HeadOrDefault;
                 // Map the head to it's related items (places it is connected to), we get an array of them
-                var related = graph[zThis];
+                // (none when the head is the only place)
+                var related = graph.ContainsKey(zThis) ? graph[zThis] : new Tuple<string, double>[0];
                 // Capture the current set for the closure, because sDone is rebound to a new set
                 // at the end of each pass.
                 var visited = sDone;
