@@ -9,6 +9,8 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using System;
+using Website;
+using JQuery = IntelliFactory.WebSharper.JQuery.JQuery;
 
 
 /// <summary>

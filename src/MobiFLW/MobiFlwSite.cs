@@ -137,7 +137,7 @@ namespace MobiFLW
     [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Module)]
     public static class Pages
     {
-        [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.ModuleValue)]
+        [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static IntelliFactory.Html.Html.Element<Microsoft.FSharp.Core.Unit> viewportTag
         {
             get { return PageDefinitions.bx; }
@@ -153,7 +153,7 @@ namespace MobiFLW
             return new IntelliFactory.Html.Html.Attribute<T>("data-" + name, value);
         }
 
-        [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.ModuleValue)]
+        [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static IntelliFactory.WebSharper.Sitelets.Content<Action> RootPage
         {
             get { return PageDefinitions.bz; }

@@ -65,6 +65,32 @@ namespace Website
         }
 
         /// <summary>
+        /// Shows the message in the popup with id message_popup, made in the active page on first use.
+        /// </summary>
+        [ReflectedDefinition]
+        public static void Popup(string message)
+        {
+            JQuery popup = JQuery.Of("#message_popup");
+            if (popup.Length == 0)
+            {
+                Element p = Default.Tags.NewTag("div", new[] { H5.Attr.Data("role", "popup"), Default.Id("message_popup") });
+                Mobile.Instance.ActivePage.Get(0).InsertBefore(p.Body, null);
+                popup = JQuery.Of(p.Body);
+            }
+            IntelliFactory.WebSharper.JQuery.Mobile.Popup.Open(popup.Text(message));
+        }
+
+        /// <summary>Runs both workflows side by side and pairs their results.</summary>
+        [ReflectedDefinition]
+        public static Microsoft.FSharp.Control.FSharpAsync<Tuple<A, B>> op_LessBarBarGreater<A, B>(Microsoft.FSharp.Control.FSharpAsync<A> a, Microsoft.FSharp.Control.FSharpAsync<B> b)
+        {
+            var async = ExtraTopLevelOperators.DefaultAsyncBuilder;
+            return async.Bind(Microsoft.FSharp.Control.FSharpAsync.StartChild(a, null), FSharpFunc<Microsoft.FSharp.Control.FSharpAsync<A>, Microsoft.FSharp.Control.FSharpAsync<Tuple<A, B>>>.FromConverter(child =>
+                async.Bind(b, FSharpFunc<B, Microsoft.FSharp.Control.FSharpAsync<Tuple<A, B>>>.FromConverter(rb =>
+                    async.Bind(child, FSharpFunc<A, Microsoft.FSharp.Control.FSharpAsync<Tuple<A, B>>>.FromConverter(ra => async.Return(Tuple.Create(ra, rb))))))));
+        }
+
+        /// <summary>
         /// The footer bar of a main page: one button per main page, the current one active. Pages
         /// further along slide in from the right, earlier ones from the left.
         /// </summary>
