@@ -1,13 +1,9 @@
 namespace website.Models
 {
-    using System;
-    using System.Configuration;
     using System.Data.Entity;
-    using System.Data.SQLite;
-    using System.IO;
 
     /// <summary>
-    /// The shop's database: EF6 over the SQLite file of the connection string "Database1Entities".
+    /// The bookstore's database: EF6 over the SQLite file of the connection string "Database1Entities".
     /// A database without tables gets the schema and seed rows of App_Data/Database1.sql.
     /// </summary>
     public class Database1Entities : DbContext
@@ -18,7 +14,7 @@ namespace website.Models
         }
 
         public Database1Entities()
-            : base(Connect(), true)
+            : base(Website.Models.ScriptedSQLite.Open("Database1Entities", "Database1.sql"), true)
         {
         }
 
@@ -46,23 +42,6 @@ namespace website.Models
             modelBuilder.Entity<Order>().HasOptional(o => o.Customer).WithMany(c => c.Orders).HasForeignKey(o => o.Cid);
             modelBuilder.Entity<OrderDetail>().HasOptional(d => d.Order).WithMany(o => o.OrderDetails).HasForeignKey(d => d.Oid);
             modelBuilder.Entity<OrderDetail>().HasOptional(d => d.Book).WithMany(b => b.OrderDetails).HasForeignKey(d => d.Pid);
-        }
-
-        static SQLiteConnection Connect()
-        {
-            var connection = new SQLiteConnection(ConfigurationManager.ConnectionStrings["Database1Entities"].ConnectionString);
-            lock (typeof(Database1Entities))
-            {
-                connection.Open();
-                using (var command = new SQLiteCommand("SELECT count(*) FROM sqlite_master", connection))
-                    if (Convert.ToInt32(command.ExecuteScalar()) == 0)
-                    {
-                        command.CommandText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "Database1.sql"));
-                        command.ExecuteNonQuery();
-                    }
-                connection.Close();
-            }
-            return connection;
         }
     }
 }

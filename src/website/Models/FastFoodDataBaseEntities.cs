@@ -1,9 +1,4 @@
-using System;
-using System.Configuration;
 using System.Data.Entity;
-using System.Data.SQLite;
-using System.IO;
-using System.Web.Hosting;
 
 namespace Website.Models
 {
@@ -17,21 +12,8 @@ namespace Website.Models
         }
 
         public FastFoodDataBaseEntities()
-            : base(Open(), true)
+            : base(ScriptedSQLite.Open("FastFoodDataBaseEntities", "FastFoodDataBase.sql"), true)
         {
-        }
-
-        static SQLiteConnection Open()
-        {
-            var connection = new SQLiteConnection(ConfigurationManager.ConnectionStrings["FastFoodDataBaseEntities"].ConnectionString);
-            lock (typeof(FastFoodDataBaseEntities))
-            {
-                connection.Open();
-                if ((long)new SQLiteCommand("SELECT count(*) FROM sqlite_master", connection).ExecuteScalar() == 0)
-                    new SQLiteCommand(File.ReadAllText(HostingEnvironment.MapPath("~/App_Data/FastFoodDataBase.sql")), connection).ExecuteNonQuery();
-                connection.Close();
-            }
-            return connection;
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
