@@ -82,7 +82,7 @@ static class Program
                     else if (type == 0x01) Run(w, Encoding.Unicode.GetString(msg, BitConverter.ToInt32(msg, 0), msg.Length - BitConverter.ToInt32(msg, 0)), null);
                     else if (type == 0x03) Rpc(w, msg);
                     else if (type == 0x06) w.Done(0x20, 0, 0);
-                    else { Error(w, 4002, "unsupported request"); w.Done(0x02, 0, 0); }
+                    else Error(w, 4002, "unsupported request");
                     packetId = Send(stream, w.ToArray(), packetId);
                 }
             }
@@ -166,10 +166,10 @@ static class Program
                 values.Add(new KeyValuePair<string, object>(name, ReadValue(m, ref p)));
             }
         }
-        catch (NotSupportedException e) { Error(w, 8016, e.Message); w.Done(0x02, 0, 0); return; }
+        catch (NotSupportedException e) { Error(w, 8016, e.Message); return; }
         if (!proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) || values.Count < 1)
         {
-            Error(w, 2812, "Could not find stored procedure '" + proc + "'."); w.Done(0x02, 0, 0); return;
+            Error(w, 2812, "Could not find stored procedure '" + proc + "'."); return;
         }
         Run(w, Convert.ToString(values[0].Value), values.Skip(2).ToList());
     }
@@ -256,7 +256,6 @@ static class Program
             catch (Exception e)
             {
                 Error(w, 50000 + ((e as SqliteException)?.SqliteErrorCode ?? 0), e.Message);
-                w.Done(0x02, 0, 0);
             }
         }
     }
@@ -358,6 +357,7 @@ static class Program
         return null;
     }
 
+    // an ERROR token and the DONE (error) that ends the request
     static void Error(Tds w, int number, string message)
     {
         var t = new Tds();
@@ -366,6 +366,7 @@ static class Program
         t.BVarChar("SqlServer"); t.BVarChar(""); t.U32(1);
         var body = t.ToArray();
         w.Byte(0xAA); w.U16(body.Length); w.Bytes(body);
+        w.Done(0x02, 0, 0);
     }
 
     class Tds
