@@ -20,17 +20,10 @@ namespace OnlineFast_FoodShop.Tests
 
         public HttpResponseMessage Post(string path, string form, string cookie = null)
         {
-            var request = new HttpRequestMessage(HttpMethod.Post, path) { Content = new StringContent(form, null, "application/x-www-form-urlencoded") };
-            if (cookie != null) request.Headers.Add("Cookie", cookie);
-            return Client.SendAsync(request).Result;
+            return Request(HttpMethod.Post, path, cookie, new StringContent(form, null, "application/x-www-form-urlencoded"));
         }
 
-        public HttpResponseMessage GetResponse(string path, string cookie = null)
-        {
-            var request = new HttpRequestMessage(HttpMethod.Get, path);
-            if (cookie != null) request.Headers.Add("Cookie", cookie);
-            return Client.SendAsync(request).Result;
-        }
+        public HttpResponseMessage GetResponse(string path, string cookie = null) { return Request(HttpMethod.Get, path, cookie); }
 
         public string Get(string path, string cookie = null) { return GetResponse(path, cookie).Content.ReadAsStringAsync().Result; }
 

@@ -15,15 +15,14 @@ namespace Website.Tests
     public class BookstoreTests
     {
         public static readonly string Database = Path.Combine(WebHost.Root, "src/website/App_Data/Database1.sqlite");
-        readonly HttpClient client;
+        readonly WebsiteFixture site;
         readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
-        public BookstoreTests(WebsiteFixture site) { client = site.Client; }
+        public BookstoreTests(WebsiteFixture site) { this.site = site; }
 
         string Send(HttpMethod method, string url, HttpContent content = null)
         {
-            var request = new HttpRequestMessage(method, url) { Content = content };
-            if (cookies.Count > 0) request.Headers.Add("Cookie", string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)));
-            using (var response = client.SendAsync(request).Result)
+            string cookie = cookies.Count > 0 ? string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)) : null;
+            using (var response = site.Request(method, url, cookie, content))
             {
                 if (response.Headers.TryGetValues("Set-Cookie", out var set))
                     foreach (var pair in set.Select(c => c.Split(';')[0].Split('=', 2))) cookies[pair[0]] = pair[1];

@@ -49,9 +49,7 @@ namespace Website.Tests
         /// <summary>The body, or "Location: URL" for a redirect.</summary>
         public string Send(HttpMethod method, string url, string cookie, HttpContent content)
         {
-            var request = new HttpRequestMessage(method, url) { Content = content };
-            if (cookie != null) request.Headers.Add("Cookie", cookie);
-            using (var r = Client.SendAsync(request).Result)
+            using (var r = Request(method, url, cookie, content))
                 return r.Headers.Location != null ? "Location: " + r.Headers.Location : r.Content.ReadAsStringAsync().Result;
         }
 
