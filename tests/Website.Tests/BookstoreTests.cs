@@ -19,10 +19,11 @@ namespace Website.Tests
         readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
         public BookstoreTests(WebsiteFixture site) { this.site = site; }
 
+        string Cookie => cookies.Count > 0 ? string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)) : null;
+
         string Send(HttpMethod method, string url, HttpContent content = null)
         {
-            string cookie = cookies.Count > 0 ? string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value)) : null;
-            using (var response = site.Request(method, url, cookie, content))
+            using (var response = site.Request(method, url, Cookie, content))
             {
                 if (response.Headers.TryGetValues("Set-Cookie", out var set))
                     foreach (var pair in set.Select(c => c.Split(';')[0].Split('=', 2))) cookies[pair[0]] = pair[1];
@@ -137,10 +138,27 @@ namespace Website.Tests
         }
 
         [Fact]
-        public void SearchAndCommentAnswer()
+        public void SearchListsTheMatchingBooksAndCommentAnswers()
         {
-            Assert.Equal("450Price", Post("Client/search", "Search", "450", "Type", "Price"));
+            var byName = Page(Post("Client/search", "Search", "Animal Farm", "Type", "Name"));
+            Assert.Contains("Animal Farm</a>", byName);
+            Assert.DoesNotContain("1984", byName);
+            var byPrice = Page(Post("Client/search", "Search", "450", "Type", "Price"));
+            Assert.Contains("A Brief History of Time</a>", byPrice);
+            Assert.DoesNotContain("Animal Farm", byPrice);
+            Assert.DoesNotContain("/Client/R_Book/", Page(Post("Client/search", "Search", "No such book", "Type", "Name")));
             Assert.Equal("hinice", Get("Client/comment?comment=nice"));
+        }
+
+        [Fact]
+        public void AfterSignOutBuyAddsNothingToTheOrderThatWasOpen()
+        {
+            Post("Client/find", "Name", "ali", "Password", "1234");
+            Get("Client/Buy/2");
+            long order = Scalar("SELECT max(Id) FROM Orders"), details = Scalar($"SELECT count(*) FROM OrderDetail WHERE Oid = {order}");
+            Assert.Contains("action=\"/Client/find\"", Get("Client/signout"));
+            site.Request(HttpMethod.Get, "Client/Buy/2", Cookie).Dispose();
+            Assert.Equal(details, Scalar($"SELECT count(*) FROM OrderDetail WHERE Oid = {order}"));
         }
 
         [Fact]

@@ -132,7 +132,7 @@ namespace website.Controllers
             ViewBag.Catagory = signin.Catagories.ToList();
             ViewBag.Publisher = signin.Publishers.ToList();
             ViewBag.Authors = signin.Authors.ToList();
-            Session["Cart"] = 0;
+            Session["User"] = 0;
             return View("shopping");
         }
         [HttpPost]
@@ -181,7 +181,7 @@ namespace website.Controllers
             }
         }
         [HttpPost]
-        public string search()
+        public ActionResult search()
         {
             string l = Request["Search"];
             string x = Request["Type"];
@@ -193,7 +193,7 @@ namespace website.Controllers
             books = inter.search(l,x);
             ViewData["Cart"] = Quantity;
             ViewData["price"] = Price;
-            return l + x;
+            return View("books", books);
 
         }
       
