@@ -13,7 +13,8 @@ using WebSite.Pages;
 var builder = WebApplication.CreateBuilder(args);
 // The framework's _framework/blazor.web.js, served from the build output in any environment.
 builder.WebHost.UseStaticWebAssets();
-builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+// The report's text comes in as one message (report.readFile): room for an export of a few MB.
+builder.Services.AddRazorComponents().AddInteractiveServerComponents().AddHubOptions(hub => hub.MaximumReceiveMessageSize = 16 * 1024 * 1024);
 builder.Services.AddScoped<NavigationBar>();
 builder.Services.AddScoped<PrimaryPage>();
 

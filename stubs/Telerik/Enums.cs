@@ -1,7 +1,7 @@
 // Stand-in for the Telerik.Blazor enums that the Report page (src/website/Pages/Index.cs) sets: only the members it uses.
 namespace Telerik.Blazor
 {
-	public enum GridFilterMode { FilterRow }
+	public enum GridFilterMode { None, FilterRow }
 
 	public enum GridScrollMode { Scrollable }
 

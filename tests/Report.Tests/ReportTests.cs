@@ -33,7 +33,7 @@ namespace Report.Tests
 
 		static string Report(IRenderedComponent<Index> page) => page.Find("#ReportScreenshotArea").ParentElement.GetAttribute("style");
 
-		static string[] Rows(IElement table) => table.QuerySelectorAll("tr").Select(tr => string.Join("|", tr.Children.Select(c => c.TextContent))).ToArray();
+		static string[] Rows(IElement table) => table.QuerySelectorAll("tr:not(.k-filter-row)").Select(tr => string.Join("|", tr.Children.Select(c => c.TextContent))).ToArray();
 
 		static IElement Chart(IRenderedComponent<Index> page, string title) => page.FindAll("table.k-chart").Single(t => t.QuerySelector("caption").TextContent == title);
 
