@@ -139,7 +139,7 @@ namespace Telerik.Blazor.Components
 				foreach (var column in columns)
 				{
 					builder.OpenElement(13, "td");
-					builder.AddContent(14, Field.Value(item, column.Field)?.ToString());
+					builder.AddContent(14, Text(item, column.Field));
 					builder.CloseElement();
 				}
 				builder.CloseElement();
