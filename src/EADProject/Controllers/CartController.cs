@@ -22,6 +22,8 @@ namespace EADProject.Controllers
             var consstr = new FastFoodDataBaseEntities();
 
             object id = Session["uid"];
+            if (id == null)
+                return RedirectToAction("Login", "User");
             int customerid = (int)id; ;
 
             var query = consstr.Orders.Where(j => j.UserId == customerid);
@@ -41,8 +43,12 @@ namespace EADProject.Controllers
             var categoryget = db.Orders;
             var cetegory = categoryget.Find(id);
 
-            categoryget.Remove(cetegory);
-            db.SaveChanges();
+            //only a dish in the logged-in customer's own cart
+            if (cetegory != null && cetegory.UserId.Equals(Session["uid"]))
+            {
+                categoryget.Remove(cetegory);
+                db.SaveChanges();
+            }
 
             return RedirectToAction("Add_to_cart");
 
@@ -62,6 +68,8 @@ namespace EADProject.Controllers
         {
             var consstr = new FastFoodDataBaseEntities();
 
+            if (Session["uid"] == null)
+                return RedirectToAction("Login", "User");
             int customerid = (int)Session["uid"];
 
             var query = consstr.Orders.Where(j => j.UserId == customerid);

@@ -15,6 +15,14 @@ namespace Website.Controllers
             irepository = i;
         }
 
+        //every admin page but the login needs an admin login (Session "admin")
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            string action = filterContext.ActionDescriptor.ActionName.ToLower();
+            if (Session["admin"] == null && action != "login" && action != "addlogininfo")
+                filterContext.Result = RedirectToAction("Login", "Admin");
+        }
+
         //products
         public ActionResult Product()
         {
@@ -128,7 +136,10 @@ namespace Website.Controllers
             Boolean flag= irepository.Login(a);
 
             if (flag == true)
+            {
+                Session.Add("admin", email);
                 return RedirectToAction("Product", "Admin");
+            }
 
             else
                 return RedirectToAction("Login", "Admin");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Web;
@@ -50,8 +51,9 @@ namespace Website.Controllers
             string email = Request["email"];
             string password = Request["password"];
 
-             if (email.Equals("admin@shop.example") && password.Equals("ADMIN_PASSWORD_PLACEHOLDER"))
+             if (email.Equals(ConfigurationManager.AppSettings["AdminEmail"]) && password.Equals(ConfigurationManager.AppSettings["AdminPassword"]))
             {
+               Session.Add("admin", email);
                return RedirectToAction("Product", "Admin");
                 
             }
