@@ -13,7 +13,7 @@ namespace OnlineFast_FoodShop.Controllers
         {
 
 
-            string Category=Request["Category"];
+            string Category=Request["Category"] ?? "";
             if(Category.Equals("Burger"))
             {
                 return RedirectToAction("Burgers", "Products");

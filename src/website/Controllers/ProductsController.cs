@@ -33,5 +33,12 @@ namespace Website.Controllers
             List<Product> ls = db.Products.Where(x => x.Category.Equals("Deal")).ToList();
             return View(ls);
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && db != null)
+                db.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }

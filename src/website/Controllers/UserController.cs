@@ -30,6 +30,7 @@ namespace Website.Controllers
             List<User> ls;
 
             ls = ne.Users.ToList();
+            ne.Dispose();
 
             foreach (User e in ls)
             {

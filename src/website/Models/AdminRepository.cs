@@ -27,7 +27,8 @@ namespace Website.Models
 
             User get = obj.Users.Find(id);
 
-            obj.Users.Remove(get);
+            if (get != null)
+                obj.Users.Remove(get);
 
 
 
@@ -40,6 +41,8 @@ namespace Website.Models
 
 
             var user = obj.Users.Find(id);
+            if (user == null)
+                return;
 
             user.Name = u.Name;
             user.Password = u.Password;
@@ -70,7 +73,8 @@ namespace Website.Models
 
 
             var category = db.Products.Find(id);
-            db.Products.Remove(category);
+            if (category != null)
+                db.Products.Remove(category);
             db.SaveChanges();
         }
 
@@ -81,6 +85,8 @@ namespace Website.Models
 
             FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
             var get11 = db.Products.Find(id);
+            if (get11 == null)
+                return;
             get11.Name = o.Name;
             get11.Path = o.Path;
             get11.Price = o.Price;
