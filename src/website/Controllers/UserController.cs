@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Web;
@@ -29,6 +30,7 @@ namespace Website.Controllers
             List<User> ls;
 
             ls = ne.Users.ToList();
+            ne.Dispose();
 
             foreach (User e in ls)
             {
@@ -50,8 +52,9 @@ namespace Website.Controllers
             string email = Request["email"];
             string password = Request["password"];
 
-             if (email.Equals("admin@shop.example") && password.Equals("ADMIN_PASSWORD_PLACEHOLDER"))
+             if (email.Equals(ConfigurationManager.AppSettings["AdminEmail"]) && password.Equals(ConfigurationManager.AppSettings["AdminPassword"]))
             {
+               Session.Add("admin", email);
                return RedirectToAction("Product", "Admin");
                 
             }
