@@ -44,6 +44,8 @@ namespace Website.Tests
 
         static string Page(string html) => html.Substring(html.IndexOf("id=\"main\""));
 
+        void LogInAsAdmin() => Assert.Contains("Admin menu", Post("Admin/find", "Name", "admin", "Password", "admin123"));
+
         static long Scalar(string sql)
         {
             using (var connection = new SqliteConnection("Data Source=" + Database))
@@ -62,7 +64,7 @@ namespace Website.Tests
             var list = Regex.Match(html, "id=\"catagories\">(.*?)</ul>").Groups[1].Value;
             Assert.Equal(new[] { "Fiction", "Science", "History", "Computing" }, Regex.Matches(list, ">([^<]+)</a>").Select(m => m.Groups[1].Value));
             list = Regex.Match(html, "id=\"publishers\">(.*?)</ul>").Groups[1].Value;
-            Assert.Equal(new[] { "Wiley", "Oxford", "Pearson", "Penguin" }, Regex.Matches(list, ">([^<]+)</a>").Select(m => m.Groups[1].Value));
+            Assert.Equal(new[] { "Springer", "Wiley", "Oxford", "Pearson" }, Regex.Matches(list, ">([^<]+)</a>").Select(m => m.Groups[1].Value));
         }
 
         [Theory]
@@ -148,17 +150,52 @@ namespace Website.Tests
             Assert.DoesNotContain("Animal Farm", byPrice);
             Assert.DoesNotContain("/Client/R_Book/", Page(Post("Client/search", "Search", "No such book", "Type", "Name")));
             Assert.Equal("hinice", Get("Client/comment?comment=nice"));
+            Assert.Equal("hi1 &lt; 2 &amp; 3", Get("Client/comment?comment=1%20%3C%202%20%26%203"));
         }
 
         [Fact]
-        public void AfterSignOutBuyAddsNothingToTheOrderThatWasOpen()
+        public void AfterSignOutBuyAddsNothingToTheOrderThatWasOpenAndTheCartStartsEmpty()
         {
             Post("Client/find", "Name", "ali", "Password", "1234");
             Get("Client/Buy/2");
             long order = Scalar("SELECT max(Id) FROM Orders"), details = Scalar($"SELECT count(*) FROM OrderDetail WHERE Oid = {order}");
             Assert.Contains("action=\"/Client/find\"", Get("Client/signout"));
-            site.Request(HttpMethod.Get, "Client/Buy/2", Cookie).Dispose();
+            Assert.Contains("action=\"/Client/find\"", Get("Client/Buy/2"));
             Assert.Equal(details, Scalar($"SELECT count(*) FROM OrderDetail WHERE Oid = {order}"));
+            Post("Client/find", "Name", "ali", "Password", "1234");
+            var books = Get("Client/books");
+            Assert.Contains("<span id=\"cart\">0</span>", books);
+            Assert.Contains("<span id=\"price\">0</span>", books);
+        }
+
+        [Fact]
+        public void CartIsEachVisitorsOwnAndAVisitorNotLoggedInIsSentToTheLogin()
+        {
+            var customer = new BookstoreTests(site);
+            customer.Post("Client/find", "Name", "ali", "Password", "1234");
+            Assert.Contains("<span id=\"price\">300</span>", customer.Get("Client/Buy/1"));
+            var books = Get("Client/books");
+            Assert.Contains("<span id=\"cart\">0</span>", books);
+            Assert.Contains("<span id=\"price\">0</span>", books);
+            long details = Scalar("SELECT count(*) FROM OrderDetail");
+            Assert.Contains("action=\"/Client/find\"", Get("Client/Buy/1"));
+            Assert.Contains("action=\"/Client/find\"", Get("Client/End"));
+            Assert.Equal(details, Scalar("SELECT count(*) FROM OrderDetail"));
+        }
+
+        [Fact]
+        public void BookOutOfStockIsNotSold()
+        {
+            Scalar("UPDATE Book SET Quantity = 0 WHERE Id = 3 RETURNING Quantity");
+            try
+            {
+                Post("Client/find", "Name", "ali", "Password", "1234");
+                Get("Client/Buy_Book/3");
+                Assert.Contains("out of stock", Get("Client/Buy/3"));
+                Assert.Equal(0, Scalar("SELECT Quantity FROM Book WHERE Id = 3"));
+                Assert.Contains("<span id=\"cart\">0</span>", Get("Client/books"));
+            }
+            finally { Scalar("UPDATE Book SET Quantity = 7 WHERE Id = 3 RETURNING Quantity"); }
         }
 
         [Fact]
@@ -169,29 +206,59 @@ namespace Website.Tests
         }
 
         [Fact]
-        public void AdminAddsBookWithPicture()
+        public void AdminChangesNeedTheAdminLoginAndEditTakesAPostWithToken()
         {
-            var form = new MultipartFormDataContent();
-            foreach (var (name, value) in new[] { ("__RequestVerificationToken", Token(Get("Admin/add"))), ("Name", "Dune"), ("Price", "500"),
-                ("Quantity", "6"), ("Catagory", "Fiction"), ("Author", "Orwell"), ("Publisher", "Oxford") })
-                form.Add(new StringContent(value), name);
-            form.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), "picture", "dune-test.png");
+            var token = Token(Get("Admin/EditBook/4"));
+            string[] edit = { "__RequestVerificationToken", token, "Id", "4", "Name", "Changed", "Price", "1", "Quantity", "1",
+                "Catagory", "Computing", "Author", "Knuth", "Publisher", "Pearson" };
+            Assert.Contains("Admin login", Post("Admin/Edit", edit));
+            Assert.Contains("Admin login", Post("Admin/add_c", "__RequestVerificationToken", token, "Name", "Drama"));
+            Assert.Contains("Admin login", Post("Admin/DeleteB", "__RequestVerificationToken", token, "Id", "4"));
+            LogInAsAdmin();
+            using (var r = site.Request(HttpMethod.Get, "Admin/Edit?Id=4&Name=Changed&Price=1", Cookie)) Assert.NotEqual(HttpStatusCode.OK, r.StatusCode);
+            using (var r = site.Request(HttpMethod.Post, "Admin/Edit", Cookie, new FormUrlEncodedContent(new Dictionary<string, string> { ["Id"] = "4", ["Name"] = "Changed" })))
+                Assert.NotEqual(HttpStatusCode.OK, r.StatusCode);
+            Get("Admin/signout");
+            Assert.Contains("Admin login", Post("Admin/Edit", edit));
+            Assert.Equal(0, Scalar("SELECT count(*) FROM Book WHERE Name = 'Changed'") + Scalar("SELECT count(*) FROM Catagory WHERE Name = 'Drama'"));
+            Assert.Equal(1, Scalar("SELECT count(*) FROM Book WHERE Id = 4"));
+        }
+
+        [Fact]
+        public void AdminAddsBookWithPictureAndOnlyImagesAreSaved()
+        {
+            LogInAsAdmin();
+            var token = Token(Get("Admin/add"));
+            MultipartFormDataContent Form(string book, string file)
+            {
+                var form = new MultipartFormDataContent();
+                foreach (var (name, value) in new[] { ("__RequestVerificationToken", token), ("Name", book), ("Price", "500"),
+                    ("Quantity", "6"), ("Catagory", "Fiction"), ("Author", "Orwell"), ("Publisher", "Oxford") })
+                    form.Add(new StringContent(value), name);
+                form.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), "picture", file);
+                return form;
+            }
             var picture = Path.Combine(WebHost.Root, "src/website/image/dune-test.png");
+            var text = Path.ChangeExtension(picture, ".txt");
             try
             {
-                Assert.Contains("Admin menu", Send(HttpMethod.Post, "Admin/add_b", form));
+                Assert.Contains("Admin menu", Send(HttpMethod.Post, "Admin/add_b", Form("Dune", "dune-test.png")));
                 Assert.Equal(3, File.ReadAllBytes(picture).Length);
                 Assert.Contains("Dune", Page(Get("Home/books")));
+                Assert.Contains("picture was not saved", Send(HttpMethod.Post, "Admin/add_b", Form("Emma", "dune-test.txt")));
+                Assert.False(File.Exists(text));
             }
-            finally { File.Delete(picture); }
+            finally { File.Delete(picture); File.Delete(text); }
         }
 
         [Fact]
         public void AdminAddsCatagoryPublisherAndAuthor()
         {
-            Post("Admin/add_c", "Name", "Poetry");
-            Post("Admin/add_p", "Name", "Acme", "Rating", "9");
-            Post("Admin/add_a", "Name", "Tolkien");
+            LogInAsAdmin();
+            var token = Token(Get("Admin/catagory"));
+            Post("Admin/add_c", "__RequestVerificationToken", token, "Name", "Poetry");
+            Post("Admin/add_p", "__RequestVerificationToken", token, "Name", "Acme", "Rating", "9");
+            Post("Admin/add_a", "__RequestVerificationToken", token, "Name", "Tolkien");
             var html = Get("Home/books");
             Assert.Contains("/Home/show_c/Poetry", html);
             Assert.Contains("/Home/show_p/Acme", html);
@@ -201,6 +268,7 @@ namespace Website.Tests
         [Fact]
         public void AdminDeletesBook()
         {
+            LogInAsAdmin();
             var token = Token(Get("Admin/DeleteBook/5"));
             Assert.DoesNotContain("SPQR", Page(Post("Admin/DeleteB", "__RequestVerificationToken", token, "Id", "5")));
             Assert.Equal(0, Scalar("SELECT count(*) FROM Book WHERE Id = 5"));
@@ -209,10 +277,13 @@ namespace Website.Tests
         [Fact]
         public void AdminEditsBook()
         {
-            Assert.Contains("value=\"900\"", Get("Admin/EditBook/4"));
-            var list = Post("Admin/Edit", "Id", "4", "Name", "The Art of Computer Programming", "Price", "950", "Quantity", "2",
-                "Catagory", "Computing", "Author", "Knuth", "Publisher", "Pearson");
+            LogInAsAdmin();
+            var form = Get("Admin/EditBook/4");
+            Assert.Contains("value=\"900\"", form);
+            var list = Post("Admin/Edit", "__RequestVerificationToken", Token(form), "Id", "4", "Name", "The Art of Computer Programming", "Price", "950", "Quantity", "2",
+                "Catagory", "", "Author", "Knuth", "Publisher", "Pearson");
             Assert.Contains("The Art of Computer Programming</a> (950, 2)", list);
+            Assert.Contains("Animal Farm</a>", Page(Post("Client/search", "Search", "Animal Farm", "Type", "Name")));
         }
 
         [Fact]

@@ -58,6 +58,7 @@ namespace website.Controllers
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            Session["Admin"] = null;
             return View("login");
         }
         public ActionResult Menu(Admin a)
@@ -79,6 +80,7 @@ namespace website.Controllers
             
             if (success)
             {
+                 Session["Admin"] = a.Name;
                  return View("Menu");
             }
             else
@@ -156,12 +158,15 @@ namespace website.Controllers
             ViewBag.Authors = d.Authors.ToList();
             return View("update",d.Books.ToList());
         }
+        [ValidateAntiForgeryToken]
+        [HttpPost]
         public ActionResult Edit(Book i)
         {
             Database1Entities d = new Database1Entities();
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            if (Session["Admin"] == null) return View("login");
             d.Entry(i).State = (EntityState.Modified);
             d.SaveChanges();
             return View("update", d.Books.ToList());
@@ -177,6 +182,7 @@ namespace website.Controllers
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            if (Session["Admin"] == null) return View("login");
             inter.DeleteB(i);
 
                 return View("delete", d.Books.ToList());
@@ -189,6 +195,7 @@ namespace website.Controllers
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            if (Session["Admin"] == null) return View("login");
 
          if (ModelState.IsValid)
             {
@@ -196,7 +203,10 @@ namespace website.Controllers
 
               HttpPostedFileBase the_File = Request.Files[0];
               string path = Server.MapPath(String.Concat("~/image/", Path.GetFileName(the_File.FileName)));
-              the_File.SaveAs(path);
+              if (new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(path).ToLowerInvariant()))
+                  the_File.SaveAs(path);
+              else
+                  ViewBag.error = "* The picture was not saved: it must be a .jpg, .jpeg, .png, .gif or .bmp file";
                
          return View("Menu");
          } else
@@ -204,6 +214,8 @@ namespace website.Controllers
              return View("Menu");
             } 
         }
+        [ValidateAntiForgeryToken]
+        [HttpPost]
         public ActionResult add_c(Catagory b)
         {
             Database1Entities d = new Database1Entities();
@@ -211,24 +223,31 @@ namespace website.Controllers
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            if (Session["Admin"] == null) return View("login");
             inter.add_c(b);
             return View("Menu");
         }
+        [ValidateAntiForgeryToken]
+        [HttpPost]
         public ActionResult add_p(Publisher p)
         {
             Database1Entities d = new Database1Entities();
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            if (Session["Admin"] == null) return View("login");
             inter.add_p(p);
             return View("Menu");
         }
+        [ValidateAntiForgeryToken]
+        [HttpPost]
         public ActionResult add_a(Author p)
         {
             Database1Entities d = new Database1Entities();
             ViewBag.Catagory = d.Catagories.ToList();
             ViewBag.Publisher = d.Publishers.ToList();
             ViewBag.Authors = d.Authors.ToList();
+            if (Session["Admin"] == null) return View("login");
             inter.add_a(p);
             return View("Menu");
         }

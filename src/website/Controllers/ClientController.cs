@@ -11,8 +11,8 @@ namespace website.Controllers
     public class ClientController : Controller
     {
         IwebsiteRepository inter;
-        private static int Quantity;
-        private static int Price;
+        private int Quantity { get { return Session["Quantity"] as int? ?? 0; } set { Session["Quantity"] = value; } }
+        private int Price { get { return Session["Price"] as int? ?? 0; } set { Session["Price"] = value; } }
         private static int id;
         public ClientController(IwebsiteRepository u)
         {
@@ -110,7 +110,7 @@ namespace website.Controllers
         public string comment()
         {
             string comment = Request["comment"];
-            return "hi" + comment;
+            return "hi" + Server.HtmlEncode(comment);
 
         }
        
@@ -133,6 +133,8 @@ namespace website.Controllers
             ViewBag.Publisher = signin.Publishers.ToList();
             ViewBag.Authors = signin.Authors.ToList();
             Session["User"] = 0;
+            Price = 0;
+            Quantity = 0;
             return View("shopping");
         }
         [HttpPost]
@@ -206,6 +208,12 @@ namespace website.Controllers
             var it = buy.Books.First(a => a.Id == i.Id);
 
             var orderId = CurrentOrderId();
+            if (orderId == 0) return View("shopping");
+            if (it.Quantity <= 0)
+            {
+                ViewBag.error = "* This book is out of stock";
+                return View("Buy_Book", it);
+            }
             Order o = buy.Orders.First(a => a.Id == orderId);
             it.Quantity = it.Quantity - 1;
 
@@ -220,7 +228,7 @@ namespace website.Controllers
             od.Price = it.Price;
             od.Oid = o.Id;
             buy.OrderDetails.Add(od);
-
+            Quantity++;
 
             ViewData["Cart"] = Quantity;
 
@@ -246,7 +254,6 @@ namespace website.Controllers
             ViewBag.Publisher = find.Publishers.ToList();
             ViewBag.Authors = find.Authors.ToList();
             var b = find.Books.First(a => a.Id == id);
-            Quantity++;
             return View(b);
         }
         public ActionResult Remove_Book(Book i)
@@ -288,6 +295,7 @@ namespace website.Controllers
             ViewBag.Publisher = find.Publishers.ToList();
             ViewBag.Authors = find.Authors.ToList();
             var n = CurrentOrderId();
+            if (n == 0) return View("shopping");
             var orders = find.OrderDetails.Where(x => x.Oid == n).ToList();
 
             int amount = 0;

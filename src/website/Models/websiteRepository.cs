@@ -36,7 +36,7 @@ namespace website.Models
             List<Publisher> data = new List<Publisher>();
             List<Publisher> data1= new List<Publisher>();
             data =db.Publishers.OrderBy(c=>c.Rating).ToList();
-            for (int i=1;i<5;i++)
+            for (int i=0;i<4 && i<data.Count;i++)
             {
                 data1.Add(data[i]);
             }
@@ -114,7 +114,7 @@ namespace website.Models
             }
             return result;}
             for (int i=0;i<data.Count;i++)
-            {if(data[i].Publisher.Equals(req)||data[i].Price.Equals(req) ||data[i].Catagory.Equals(req) ||data[i].Name.Equals(req))
+            {if(data[i].Publisher==req||data[i].Price.Equals(req) ||data[i].Catagory==req ||data[i].Name==req)
                 result.Add(data[i]);}
             return result;
         }
