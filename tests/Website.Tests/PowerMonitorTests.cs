@@ -210,6 +210,22 @@ namespace Website.Tests
             else Assert.True(power > 0);
             Assert.Equal(Math.Round(power * 0.2, 2), D(summary, "PowerCost"), 2);
             Assert.Equal(Math.Round(power * 0.5, 2), D(summary, "CO2Value"), 1);
+            // the data of each period, the house's adding up to its summary
+            Assert.Equal(power, r.Descendants(T + "KWHData").Sum(d => D(d, "Ch1KWH")), 2);
+        }
+
+        [Fact]
+        public void DaysKwhHasEveryDayEvenOneWithoutReadings()
+        {
+            Configure();
+            Sql(Db, "UPDATE monitordata_hourly SET deviceaddress = 9 WHERE date(date) = date('now', 'localtime', '-3 days')");
+            try
+            {
+                var days = Soap("GetDaysKWH", "<chartInfo>" + Chart("ch1kwh") + "</chartInfo>" + Size + "<subtractDays>7</subtractDays>").Descendants(T + "KWHData").ToList();
+                Assert.Equal(Enumerable.Range(-6, 7).Select(d => DateTime.Today.AddDays(d)), days.Select(d => DateTime.Parse(V(d, "Date"))));
+                Assert.Equal(0, D(days[3], "Ch1KWH"));
+            }
+            finally { Sql(Db, "UPDATE monitordata_hourly SET deviceaddress = 1 WHERE deviceaddress = 9"); }
         }
 
         [Fact]
@@ -250,8 +266,29 @@ namespace Website.Tests
             Assert.Equal(9.6, D(r, "EnergyYesterday"));
             Assert.Equal(1.92, D(r, "EnergyYesterdayCost"));
             Assert.Equal(480, D(r, "PowerPeek"));
+            // the latest reading of today
+            Assert.Equal(400, D(r, "PowerNow"));
             // the channel has no picture: the placeholder is served
             AssertPng(V(r, "ImageURL"));
+        }
+
+        [Fact]
+        public void ANewDeviceWithoutReadingsYet()
+        {
+            Configure();
+            Sql(Db, "INSERT INTO applicationinfo (applicationid, deviceaddress, isprimarydevice, ch1alias, ch1desc) VALUES ('HOME', 2, 'FALSE', 'Garden', 'Garden pump')");
+            try
+            {
+                var r = Soap("GetSummary", "<applicationID>HOME</applicationID><channel><Name>ch1</Name><Alias>Garden</Alias><DeviceAddress>2</DeviceAddress></channel>");
+                Assert.Equal("Garden pump", V(r, "ChannelDescription"));
+                Assert.Equal(0, D(r, "AverageDailyEnergy"));
+                // the new device as the total panel: the chart is still served, without a latest reading
+                Sql(Db, "UPDATE applications SET totalpanelchannel = '21'");
+                r = Soap("GetLastWatt", "<pgSQLInterval>2 hours</pgSQLInterval>" + Size + "<chartInfos><ChartInfo>" + Chart("ch1watt") + "</ChartInfo></chartInfos><chartType>LINE</chartType>");
+                AssertPng(V(r, "ChartURL"));
+                Assert.Empty(r.Descendants(T + "Watts"));
+            }
+            finally { Sql(Db, "DELETE FROM applicationinfo WHERE deviceaddress = 2; UPDATE applications SET totalpanelchannel = '11'"); }
         }
     }
 }

@@ -399,11 +399,12 @@ namespace Website.MonitorDataService
 
 
             DataSet ds = new DataSet("FinalResults");
-            DataTable dt1 = helpers.GetDataTable(query, chartInfo.DeviceAddress.ToString());
+            DataTable dt1 = helpers.ConvertColumnToDateTime(helpers.GetDataTable(query, chartInfo.DeviceAddress.ToString()), "date");
             ds.Tables.Add(dt1);
 
             ChartInfo[] charts = new ChartInfo[] { chartInfo };
-            KWHResults r = new KWHResults(ds, charts, chartWidth, chartHeight, responseDateFormatString, dtToday, dtPrevious, dateType, false);
+            // The periods run from the day after dtPrevious through today, as the query selects them.
+            KWHResults r = new KWHResults(ds, charts, chartWidth, chartHeight, responseDateFormatString, dtPrevious.Date.AddDays(1), dtToday.Date.AddDays(1), dateType, false);
 
             return r;
 

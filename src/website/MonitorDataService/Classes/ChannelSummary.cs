@@ -133,7 +133,8 @@ namespace Website.MonitorDataService.Classes
             string channelColumn = "AVG(" + kwh + ")";
 
 
-            double channelAverageDailyEnergy = Convert.ToDouble(data.Compute(channelColumn, ""));
+            object channelAverage = data.Compute(channelColumn, "");
+            double channelAverageDailyEnergy = channelAverage == DBNull.Value ? 0 : Convert.ToDouble(channelAverage);
 
             string todayForSearch = String.Format("{0:yyyy-MM-dd}", now);
             var rows = new List<DataRow>();
@@ -280,7 +281,7 @@ namespace Website.MonitorDataService.Classes
             sql += " FROM monitordata_minute";
             sql += " WHERE deviceaddress = " + deviceAddress;
             sql += " AND date(date) = date('" + today + "')";
-            sql += " LIMIT 1";
+            sql += " ORDER BY date DESC LIMIT 1";
             DataTable pnow = h.GetDataTable(sql);
             if (pnow.Rows.Count > 0)
             {

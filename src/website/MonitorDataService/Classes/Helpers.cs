@@ -81,7 +81,7 @@ namespace Website.MonitorDataService.Classes
                         {
                             return empty.Rows[0];
                         }
-                    
+                        continue;
                     }
 
                     string d = totalPanelChannel.Substring(0, totalPanelChannel.Length - 1); // get the device address
@@ -111,8 +111,8 @@ namespace Website.MonitorDataService.Classes
                             channel = "aux5kwh";
                             break;
                     }
-                     sql = "SELECT * FROM applicationinfo WHERE deviceaddress =" + d;
-                     empty = this.GetDataTable(sql, "PrimaryDevice");
+                     sql = "SELECT * FROM applicationinfo WHERE deviceaddress = @deviceaddress";
+                     empty = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@deviceaddress", d));
 
                 }
 
@@ -142,8 +142,14 @@ namespace Website.MonitorDataService.Classes
             connection.Open();
             SQLiteDataAdapter ad = new SQLiteDataAdapter(sql, connection);
             DataTable dt = new DataTable(returnTableName);
-            ad.Fill(dt);
-            connection.Close();
+            try
+            {
+                ad.Fill(dt);
+            }
+            finally
+            {
+                connection.Close();
+            }
 
             return dt;
         }
@@ -155,8 +161,16 @@ namespace Website.MonitorDataService.Classes
             command.Parameters.AddRange(parameters);
             SQLiteDataAdapter ad = new SQLiteDataAdapter(command);
             DataTable dt = new DataTable(returnTableName);
-            ad.Fill(dt);
-            connection.Close();
+            try
+            {
+                ad.Fill(dt);
+            }
+            finally
+            {
+                connection.Close();
+                ad.Dispose();
+                command.Dispose();
+            }
 
             return dt;
         }
@@ -172,8 +186,14 @@ namespace Website.MonitorDataService.Classes
             SQLiteDataAdapter ad;
             ad = new SQLiteDataAdapter(new SQLiteCommand(sql, connection));
             DataSet ds = new DataSet(returnDataSetName);
-            ad.Fill(ds);
-            connection.Close();
+            try
+            {
+                ad.Fill(ds);
+            }
+            finally
+            {
+                connection.Close();
+            }
 
             return ds;
 

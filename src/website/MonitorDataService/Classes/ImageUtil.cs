@@ -28,9 +28,10 @@ namespace Website.MonitorDataService.Classes
                 else
                     imagePath = HttpContext.Current.Server.MapPath("~/") + "images/noimagefound.gif";
 
-            System.Drawing.Image image = System.Drawing.Image.FromFile(imagePath);
-
-            bytes = imageToByteArray(image);
+            using (System.Drawing.Image image = System.Drawing.Image.FromFile(imagePath))
+            {
+                bytes = imageToByteArray(image);
+            }
 
             return bytes;
         }
@@ -90,6 +91,7 @@ namespace Website.MonitorDataService.Classes
 
             // Save resized picture
             NewImage.Save(NewFile);
+            NewImage.Dispose();
         }
 
     }

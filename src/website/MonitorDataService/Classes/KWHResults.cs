@@ -59,6 +59,18 @@ namespace Website.MonitorDataService.Classes
             //Converts Data
             Converter(dataSet);
 
+            //Builds the data list, one item for each period; channels without a value count as 0
+            Data = new List<KWHData>();
+            foreach (DataTable table in dataSet.Tables)
+            {
+                foreach (DataRow row in table.Rows)
+                {
+                    Func<string, double> kwh = column => prepareData(table.Columns.Contains(column) ? row[column] : DBNull.Value);
+                    Data.Add(new KWHData { Ch1KWH = kwh("ch1kwh"), Ch2KWH = kwh("ch2kwh"), Aux1KWH = kwh("aux1kwh"), Aux2KWH = kwh("aux2kwh"),
+                        Aux3KWH = kwh("aux3kwh"), Aux4KWH = kwh("aux4kwh"), Aux5KWH = kwh("aux5kwh"), Date = Convert.ToDateTime(row["date"]) });
+                }
+            }
+
             //Generate Chart
             KWHChartBuilder c = new KWHChartBuilder(dataSet, chartWidth, chartHeight, chartInfos, dateFormatString, isStacked);
             // The chart builder was given dataSet after Converter replaced it, so it draws the

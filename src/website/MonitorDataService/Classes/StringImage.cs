@@ -13,8 +13,9 @@ namespace Website.MonitorDataService.Classes
         {
             // A 1x1 bitmap is resized to width by height; both must be positive or the Bitmap
             // constructor throws.
-            Bitmap oBitmap = new Bitmap(1, 1);
-            oBitmap = new Bitmap(oBitmap, new Size(width, height));
+            Bitmap small = new Bitmap(1, 1);
+            Bitmap oBitmap = new Bitmap(small, new Size(width, height));
+            small.Dispose();
 
             Graphics graphics = Graphics.FromImage(oBitmap);
 
@@ -27,8 +28,12 @@ namespace Website.MonitorDataService.Classes
             format.Alignment = StringAlignment.Center;
             format.LineAlignment = StringAlignment.Center;
 
-            graphics.DrawString(imageText, new Font("Arial", 20), Brushes.Black, new RectangleF(0f, 0f, width, height), format);
+            Font font = new Font("Arial", 20);
+            graphics.DrawString(imageText, font, Brushes.Black, new RectangleF(0f, 0f, width, height), format);
             graphics.Flush();
+            graphics.Dispose();
+            format.Dispose();
+            font.Dispose();
 
             return oBitmap;
         }

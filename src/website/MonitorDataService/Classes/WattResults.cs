@@ -46,17 +46,20 @@ namespace Website.MonitorDataService.Classes
             // If parsing fails, the address stays 0 and the query looks for device 0.
             long.TryParse(deviceAddress, out deviceAddressNumber);
 
-            // The highest id is taken as the newest reading. With no rows, the Rows[0] access
-            // below throws.
+            // The highest id is taken as the newest reading. With no rows, the reading fields
+            // stay empty.
             string sql = "SELECT * FROM monitordata_minute WHERE deviceaddress =" + deviceAddressNumber + " ORDER BY id DESC Limit 1";
 
             DataTable lastRecord = helper.GetDataTable(sql);
             
-            Watts = lastRecord.Rows[0]["ch1watt"].ToString();
-            Voltage = lastRecord.Rows[0]["volt"].ToString();
-            LastRecordDate = Convert.ToDateTime(lastRecord.Rows[0]["date"].ToString());
-            Ch1Amps = lastRecord.Rows[0]["ch1amps"].ToString();
-            Ch2Amps = lastRecord.Rows[0]["ch2amps"].ToString();
+            if (lastRecord.Rows.Count > 0)
+            {
+                Watts = lastRecord.Rows[0]["ch1watt"].ToString();
+                Voltage = lastRecord.Rows[0]["volt"].ToString();
+                LastRecordDate = Convert.ToDateTime(lastRecord.Rows[0]["date"].ToString());
+                Ch1Amps = lastRecord.Rows[0]["ch1amps"].ToString();
+                Ch2Amps = lastRecord.Rows[0]["ch2amps"].ToString();
+            }
 
             ChartURL = wattChartResult.ChartURL;
         }
