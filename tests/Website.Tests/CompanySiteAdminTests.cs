@@ -98,7 +98,7 @@ namespace Website.Tests
         {
             var old = WebUtility.HtmlDecode(Regex.Match(Get(editor), "name=\"source\" id=\"source\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value);
             Assert.StartsWith("<p>", old);
-            Post(editor, ("source", "<p>Edited <b>text</b></p>"));
+            Assert.StartsWith("&lt;p&gt;Edited &lt;b&gt;text&lt;/b&gt;&lt;/p&gt;<!DOCTYPE", Post(editor, ("source", "<p>Edited <b>text</b></p>")));
             Assert.Contains("<p>Edited <b>text</b></p>", Get(page));
             Post(editor, ("source", old));
         }
@@ -168,9 +168,11 @@ namespace Website.Tests
             Assert.Contains("<td>产品一</td><td>产品</td>", Get("admin/managerpic.aspx"));
             var id = Regex.Match(second, "PicDetails.aspx\\?ID=(\\d+)'><img src='" + path + "' alt='Pic 12'").Groups[1].Value;
             Assert.Contains("selected=\"selected\" value=\"2\"", Get($"admin/ManagerPicOP.aspx?ID={id}"));
-            Post($"admin/ManagerPicOP.aspx?ID={id}", ("DropDownList1", "1"), ("title", "Pic edited"), ("path", "images/sample.png"), ("orders", "0"));
+            Post($"admin/ManagerPicOP.aspx?ID={id}", ("DropDownList1", "1"), ("title", "Pic edited"), ("path", "images/sample.png"), ("orders", "5"));
             Assert.Contains("<img src=\"images/sample.png\"", Get($"PicDetails.aspx?ID={id}"));
-            Assert.Contains("selected=\"selected\" value=\"1\"", Get($"admin/ManagerPicOP.aspx?ID={id}"));
+            var edit = Get($"admin/ManagerPicOP.aspx?ID={id}");
+            Assert.Contains("selected=\"selected\" value=\"1\"", edit);
+            Assert.Contains("value=\"5\" name=\"orders\"", edit);
 
             foreach (Match m in Regex.Matches(first + second, "ID=(\\d+)'><img src='[^']*' alt='Pic "))
                 Get($"admin/managerpic.aspx?action=del&ID={m.Groups[1].Value}");

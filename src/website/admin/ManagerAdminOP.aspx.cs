@@ -28,6 +28,7 @@ namespace WebSite.admin
                         txtUserName.Text = myr["username"].ToString();
                         txtPwd.Text = myr["pwd"].ToString();
                     }
+                    myr.Close();
                 }
             }
         }

@@ -28,6 +28,7 @@ namespace WebSite.admin
                         txtUserName.Text = reader["title"].ToString();
                         txtPwd.Text = reader["content"].ToString();
                     }
+                    reader.Close();
                 }
             }
 

@@ -13,7 +13,7 @@ namespace WebSite.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Response.Write(source.Value);
+            Response.Write(Server.HtmlEncode(source.Value));
             SqlDataReader reader = wDAL.ReturnReader("indexIntroduction", "config", "", 0);
 
 
@@ -29,6 +29,7 @@ namespace WebSite.admin
                 SQLstr = string.Format(SQLstr, (Request.Form["source"] ?? "").Replace("'", "''"));
                 wDAL.RunSQL(SQLstr);
             }
+            reader.Close();
 
         }
     }

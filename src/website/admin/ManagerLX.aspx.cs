@@ -10,7 +10,7 @@ namespace WebSite.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Response.Write(source.Value);
+            Response.Write(Server.HtmlEncode(source.Value));
             SqlDataReader myr = wDAL.ReturnReader("indexContact", "config", "", 0);
             if (!this.Page.IsPostBack)
             {
@@ -23,6 +23,7 @@ namespace WebSite.admin
                 string mystr = "update config set indexContact = @indexContact";
                 wDAL.RunSQL(mystr, new SqlParameter("@indexContact", Request.Form["source"] ?? ""));
             }
+            myr.Close();
         }
     }
 }

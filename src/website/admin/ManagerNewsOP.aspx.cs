@@ -28,6 +28,7 @@ namespace WebSite.admin
                         txtUserName.Text = myr["title"].ToString();
                         txtPwd.Text = myr["content"].ToString();
                     }
+                    myr.Close();
                 }
             }
         }

@@ -34,19 +34,23 @@ namespace WebSite.admin
                     path.Text = myr["path"].ToString();
                     orders.Text = myr["orders"].ToString();
                 }
+                myr.Close();
             }
             else
             {
                 string title = Request.Form["title"];
                 string path = Request.Form["path"];
                 string pictureClass_ID = Request.Form["DropDownList1"];
+                int orders;
+                int.TryParse(Request.Form["orders"], out orders);
                 if (path != "")
                 {
-                    string mystr = "update picture set pictureClass_ID=@pictureClass_ID,title=@title,path=@path,orders =0 where ID=@ID";
+                    string mystr = "update picture set pictureClass_ID=@pictureClass_ID,title=@title,path=@path,orders=@orders where ID=@ID";
                     wDAL.RunSQL(mystr,
                         new SqlParameter("@pictureClass_ID", pictureClass_ID),
                         new SqlParameter("@title", title ?? ""),
                         new SqlParameter("@path", path ?? ""),
+                        new SqlParameter("@orders", orders),
                         new SqlParameter("@ID", ID));
                 }
             }

@@ -24,6 +24,7 @@ namespace WebSite.admin
                 TxtMail.Text = reader["companyEmail"].ToString();
                 TxtFax.Text = reader["companyFax"].ToString();
             }
+            reader.Close();
 
         }
         protected void Button1_Click(object sender, EventArgs e)

@@ -33,6 +33,7 @@ namespace WebSite.admin
                         txtContent.Text = reader["content"].ToString();
                         txtTime.Text = reader["pubTime"].ToString();
                     }
+                    reader.Close();
                 }
             }
 

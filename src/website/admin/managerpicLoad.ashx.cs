@@ -27,12 +27,12 @@ namespace WebSite.admin
             string nTime;
             //采用系统时间来命名文件
             string PicYear = DateTime.Now.Year.ToString();
-            string PicMonth = DateTime.Now.Month.ToString();
-            string PicDay = DateTime.Now.Day.ToString();
-            string PicHour = DateTime.Now.Hour.ToString();
-            string PicMinute = DateTime.Now.Minute.ToString();
-            string PicSecond = DateTime.Now.Second.ToString();
-            string PicMillisecond = DateTime.Now.Millisecond.ToString();
+            string PicMonth = DateTime.Now.Month.ToString("00");
+            string PicDay = DateTime.Now.Day.ToString("00");
+            string PicHour = DateTime.Now.Hour.ToString("00");
+            string PicMinute = DateTime.Now.Minute.ToString("00");
+            string PicSecond = DateTime.Now.Second.ToString("00");
+            string PicMillisecond = DateTime.Now.Millisecond.ToString("000");
             nTime = PicYear + PicMonth + PicDay + PicHour + PicMinute + PicSecond + PicMillisecond;
             fileName = nTime + "." + last;
             string dFile;

@@ -20,6 +20,7 @@ namespace WebSite.admin
                 DropDownList1.DataValueField = "ID";
                 DropDownList1.DataSource = reader;
                 DropDownList1.DataBind();
+                reader.Close();
             }
             else
             {
