@@ -220,9 +220,8 @@ public static partial class ClaimInput
 
     [ReflectedDefinition]
     private static Unit OnDesc(Element x){
-        // Any change sets Some, even to an empty string, so clearing the text after typing still
-        // passes the save check.
-        CurrentClaimForm.Description = FSharpOption<string>.Some(x.Value);
+        // A cleared text sets None again, so the save check refuses it as if nothing was typed.
+        CurrentClaimForm.Description = x.Value == "" ? null : FSharpOption<string>.Some(x.Value);
         return null;
     }
 

@@ -317,7 +317,7 @@ public static class Policies
                             }),
                             SeqModule.ToList<Html.Element>(policies.Select(p =>
                                 Html.Operators.op_MinusLess<Html.Element>(
-                                    Html.Default.Tags.NewTag<Html.IPagelet>("ol", new Html.IPagelet[]
+                                    Html.Default.Tags.NewTag<Html.IPagelet>("li", new Html.IPagelet[]
                                     {
                                         Html.Default.HTML5.Attr.Data("role", "collapsible")
                                     }),

@@ -55,8 +55,8 @@ public static class RoutePage
 
     var source = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new RoutePage.CoordinatesWorkflow(orderIds));
     // Started without a cancellation token, so the workflow cannot be stopped once the page is
-    // shown.
-    FSharpAsync.Start(source, null);
+    // shown. A failure (location refused) is caught so that it ends the workflow, not the program.
+    FSharpAsync.Start(FSharpAsync.Ignore(FSharpAsync.Catch(source)), null);
   }
 
   // Set up the page for use by attaching events
@@ -87,6 +87,22 @@ public static class RoutePage
   }
 
   [Serializable]
+  internal class PositionErrorCallback : FSharpFunc<PositionError, Unit>
+  {
+    public FSharpFunc<Exception, Unit> onError;
+    internal PositionErrorCallback(FSharpFunc<Exception, Unit> onError)
+    {
+      this.onError = onError;
+    }
+
+    public override Unit Invoke(PositionError err)
+    {
+      IntelliFactory.WebSharper.JQuery.Mobile.Popup.Close(JQuery.Of("#message_popup"));
+      return onError.Invoke(new Exception(err.Message));
+    }
+  }
+
+  [Serializable]
   internal class GeolocationStarter : FSharpFunc<Tuple<FSharpFunc<Position, Unit>, FSharpFunc<Exception, Unit>, FSharpFunc<OperationCanceledException, Unit>>, Unit>
   {
     internal GeolocationStarter() { }
@@ -95,12 +111,12 @@ public static class RoutePage
     {
       FSharpFunc<Position, Unit> onOk = tupledArg.Item1;
       SiteCommon.Popup("Getting location...");
-      // No error callback is passed, so if location is refused the continuation never runs and the
-      // popup opened above stays open.
-      IntelliFactory.WebSharper.Html5.Window.Self.Navigator.Geolocation.GetCurrentPosition(new RoutePage.PositionCallback(onOk));
+      // If location is refused, the error callback closes the popup opened above and ends the
+      // async through its error continuation.
+      IntelliFactory.WebSharper.Html5.Window.Self.Navigator.Geolocation.GetCurrentPosition(new RoutePage.PositionCallback(onOk), new RoutePage.PositionErrorCallback(tupledArg.Item2));
 
-      // The continuation is resumed later from PositionCallback, not here; returning ends only the
-      // start-up step.
+      // The continuation is resumed later from PositionCallback or PositionErrorCallback, not here;
+      // returning ends only the start-up step.
       return null;
     }
   }

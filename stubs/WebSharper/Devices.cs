@@ -1,7 +1,8 @@
 // Stand-ins for two outside services the apps reach from the browser:
 // - HTML5 geolocation (IntelliFactory.WebSharper.Html5), a device: it answers the position set in the environment
 //   variable GEOLOCATION ("latitude,longitude"), on the thread pool like a device's callback; without the setting
-//   it never answers, as a device without a fix.
+//   it never answers, as a device without a fix; any other setting (e.g. "denied") is a refusal, answered to the
+//   error callback.
 // - Bing Maps (IntelliFactory.WebSharper.Bing), a renderer and a routing service: the map draws into its element
 //   the waypoints of the directions it is asked to calculate, in order; modules load at once unless the host holds
 //   them (Maps.HoldModules) until Maps.ReleaseModules().
@@ -31,13 +32,28 @@ namespace IntelliFactory.WebSharper.Html5
     {
         public void GetCurrentPosition(FSharpFunc<Position, Unit> success)
         {
+            GetCurrentPosition(success, null);
+        }
+
+        public void GetCurrentPosition(FSharpFunc<Position, Unit> success, FSharpFunc<PositionError, Unit> error)
+        {
             var setting = (Environment.GetEnvironmentVariable("GEOLOCATION") ?? "").Split(',');
             double lat, lon;
             if (setting.Length == 2
                 && double.TryParse(setting[0], NumberStyles.Float, CultureInfo.InvariantCulture, out lat)
                 && double.TryParse(setting[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lon))
                 ThreadPool.QueueUserWorkItem(_ => success.Invoke(new Position(new Coordinates(lat, lon))));
+            else if (setting[0] != "" && error != null)
+                ThreadPool.QueueUserWorkItem(_ => error.Invoke(new PositionError(1, "User denied Geolocation")));
         }
+    }
+
+    public sealed class PositionError
+    {
+        public PositionError(int code, string message) { Code = code; Message = message; }
+        /// <summary>1 permission denied, 2 position unavailable, 3 timeout.</summary>
+        public int Code { get; }
+        public string Message { get; }
     }
 
     public sealed class Position

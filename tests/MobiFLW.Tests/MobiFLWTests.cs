@@ -56,6 +56,18 @@ public class MobiFLWTests
     }
 
     [Fact]
+    public void RefusedLocationClosesTheGettingLocationPopup()
+    {
+        Environment.SetEnvironmentVariable("GEOLOCATION", "denied");
+        Tick("1001");
+        Browser.Click("#routes_button");
+        Assert.Equal("route_page", Active);
+        Wait(() => JQuery.Of("#message_popup").Length == 1);
+        Wait(() => Popup == null);
+        Assert.Equal(0, JQuery.Of("#route_map li").Length);
+    }
+
+    [Fact]
     public void RouteBeforeTheDirectionsModuleLoadsSaysMapNotYetReady()
     {
         Maps.HoldModules = true;
