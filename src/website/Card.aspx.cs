@@ -28,6 +28,7 @@ namespace WebSite
                 LabT.Text = "无标题";
                 LabC.Text = "没有找到文章。";
             }
+            reader2.Close();
 
         }
     }

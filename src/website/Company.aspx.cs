@@ -16,6 +16,7 @@ namespace WebSite
             SqlDataReader reader = wDAL.ReturnReader("indexIntroduction","config", "",0);
             reader.Read();
             Lit.Text = reader["indexIntroduction"].ToString();
+            reader.Close();
         }
     }
 }

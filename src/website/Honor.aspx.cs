@@ -20,6 +20,7 @@ namespace WebSite
             {
                 s =s+reader["title"].ToString()+"&nbsp;&nbsp;"+reader["content"].ToString()+"</br>";
             }
+            reader.Close();
             Label1.Text = s;
 
 

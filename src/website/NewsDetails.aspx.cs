@@ -23,6 +23,7 @@ namespace WebSite
                 LabTitle.Text = reader["title"].ToString();
                 LitContent.Text = reader["content"].ToString();
             }
+            reader.Close();
 
         }
     }

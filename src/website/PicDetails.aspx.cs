@@ -18,6 +18,7 @@ namespace WebSite
             SqlDataReader myr = wDAL.ReturnReader("path", "picture", mystr, 0, new SqlParameter("@ID", myID));
             if(myr.Read())
             myImg.Src = myr["path"].ToString();
+            myr.Close();
         }
     }
 }

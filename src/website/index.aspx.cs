@@ -17,6 +17,7 @@ namespace WebSite
             SqlDataReader myr = wDAL.ReturnReader("indexIntroduction", "config", "",0);
             myr.Read();
             Lit.Text = myr["indexIntroduction"].ToString();
+            myr.Close();
 
             DataTable DT = wDAL.ReturnDT("ID,title,path", "picture", "",4);
             RepNews.DataSource = DT;

@@ -24,6 +24,7 @@ namespace WebSite
                 {
                     ((TextBox)Ctl).Text = myr["className"].ToString();
                 }
+                myr.Close();
             }
         }
 

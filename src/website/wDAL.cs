@@ -14,28 +14,32 @@ namespace WebSite
     {
         private static  List<SqlConnection> ListCon = null;//定义联结数据列表
         private static bool haveList = false;
+        private static object LockCon = new object();//并发请求同步访问连接列表
 
         public static SqlConnection CreateCon()//封装连结
         {
-            if (ListCon != null && ListCon.Count > 0)
+            lock (LockCon)
             {
-                //如果Stutus没有为空值，则判断列表哪里有开闲的连接
-                foreach (SqlConnection myCon in ListCon)
+                if (ListCon != null && ListCon.Count > 0)
                 {
-                    if (myCon.State == System.Data.ConnectionState.Closed)//如果列表中有连接
+                    //如果Stutus没有为空值，则判断列表哪里有开闲的连接
+                    foreach (SqlConnection myCon in ListCon)
                     {
-                        myCon.Open();
-                        return myCon;
+                        if (myCon.State == System.Data.ConnectionState.Closed)//如果列表中有连接
+                        {
+                            myCon.Open();
+                            return myCon;
+                        }
                     }
                 }
+                if (!haveList)
+                {
+                    ListCon = new List<SqlConnection>();
+                    haveList = true;
+                }
+                ListCon.Add(wwwDAL.createDB());
+                return ListCon[ListCon.Count - 1];
             }
-            if (!haveList)
-            {
-                ListCon = new List<SqlConnection>();
-                haveList = true;
-            }
-            ListCon.Add(wwwDAL.createDB());
-            return ListCon[ListCon.Count - 1];
         }
 
         public static void CloseAllCon()//关闭所有连接
@@ -57,6 +61,7 @@ namespace WebSite
                 mystr = string.Format("select {0} from {1} where {2}", myField, myTable, where);
             SqlCommand myCmd = wwwDAL.CreateSelCmd(mystr, mycon);//用作查询的链接开着
             myi = wwwDAL.ReturnInt(myCmd, 3);
+            mycon.Close();
             return myi;
         }
 
@@ -71,6 +76,7 @@ namespace WebSite
                 mystr = string.Format("select {0} from {1} where {2}", myField, myTable, where);
             SqlCommand myCmd = wwwDAL.CreateSelCmd(mystr, mycon);//用作查询的链接开着
             myi = wwwDAL.ReturnStr(myCmd);
+            mycon.Close();
             return myi;
         }
 
@@ -85,6 +91,7 @@ namespace WebSite
                 mystr = string.Format("select {0} from {1} where {2}", myField, myTable, where);
             SqlCommand myCmd = wwwDAL.CreateSelCmd(mystr, mycon);//用作查询的链接开着
             myi = wwwDAL.ReturnDBL(myCmd);
+            mycon.Close();
             return myi;
         }
 
@@ -143,8 +150,14 @@ namespace WebSite
             SqlConnection mycon = CreateCon();
             SqlCommand myCmd = new SqlCommand(SQL, mycon);
             myCmd.Parameters.AddRange(parms);
-            myCmd.ExecuteNonQuery();
-            mycon.Close();
+            try
+            {
+                myCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                mycon.Close();
+            }
         }
     }
 }

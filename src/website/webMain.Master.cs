@@ -46,6 +46,7 @@ namespace WebSite
               LabMail.Text= redr["CompanyEmail"].ToString();  
               LabFax.Text= redr["CompanyFax"].ToString();                              
             }
+            redr.Close();
         }
     }
 }

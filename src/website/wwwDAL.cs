@@ -46,8 +46,14 @@ namespace WebSite
         public static void ExeCmd(string cmdTxt,SqlConnection con)//创建Command对象，执行insert，update，delete等命令
         {
             SqlCommand sqlCmd = new SqlCommand(cmdTxt, con);
-            sqlCmd.ExecuteNonQuery();//执行
-            con.Close();//关闭连结
+            try
+            {
+                sqlCmd.ExecuteNonQuery();//执行
+            }
+            finally
+            {
+                con.Close();//关闭连结
+            }
         }
         public static long ReturnInt(SqlCommand Tcmd,int select)//执行Select命令，返回int对象
         {
@@ -78,8 +84,14 @@ namespace WebSite
         {
             SqlDataAdapter mysda = new SqlDataAdapter(Tcmd);
             DataSet myds = new DataSet("table");
-            mysda.Fill(myds);
-            con.Close();
+            try
+            {
+                mysda.Fill(myds);
+            }
+            finally
+            {
+                con.Close();
+            }
             return myds;
         }
 
@@ -87,8 +99,14 @@ namespace WebSite
         {
             SqlDataAdapter mysda = new SqlDataAdapter(Tcmd);
             DataTable myds = new DataTable();
-            mysda.Fill(myds);
-            cons.Close();
+            try
+            {
+                mysda.Fill(myds);
+            }
+            finally
+            {
+                cons.Close();
+            }
             return myds;
         }
     }
