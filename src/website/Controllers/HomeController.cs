@@ -94,16 +94,16 @@ namespace website.Controllers
                 ViewBag.Publisher = d.Publishers.ToList();
                 ViewBag.Authors = d.Authors.ToList();
 
-                List<Catagory> Crazy = new List<Catagory>();
+                List<Catagory> categories = new List<Catagory>();
                
                 // The categories from the repository are the view model, and the publishers go to
                 // ViewBag.Pub.
-                Crazy = inter.home();
+                categories = inter.home();
 
                 List<Publisher> pub = inter.home1();
 
                 ViewBag.Pub = pub;
-                return View(Crazy);
+                return View(categories);
             }
             catch (Exception)
             {
