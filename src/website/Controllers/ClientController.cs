@@ -94,7 +94,6 @@ namespace website.Controllers
             string userName = Request["Name"];
 
             Database1Entities signin = new Database1Entities();
-            var use = signin.Customers.ToList();
 
             List<Customer> g = signin.Customers.Where(x => x.Name == userName).ToList();
 
