@@ -19,14 +19,14 @@ namespace EADProject.Controllers
         public ActionResult Add_to_cart()
         {
 
-            var consstr = new FastFoodDataBaseEntities();
+            var db = new FastFoodDataBaseEntities();
 
             object id = Session["uid"];
             if (id == null)
                 return RedirectToAction("Login", "User");
             int customerid = (int)id; ;
 
-            var query = consstr.Orders.Where(j => j.UserId == customerid);
+            var query = db.Orders.Where(j => j.UserId == customerid);
 
             ViewBag.X = query;
 
@@ -66,13 +66,13 @@ namespace EADProject.Controllers
 
         public ActionResult viewcustomerorders()
         {
-            var consstr = new FastFoodDataBaseEntities();
+            var db = new FastFoodDataBaseEntities();
 
             if (Session["uid"] == null)
                 return RedirectToAction("Login", "User");
             int customerid = (int)Session["uid"];
 
-            var query = consstr.Orders.Where(j => j.UserId == customerid);
+            var query = db.Orders.Where(j => j.UserId == customerid);
 
             ViewBag.X = query;
 

@@ -26,11 +26,11 @@ namespace Website.Controllers
         {
             bool flag = false;
 
-            FastFoodDataBaseEntities ne = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
             List<User> ls;
 
-            ls = ne.Users.ToList();
-            ne.Dispose();
+            ls = db.Users.ToList();
+            db.Dispose();
 
             foreach (User e in ls)
             {

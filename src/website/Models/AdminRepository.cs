@@ -12,35 +12,35 @@ namespace Website.Models
 
         public List<User> ViewUser()
         {
-            FastFoodDataBaseEntities obj = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
             List<User> ls;
 
-            ls = obj.Users.Select(x => x).ToList();
+            ls = db.Users.Select(x => x).ToList();
 
             return ls;
         }
 
         public void DeleteUser(int id, User u)
         {
-            FastFoodDataBaseEntities obj = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
-            User get = obj.Users.Find(id);
+            User get = db.Users.Find(id);
 
             if (get != null)
-                obj.Users.Remove(get);
+                db.Users.Remove(get);
 
 
 
-            obj.SaveChanges();
+            db.SaveChanges();
         }
 
         public void UpdateUser(User u, int id)
         {
-            FastFoodDataBaseEntities obj = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
 
-            var user = obj.Users.Find(id);
+            var user = db.Users.Find(id);
             if (user == null)
                 return;
 
@@ -50,7 +50,7 @@ namespace Website.Models
             user.Email = u.Email;
             user.Address = u.Address;
 
-            obj.SaveChanges();
+            db.SaveChanges();
 
         }
 
@@ -101,10 +101,10 @@ namespace Website.Models
         {
             Boolean flag = false;
 
-            FastFoodDataBaseEntities ne = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
             List<Admin> ls;
 
-            ls = ne.Admins.Select(x => x).ToList();
+            ls = db.Admins.Select(x => x).ToList();
 
             foreach (Admin e in ls)
             {

@@ -30,10 +30,10 @@ namespace Website.Models
         //Insert into table
         public void Register(User u)
         {
-            FastFoodDataBaseEntities ne = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
-            ne.Users.Add(u);
-            ne.SaveChanges();
+            db.Users.Add(u);
+            db.SaveChanges();
 
         }
 
