@@ -40,13 +40,13 @@ namespace EADProject.Controllers
         {
             FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
-            var categoryget = db.Orders;
-            var cetegory = categoryget.Find(id);
+            var orders = db.Orders;
+            var order = orders.Find(id);
 
             //only a dish in the logged-in customer's own cart
-            if (cetegory != null && cetegory.UserId.Equals(Session["uid"]))
+            if (order != null && order.UserId.Equals(Session["uid"]))
             {
-                categoryget.Remove(cetegory);
+                orders.Remove(order);
                 db.SaveChanges();
             }
 

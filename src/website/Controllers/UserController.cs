@@ -59,12 +59,12 @@ namespace Website.Controllers
                 
             }
 
-            int flag =irepository.Login(email, password);
+            int userId =irepository.Login(email, password);
 
-            if (flag > 0)
+            if (userId > 0)
             {
                
-                Session.Add("uid", flag);
+                Session.Add("uid", userId);
                 return RedirectToAction("Index", "Home");
             }
 

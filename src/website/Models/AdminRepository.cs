@@ -25,10 +25,10 @@ namespace Website.Models
         {
             FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
-            User get = db.Users.Find(id);
+            User user = db.Users.Find(id);
 
-            if (get != null)
-                db.Users.Remove(get);
+            if (user != null)
+                db.Users.Remove(user);
 
 
 
@@ -72,9 +72,9 @@ namespace Website.Models
             FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
 
-            var category = db.Products.Find(id);
-            if (category != null)
-                db.Products.Remove(category);
+            var product = db.Products.Find(id);
+            if (product != null)
+                db.Products.Remove(product);
             db.SaveChanges();
         }
 
@@ -84,13 +84,13 @@ namespace Website.Models
         {
 
             FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
-            var get11 = db.Products.Find(id);
-            if (get11 == null)
+            var product = db.Products.Find(id);
+            if (product == null)
                 return;
-            get11.Name = o.Name;
-            get11.Path = o.Path;
-            get11.Price = o.Price;
-            get11.Category = o.Category;
+            product.Name = o.Name;
+            product.Path = o.Path;
+            product.Price = o.Price;
+            product.Category = o.Category;
             db.SaveChanges();
 
         }
