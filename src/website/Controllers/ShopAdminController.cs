@@ -9,10 +9,10 @@ namespace Website.Controllers
     {
 
         private IAdmin irepository;
-        public AdminController(IAdmin i)
+        public AdminController(IAdmin repository)
         {
 
-            irepository = i;
+            irepository = repository;
         }
 
         //every admin page but the login needs an admin login (Session "admin")

@@ -13,9 +13,9 @@ namespace Website.Controllers
     {
 
         private IUser irepository;
-        public UserController(IUser i)
+        public UserController(IUser repository)
         {
-            irepository = i;
+            irepository = repository;
         }
         public ActionResult Login()
         {
