@@ -28,7 +28,7 @@ namespace EADProject.Controllers
 
             var query = db.Orders.Where(j => j.UserId == customerid);
 
-            ViewBag.X = query;
+            ViewBag.Orders = query;
 
 
             return View(query);
@@ -74,7 +74,7 @@ namespace EADProject.Controllers
 
             var query = db.Orders.Where(j => j.UserId == customerid);
 
-            ViewBag.X = query;
+            ViewBag.Orders = query;
 
             return View();
         }
