@@ -34,8 +34,7 @@ namespace Website.Controllers
 
             foreach (User e in ls)
             {
-                String eml = e.Email;
-                if (eml.Equals(email))
+                if (e.Email.Equals(email))
                 {
                     flag = true;
                     break;
