@@ -24,7 +24,7 @@ namespace EADProject.Controllers
             object id = Session["uid"];
             if (id == null)
                 return RedirectToAction("Login", "User");
-            int customerid = (int)id; ;
+            int customerid = (int)id;
 
             var query = db.Orders.Where(j => j.UserId == customerid);
 
