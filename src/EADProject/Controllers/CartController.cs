@@ -19,16 +19,16 @@ namespace EADProject.Controllers
         public ActionResult Add_to_cart()
         {
 
-            var consstr = new FastFoodDataBaseEntities();
+            var db = new FastFoodDataBaseEntities();
 
             object id = Session["uid"];
             if (id == null)
                 return RedirectToAction("Login", "User");
-            int customerid = (int)id; ;
+            int customerid = (int)id;
 
-            var query = consstr.Orders.Where(j => j.UserId == customerid);
+            var query = db.Orders.Where(j => j.UserId == customerid);
 
-            ViewBag.X = query;
+            ViewBag.Orders = query;
 
 
             return View(query);
@@ -40,13 +40,13 @@ namespace EADProject.Controllers
         {
             FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
 
-            var categoryget = db.Orders;
-            var cetegory = categoryget.Find(id);
+            var orders = db.Orders;
+            var order = orders.Find(id);
 
             //only a dish in the logged-in customer's own cart
-            if (cetegory != null && cetegory.UserId.Equals(Session["uid"]))
+            if (order != null && order.UserId.Equals(Session["uid"]))
             {
-                categoryget.Remove(cetegory);
+                orders.Remove(order);
                 db.SaveChanges();
             }
 
@@ -66,15 +66,15 @@ namespace EADProject.Controllers
 
         public ActionResult viewcustomerorders()
         {
-            var consstr = new FastFoodDataBaseEntities();
+            var db = new FastFoodDataBaseEntities();
 
             if (Session["uid"] == null)
                 return RedirectToAction("Login", "User");
             int customerid = (int)Session["uid"];
 
-            var query = consstr.Orders.Where(j => j.UserId == customerid);
+            var query = db.Orders.Where(j => j.UserId == customerid);
 
-            ViewBag.X = query;
+            ViewBag.Orders = query;
 
             return View();
         }

@@ -13,9 +13,9 @@ namespace Website.Controllers
     {
 
         private IUser irepository;
-        public UserController(IUser i)
+        public UserController(IUser repository)
         {
-            irepository = i;
+            irepository = repository;
         }
         public ActionResult Login()
         {
@@ -26,16 +26,15 @@ namespace Website.Controllers
         {
             bool flag = false;
 
-            FastFoodDataBaseEntities ne = new FastFoodDataBaseEntities();
+            FastFoodDataBaseEntities db = new FastFoodDataBaseEntities();
             List<User> ls;
 
-            ls = ne.Users.ToList();
-            ne.Dispose();
+            ls = db.Users.ToList();
+            db.Dispose();
 
             foreach (User e in ls)
             {
-                String eml = e.Email;
-                if (eml.Equals(email))
+                if (e.Email.Equals(email))
                 {
                     flag = true;
                     break;
@@ -59,12 +58,12 @@ namespace Website.Controllers
                 
             }
 
-            int flag =irepository.Login(email, password);
+            int userId =irepository.Login(email, password);
 
-            if (flag > 0)
+            if (userId > 0)
             {
                
-                Session.Add("uid", flag);
+                Session.Add("uid", userId);
                 return RedirectToAction("Index", "Home");
             }
 
