@@ -553,7 +553,7 @@ namespace Website.MonitorDataService
             {
                 // Each device adds its own semicolon-terminated statement. The whole batch goes to
                 // GetDataSet in a single call.
-                int id = Convert.ToInt32(row["deviceaddress"]);
+                int deviceAddress = Convert.ToInt32(row["deviceaddress"]);
                 //Query here. 
                 dateQuery = dateQuery + " SELECT  " + watts + " as kwh,  strftime('%Y-%m-%d',date) as days ";
                                dateQuery = dateQuery + " FROM monitordata_hourly  WHERE date(date) BETWEEN  ";
@@ -561,7 +561,7 @@ namespace Website.MonitorDataService
                                // a non-leap year. BETWEEN is inclusive, so the whole month is
                                // covered. monthHelper supplies the two-digit month SQLite needs.
                                dateQuery = dateQuery + " date('" + year + "-" + monthHelper  + "-01') AND  date('" + year +"-" + monthHelper  + "-" + days + "')";
-                               dateQuery = dateQuery + " AND deviceaddress = " + id;
+                               dateQuery = dateQuery + " AND deviceaddress = " + deviceAddress;
                                dateQuery = dateQuery + " GROUP BY days ORDER BY days ASC;";
             }
 
@@ -638,10 +638,10 @@ namespace Website.MonitorDataService
             // This throws if the application has no rows. Only the first device is used.
             DataRow dr = dt.Rows[0];
 
-            int id = Convert.ToInt32(dr["deviceaddress"]);
+            int deviceAddress = Convert.ToInt32(dr["deviceaddress"]);
 
             // The most recent reading is taken as the one with the highest id.
-            string query = "SELECT ch1watt FROM monitordata_minute Where deviceaddress = " + id + " ORDER BY id DESC LIMIT 1";
+            string query = "SELECT ch1watt FROM monitordata_minute Where deviceaddress = " + deviceAddress + " ORDER BY id DESC LIMIT 1";
             DataTable resultsTable = helpers.GetDataTable(query);
 
             // This throws if the device has no minute readings.
@@ -680,15 +680,15 @@ namespace Website.MonitorDataService
 
             // The service file name is cut off to get its folder. For example,
             // ".../Website/MonitorDataService.asmx" becomes ".../Website/".
-            String txt1 = currentURL.AbsoluteUri.Remove(pos);
+            String folderUrl = currentURL.AbsoluteUri.Remove(pos);
 
             //Build URL
-            String host = txt1 + "chart.ashx?ID=" + guid;
+            String imageUrl = folderUrl + "chart.ashx?ID=" + guid;
             //Cache image
             HttpRuntime.Cache.Add(guid, imageBytes, null, DateTime.Now.AddMinutes(2), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
 
             //return URL
-            return host;
+            return imageUrl;
         }
 
         /// <summary>

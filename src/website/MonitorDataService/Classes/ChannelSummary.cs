@@ -80,13 +80,13 @@ namespace Website.MonitorDataService.Classes
 
             double kwhCost1 = Convert.ToDouble(appSettings["kwhcost1"]);
 
-            DataRow alias = h.GetApplicationInfo(applicationID, deviceAddress);
+            DataRow applicationInfo = h.GetApplicationInfo(applicationID, deviceAddress);
 
 
             // channel image
 
-            this.ImageFileName = alias[channel.Name + "image"].ToString();
-            this.ChannelDescription = alias[channel.Name + "desc"].ToString();
+            this.ImageFileName = applicationInfo[channel.Name + "image"].ToString();
+            this.ChannelDescription = applicationInfo[channel.Name + "desc"].ToString();
 
             string noImageFoundPath = "";
                 noImageFoundPath = System.IO.Path.Combine(h.GetDatabasePath(), "noimagefound.gif");
@@ -212,8 +212,8 @@ namespace Website.MonitorDataService.Classes
                 double totalLast7Days = 0;
                 foreach (DataRow dr in results)
                 {
-                   double ch1 = Convert.ToDouble(dr[kwh]);
-                    totalLast7Days += ch1;
+                   double channelKwh = Convert.ToDouble(dr[kwh]);
+                    totalLast7Days += channelKwh;
                 }
 
                 EnergyPast7Days = Math.Round(totalLast7Days, 2);
@@ -224,9 +224,9 @@ namespace Website.MonitorDataService.Classes
 
             // usage previous 30 days
 
-            DateTime day90 = now.Subtract(new TimeSpan(60,0,0,0));
+            DateTime day60 = now.Subtract(new TimeSpan(60,0,0,0));
             DateTime day30 = now.Subtract(new TimeSpan(30,0,0,0));
-            string day90forsearch = String.Format("{0:yyyy-MM-dd}", day90);
+            string day60forsearch = String.Format("{0:yyyy-MM-dd}", day60);
             string day30forsearch = String.Format("{0:yyyy-MM-dd}", day30);
 
 
@@ -236,7 +236,7 @@ namespace Website.MonitorDataService.Classes
             sql += " SELECT date(date) as date, sum(ch1kwh) as ch1kwh, sum(" + kwh + ") as " + kwh;
             sql += " FROM monitordata_hourly";
             sql += " WHERE deviceaddress = " + deviceAddress;
-            sql += " AND date(date) >= date('" + day90forsearch + "')";
+            sql += " AND date(date) >= date('" + day60forsearch + "')";
             sql += " AND date(date) <= date('" + day30forsearch + "')";
             sql += " GROUP BY date( date)";
           

@@ -56,14 +56,14 @@ namespace Website.MonitorDataService.Classes
             // need to make sure the database column called totalpanelcolumn 
             // is there.  this was added following rollout, so may not be in 
 
-            DataTable empty = new DataTable();
+            DataTable primaryDevice = new DataTable();
             channel = "ch1kwh";
 
             bool success = dt.Columns.Contains("totalpanelchannel");
             if (!success)
             {
                 sql = "SELECT * FROM applicationinfo WHERE applicationid = @applicationid AND isprimarydevice = 'TRUE'";
-                empty = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@applicationid", applicationID));
+                primaryDevice = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@applicationid", applicationID));
             }
             else
             {
@@ -76,10 +76,10 @@ namespace Website.MonitorDataService.Classes
                     if (totalPanelChannel.Length < 2)  // e.g. CH1 or CH2
                     {
                         sql = "SELECT * FROM applicationinfo LIMIT 1";
-                        empty = this.GetDataTable(sql, "PrimaryDevice");
-                        if (empty.Rows.Count == 1)
+                        primaryDevice = this.GetDataTable(sql, "PrimaryDevice");
+                        if (primaryDevice.Rows.Count == 1)
                         {
-                            return empty.Rows[0];
+                            return primaryDevice.Rows[0];
                         }
                         continue;
                     }
@@ -112,20 +112,20 @@ namespace Website.MonitorDataService.Classes
                             break;
                     }
                      sql = "SELECT * FROM applicationinfo WHERE deviceaddress = @deviceaddress";
-                     empty = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@deviceaddress", d));
+                     primaryDevice = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@deviceaddress", d));
 
                 }
 
 
             }
         
-            if (empty.Rows.Count == 0)
+            if (primaryDevice.Rows.Count == 0)
                 {
                     return null;
                 }
 
 
-            return empty.Rows[0];
+            return primaryDevice.Rows[0];
 
           
         }
@@ -282,13 +282,13 @@ namespace Website.MonitorDataService.Classes
 
         public string NumberToString(int num)
         {
-            string dummy;
-            dummy = "" + num.ToString();
+            string text;
+            text = "" + num.ToString();
             if (num < 10)
             {
-                dummy = "0" + num;
+                text = "0" + num;
             }
-            return dummy;
+            return text;
         }
         public DataTable ConvertColumnToDateTime(DataTable dt, string columnName)
         {

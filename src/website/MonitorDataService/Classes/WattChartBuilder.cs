@@ -60,12 +60,12 @@ namespace Website.MonitorDataService.Classes
 					{
 						DataRow[] drrs = dtApplicationInfo.Select("deviceaddress = " + chartInfo.DeviceAddress);
 
-						foreach(string t in chartInfo.Channels)
+						foreach(string channel in chartInfo.Channels)
 						{
 						
 							// Channel columns are named like "ch1watt", and the matching alias
 							// column swaps "watt" for "alias".
-							string columnAlias = t.Replace("watt","alias"); //"ch1alias"
+							string columnAlias = channel.Replace("watt","alias"); //"ch1alias"
 
 							// This name is built but never assigned. Every series keeps the
 							// default name the chart gives it.
@@ -75,7 +75,7 @@ namespace Website.MonitorDataService.Classes
 							series.LegendText = drrs[0][columnAlias].ToString();
 							// Each point comes from one data row: the x value from "date" and the
 							// y value from the channel column.
-							series.Points.DataBind(dt.Rows, "date", t, "");
+							series.Points.DataBind(dt.Rows, "date", channel, "");
                             series.ChartType = chartDisplayType;
 							series.XValueType = ChartValueType.DateTime;
 

@@ -38,8 +38,8 @@ namespace Website.MonitorDataService.Classes
 
             Helpers helper = new Helpers();
 
-            string applicationName;
-            DataRow drDevice = helper.GetPrimaryDeviceInfo(chartinfos[0].ApplicationID, out applicationName);
+            string channel;
+            DataRow drDevice = helper.GetPrimaryDeviceInfo(chartinfos[0].ApplicationID, out channel);
 
             string deviceAddress = drDevice["deviceaddress"].ToString();
             long deviceAddressNumber;
