@@ -221,8 +221,8 @@ namespace Website.MonitorDataService
                         responseDateString = "%Y-%m-%d %H:%M";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime.AddHours(1)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime.AddHours(1));
                         break;
                     case DateType.Daily:
                         //Response String
@@ -235,8 +235,8 @@ namespace Website.MonitorDataService
                         responseDateString = "%Y-%m-%d %H:00";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd HH}", datetime).ToString() + ":00:00";
-                        endDateString = String.Format("{0:yyyy-MM-dd HH}", datetime.AddDays(1)).ToString() + ":00:00";
+                        dateString = String.Format("{0:yyyy-MM-dd HH}", datetime) + ":00:00";
+                        endDateString = String.Format("{0:yyyy-MM-dd HH}", datetime.AddDays(1)) + ":00:00";
                         break;
                     case DateType.Weekly:
                         //Response String
@@ -248,8 +248,8 @@ namespace Website.MonitorDataService
                         responseDateString = "%Y-%m-%d";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddDays(7)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddDays(7));
                         break;
                     case DateType.Monthly:
                         //Response String
@@ -260,8 +260,8 @@ namespace Website.MonitorDataService
                         responseDateString = "%Y-%m";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddMonths(12)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddMonths(12));
                         break;
                     case DateType.Yearly:
                         //Response String
@@ -272,8 +272,8 @@ namespace Website.MonitorDataService
                         responseDateString = "%Y-01-01 00:00:00";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddYears(6)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddYears(6));
                         break;
                 }
 

@@ -83,7 +83,7 @@ namespace Website.MonitorDataService.Classes
             int days = 30;
             // Spreads the target evenly over a fixed 30-day window, whatever month the start date
             // falls in. For example, 300 kWh gives 10 kWh per day, so the last row holds 300.
-            double kwhPerDay = (double)estimatedKwh / days; ;
+            double kwhPerDay = estimatedKwh / days;
             
             double cumulKwh = 0;
 
@@ -237,7 +237,7 @@ namespace Website.MonitorDataService.Classes
             // Throws if month is outside 1 to 12. The month length sets the daily share. For
             // example, 310 kWh in a 31-day month gives 10 kWh per day.
             int days = DateTime.DaysInMonth(year, month);
-            double kwhPerDay = (double)estimatedKwh / days; ;
+            double kwhPerDay = estimatedKwh / days;
             
 			double cumulKwh = 0;
 			for(int i = 1; i < days  +1 ; i ++)
@@ -247,7 +247,7 @@ namespace Website.MonitorDataService.Classes
                 // Keys are built as year-month-day text. The helper's padding must give the same
                 // format as the "days" column in the source tables, or no rows will match.
                 dataRowEstimate["days"] = year + "-" + helpers.NumberToString(month) + "-" + helpers.NumberToString(i);
-                dataRowEstimate["kwh"] = (double)cumulKwh;
+                dataRowEstimate["kwh"] = cumulKwh;
 				estiamteTable.Rows.Add(dataRowEstimate);
 			}
 

@@ -39,8 +39,8 @@ namespace Website.MonitorDataService.Classes
         public KWHChartResult GetChart()
         {
             // Chart specific setup
-            this.chart.Width = (Unit)this.width;
-            this.chart.Height = (Unit)this.height;
+            this.chart.Width = this.width;
+            this.chart.Height = this.height;
 
             // Get general information
             MonitorDataReteiever mr = new MonitorDataReteiever();
