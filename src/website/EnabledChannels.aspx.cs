@@ -76,9 +76,7 @@ namespace Website
             // set them as disabled
 
             // first the current disabled liet from the database
-            SetupProperties prop = new SetupProperties();
             SetupProperties setup = new SetupProperties().Get();
-            prop = setup;
 
             // loop through each item in hte chckbox list
             // if the item is unchecked, then it is disabled, so add to the list

@@ -196,7 +196,6 @@ namespace Website.MonitorDataService
         private KWHResults getKWHResults(DateTime datetime, DateType dateType, ChartInfo[] chartInfos, 
             int chartWidth, int chartHeight, bool isStacked)
         {
-            string groupBy = string.Empty;
             //Final data table, which will be sent to the client side
             DataSet ds = new DataSet("FinalResults");
             string dateString = string.Empty;
@@ -214,8 +213,6 @@ namespace Website.MonitorDataService
                         //Response String
                         responseDateFormatString = "T";
 
-                        groupBy = "minute";
-
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m-%d %H:%M";
                         responseDateString = "%Y-%m-%d %H:%M";
@@ -228,8 +225,6 @@ namespace Website.MonitorDataService
                         //Response String
                         responseDateFormatString = "T";
 
-                        groupBy = "hour";
-
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m-%d %H:00";
                         responseDateString = "%Y-%m-%d %H:00";
@@ -241,7 +236,6 @@ namespace Website.MonitorDataService
                     case DateType.Weekly:
                         //Response String
                         responseDateFormatString = "MMM dd";
-                        groupBy = "day";
 
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m-%d";
@@ -254,7 +248,6 @@ namespace Website.MonitorDataService
                     case DateType.Monthly:
                         //Response String
                         responseDateFormatString = "MMMM";
-                        groupBy = "month";
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m";
                         responseDateString = "%Y-%m";
@@ -266,7 +259,6 @@ namespace Website.MonitorDataService
                     case DateType.Yearly:
                         //Response String
                         responseDateFormatString = "yyyy";
-                        groupBy = "year";
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-01-01 00:00:00";
                         responseDateString = "%Y-01-01 00:00:00";
@@ -280,7 +272,6 @@ namespace Website.MonitorDataService
                 //Generate the query statement
                 string query = string.Empty;
                 query += "SELECT ";
-                int cols = 0;
                 foreach (String channel in ci.Channels)
                 {
                     if (dateType == DateType.Hourly)
@@ -293,7 +284,6 @@ namespace Website.MonitorDataService
                     {
                         query = query + "sum(" + SqlColumn(channel) + ")" + " as " + SqlColumn(channel) + ", ";
                     }
-                    cols++;
                 }
 
                 query = query + " " +
@@ -368,7 +358,6 @@ namespace Website.MonitorDataService
             //Generate the query statement
             string query = string.Empty;
             query += "SELECT ";
-            int cols = 0;
             foreach (String channel in chartInfo.Channels)
             {
                 if (dateFormatString == "minute")
@@ -379,7 +368,6 @@ namespace Website.MonitorDataService
                 {
                     query = query + "sum(" + SqlColumn(channel) + ")" + " as " + SqlColumn(channel) + ", ";
                 }
-                cols++;
             }
 
             query = query + " " +

@@ -136,7 +136,6 @@ namespace Website.MonitorDataService.Classes
             object channelAverage = data.Compute(channelColumn, "");
             double channelAverageDailyEnergy = channelAverage == DBNull.Value ? 0 : Convert.ToDouble(channelAverage);
 
-            string todayForSearch = String.Format("{0:yyyy-MM-dd}", now);
             var rows = new List<DataRow>();
 
 
@@ -146,7 +145,7 @@ namespace Website.MonitorDataService.Classes
             foreach (DataRow dr in data.Rows)
             {
                 string date = dr["date"].ToString();
-                if (date == todayForSearch)
+                if (date == today)
                 {
                     rows.Add(dr);
                 }

@@ -48,7 +48,6 @@ namespace Website.MonitorDataService.Classes
 
             DataRow[] channelAliasRows;
             var channelColumn = string.Empty;
-            var channelSeriesName = string.Empty;
             Series serie;
 
             foreach (DataTable dt in dataSet.Tables)
@@ -66,7 +65,6 @@ namespace Website.MonitorDataService.Classes
                             // Channel columns follow a naming pattern, so "ch1kwh" becomes
                             // "ch1alias" to find the alias column for the same channel.
                             channelColumn = chName.Replace("kwh", "alias");
-                            channelSeriesName = channelAliasRows[0][channelColumn].ToString() + "_" + info.DeviceAddress;
 
                             serie = new Series();
                             serie.LegendText = channelAliasRows[0][channelColumn].ToString();

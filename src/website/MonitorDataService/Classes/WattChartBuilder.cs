@@ -67,10 +67,6 @@ namespace Website.MonitorDataService.Classes
 							// column swaps "watt" for "alias".
 							string columnAlias = channel.Replace("watt","alias"); //"ch1alias"
 
-							// This name is built but never assigned. Every series keeps the
-							// default name the chart gives it.
-							string seriseName = drrs[0][columnAlias].ToString() + "_" + chartInfo.DeviceAddress;
-
 							Series series = new Series();
 							series.LegendText = drrs[0][columnAlias].ToString();
 							// Each point comes from one data row: the x value from "date" and the
@@ -84,9 +80,8 @@ namespace Website.MonitorDataService.Classes
 							{
 								chart.Series.Add(series);				
 							}
-							catch(Exception ex)
+							catch(Exception)
 							{
-								string sofara = ex.Message;
 								throw;
 							}
 
