@@ -84,7 +84,7 @@ namespace Website.MonitorDataService.Classes
                         continue;
                     }
 
-                    string d = totalPanelChannel.Substring(0, totalPanelChannel.Length - 1); // get the device address
+                    string deviceAddress = totalPanelChannel.Substring(0, totalPanelChannel.Length - 1); // get the device address
                     channel = totalPanelChannel.Substring(totalPanelChannel.Length - 1, 1);  // get the channel
 
                     switch (channel)
@@ -112,7 +112,7 @@ namespace Website.MonitorDataService.Classes
                             break;
                     }
                      sql = "SELECT * FROM applicationinfo WHERE deviceaddress = @deviceaddress";
-                     primaryDevice = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@deviceaddress", d));
+                     primaryDevice = this.GetDataTable(sql, "PrimaryDevice", new SQLiteParameter("@deviceaddress", deviceAddress));
 
                 }
 

@@ -21,7 +21,7 @@ namespace Website.MonitorDataService.Classes
             
             // get the application settings
 
-            DataRow da = h.GetApplicationInfo(ApplicationID, DeviceAddress);
+            DataRow applicationInfo = h.GetApplicationInfo(ApplicationID, DeviceAddress);
 
 
             // create the data table
@@ -49,7 +49,7 @@ namespace Website.MonitorDataService.Classes
                     odr["KWH"] = dr[chan + "kwh"].ToString();
 
                     // channel alias
-                    string channelAlias = da[chan + "alias"].ToString();
+                    string channelAlias = applicationInfo[chan + "alias"].ToString();
                     channelAlias = channelAlias.Replace(",", " : ");
                     odr["Channel Name"] = channelAlias;
 

@@ -58,7 +58,7 @@ namespace Website.MonitorDataService.Classes
 					// address text.
 					if(dt.TableName.ToString() == chartInfo.DeviceAddress.ToString())
 					{
-						DataRow[] drrs = dtApplicationInfo.Select("deviceaddress = " + chartInfo.DeviceAddress);
+						DataRow[] channelAliasRows = dtApplicationInfo.Select("deviceaddress = " + chartInfo.DeviceAddress);
 
 						foreach(string channel in chartInfo.Channels)
 						{
@@ -68,7 +68,7 @@ namespace Website.MonitorDataService.Classes
 							string columnAlias = channel.Replace("watt","alias"); //"ch1alias"
 
 							Series series = new Series();
-							series.LegendText = drrs[0][columnAlias].ToString();
+							series.LegendText = channelAliasRows[0][columnAlias].ToString();
 							// Each point comes from one data row: the x value from "date" and the
 							// y value from the channel column.
 							series.Points.DataBind(dt.Rows, "date", channel, "");
