@@ -23,7 +23,7 @@ namespace Website.MonitorDataService
     [System.ComponentModel.ToolboxItem(false)]
     public class MonitorDataReteiever : System.Web.Services.WebService
     {
-        #region Constructor and Destroych
+        #region Constructor and Destructor
         /// <summary>
         /// There is one Helpers per service instance. Its connection is closed only in the Disposed
         /// handler below.
