@@ -110,9 +110,8 @@ namespace Website.MonitorDataService.Classes
                 // and overwrite it instead of adding a second row.
                 formattedTable1.PrimaryKey = new DataColumn[] { formattedTable1.Columns["date"] };
 
-                DataTable formattedTable2 = dataTable;
                 // Setting a key on the source table throws if two of its rows share a date.
-                formattedTable2.PrimaryKey = new DataColumn[] { dataTable.Columns["date"] };
+                dataTable.PrimaryKey = new DataColumn[] { dataTable.Columns["date"] };
 
 
                 switch (dateType)
@@ -184,7 +183,7 @@ namespace Website.MonitorDataService.Classes
                 }
 
                 //Load with old dataset
-                foreach (DataRow row in formattedTable2.Rows)
+                foreach (DataRow row in dataTable.Rows)
                 {
                     // A source row whose date matches a placeholder replaces it. Any other row is
                     // appended. Placeholders left unmatched keep DBNull in every data column.
