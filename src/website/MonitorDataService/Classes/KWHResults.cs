@@ -121,10 +121,10 @@ namespace Website.MonitorDataService.Classes
 
                         // The end is excluded: a one-hour span gives 60 rows, from start through
                         // start plus 59 minutes.
-                        for (int day = 0; day < totalTime.TotalMinutes; day++)
+                        for (int minute = 0; minute < totalTime.TotalMinutes; minute++)
                         {
                             DataRow dr1 = formattedTable1.NewRow();
-                            dr1["date"] = startDate.AddMinutes(day);
+                            dr1["date"] = startDate.AddMinutes(minute);
 
                             formattedTable1.Rows.Add(dr1);
                         }
@@ -132,10 +132,10 @@ namespace Website.MonitorDataService.Classes
                         break;
                     case DateType.Daily: //hours
 
-                        for (int day = 0; day < totalTime.TotalHours; day++)
+                        for (int hour = 0; hour < totalTime.TotalHours; hour++)
                         {
                             DataRow dr1 = formattedTable1.NewRow();
-                            dr1["date"] = startDate.AddHours(day);
+                            dr1["date"] = startDate.AddHours(hour);
 
                             formattedTable1.Rows.Add(dr1);
                         }
@@ -156,10 +156,10 @@ namespace Website.MonitorDataService.Classes
 
                         // The month view always gets 12 placeholders, whatever the span between
                         // start and end.
-                        for (int day = 0; day < 12; day++)
+                        for (int month = 0; month < 12; month++)
                         {
                             DataRow dr1 = formattedTable1.NewRow();
-                            dr1["date"] = startDate.AddMonths(day);
+                            dr1["date"] = startDate.AddMonths(month);
 
                             formattedTable1.Rows.Add(dr1);
                         }
@@ -171,10 +171,10 @@ namespace Website.MonitorDataService.Classes
                         // 2015 give 6 rows.
                         int totalYears = endDate.Year - startDate.Year;
 
-                        for (int day = 0; day < totalYears; day++)
+                        for (int year = 0; year < totalYears; year++)
                         {
                             DataRow dr1 = formattedTable1.NewRow();
-                            dr1["date"] = startDate.AddYears(day);
+                            dr1["date"] = startDate.AddYears(year);
 
                             formattedTable1.Rows.Add(dr1);
                         }
