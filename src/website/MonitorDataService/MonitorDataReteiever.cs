@@ -23,7 +23,7 @@ namespace Website.MonitorDataService
     [System.ComponentModel.ToolboxItem(false)]
     public class MonitorDataReteiever : System.Web.Services.WebService
     {
-        #region Constructor and Destroych
+        #region Constructor and Destructor
         /// <summary>
         /// There is one Helpers per service instance. Its connection is closed only in the Disposed
         /// handler below.
@@ -196,7 +196,6 @@ namespace Website.MonitorDataService
         private KWHResults getKWHResults(DateTime datetime, DateType dateType, ChartInfo[] chartInfos, 
             int chartWidth, int chartHeight, bool isStacked)
         {
-            string groupBy = string.Empty;
             //Final data table, which will be sent to the client side
             DataSet ds = new DataSet("FinalResults");
             string dateString = string.Empty;
@@ -214,73 +213,65 @@ namespace Website.MonitorDataService
                         //Response String
                         responseDateFormatString = "T";
 
-                        groupBy = "minute";
-
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m-%d %H:%M";
                         responseDateString = "%Y-%m-%d %H:%M";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime.AddHours(1)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd HH:mm:ss}", datetime.AddHours(1));
                         break;
                     case DateType.Daily:
                         //Response String
                         responseDateFormatString = "T";
-
-                        groupBy = "hour";
 
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m-%d %H:00";
                         responseDateString = "%Y-%m-%d %H:00";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd HH}", datetime).ToString() + ":00:00";
-                        endDateString = String.Format("{0:yyyy-MM-dd HH}", datetime.AddDays(1)).ToString() + ":00:00";
+                        dateString = String.Format("{0:yyyy-MM-dd HH}", datetime) + ":00:00";
+                        endDateString = String.Format("{0:yyyy-MM-dd HH}", datetime.AddDays(1)) + ":00:00";
                         break;
                     case DateType.Weekly:
                         //Response String
                         responseDateFormatString = "MMM dd";
-                        groupBy = "day";
 
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m-%d";
                         responseDateString = "%Y-%m-%d";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddDays(7)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddDays(7));
                         break;
                     case DateType.Monthly:
                         //Response String
                         responseDateFormatString = "MMMM";
-                        groupBy = "month";
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-%m";
                         responseDateString = "%Y-%m";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddMonths(12)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddMonths(12));
                         break;
                     case DateType.Yearly:
                         //Response String
                         responseDateFormatString = "yyyy";
-                        groupBy = "year";
                         //Date Formats (SQLite)
                         dateFormatString = "%Y-01-01 00:00:00";
                         responseDateString = "%Y-01-01 00:00:00";
 
                         //Dates
-                        dateString = String.Format("{0:yyyy-MM-dd}", datetime).ToString();
-                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddYears(6)).ToString();
+                        dateString = String.Format("{0:yyyy-MM-dd}", datetime);
+                        endDateString = String.Format("{0:yyyy-MM-dd}", datetime.AddYears(6));
                         break;
                 }
 
                 //Generate the query statement
                 string query = string.Empty;
                 query += "SELECT ";
-                int cols = 0;
                 foreach (String channel in ci.Channels)
                 {
                     if (dateType == DateType.Hourly)
@@ -293,7 +284,6 @@ namespace Website.MonitorDataService
                     {
                         query = query + "sum(" + SqlColumn(channel) + ")" + " as " + SqlColumn(channel) + ", ";
                     }
-                    cols++;
                 }
 
                 query = query + " " +
@@ -368,7 +358,6 @@ namespace Website.MonitorDataService
             //Generate the query statement
             string query = string.Empty;
             query += "SELECT ";
-            int cols = 0;
             foreach (String channel in chartInfo.Channels)
             {
                 if (dateFormatString == "minute")
@@ -379,7 +368,6 @@ namespace Website.MonitorDataService
                 {
                     query = query + "sum(" + SqlColumn(channel) + ")" + " as " + SqlColumn(channel) + ", ";
                 }
-                cols++;
             }
 
             query = query + " " +
@@ -553,7 +541,7 @@ namespace Website.MonitorDataService
             {
                 // Each device adds its own semicolon-terminated statement. The whole batch goes to
                 // GetDataSet in a single call.
-                int id = Convert.ToInt32(row["deviceaddress"]);
+                int deviceAddress = Convert.ToInt32(row["deviceaddress"]);
                 //Query here. 
                 dateQuery = dateQuery + " SELECT  " + watts + " as kwh,  strftime('%Y-%m-%d',date) as days ";
                                dateQuery = dateQuery + " FROM monitordata_hourly  WHERE date(date) BETWEEN  ";
@@ -561,7 +549,7 @@ namespace Website.MonitorDataService
                                // a non-leap year. BETWEEN is inclusive, so the whole month is
                                // covered. monthHelper supplies the two-digit month SQLite needs.
                                dateQuery = dateQuery + " date('" + year + "-" + monthHelper  + "-01') AND  date('" + year +"-" + monthHelper  + "-" + days + "')";
-                               dateQuery = dateQuery + " AND deviceaddress = " + id;
+                               dateQuery = dateQuery + " AND deviceaddress = " + deviceAddress;
                                dateQuery = dateQuery + " GROUP BY days ORDER BY days ASC;";
             }
 
@@ -638,10 +626,10 @@ namespace Website.MonitorDataService
             // This throws if the application has no rows. Only the first device is used.
             DataRow dr = dt.Rows[0];
 
-            int id = Convert.ToInt32(dr["deviceaddress"]);
+            int deviceAddress = Convert.ToInt32(dr["deviceaddress"]);
 
             // The most recent reading is taken as the one with the highest id.
-            string query = "SELECT ch1watt FROM monitordata_minute Where deviceaddress = " + id + " ORDER BY id DESC LIMIT 1";
+            string query = "SELECT ch1watt FROM monitordata_minute Where deviceaddress = " + deviceAddress + " ORDER BY id DESC LIMIT 1";
             DataTable resultsTable = helpers.GetDataTable(query);
 
             // This throws if the device has no minute readings.
@@ -680,15 +668,15 @@ namespace Website.MonitorDataService
 
             // The service file name is cut off to get its folder. For example,
             // ".../Website/MonitorDataService.asmx" becomes ".../Website/".
-            String txt1 = currentURL.AbsoluteUri.Remove(pos);
+            String folderUrl = currentURL.AbsoluteUri.Remove(pos);
 
             //Build URL
-            String host = txt1 + "chart.ashx?ID=" + guid;
+            String imageUrl = folderUrl + "chart.ashx?ID=" + guid;
             //Cache image
             HttpRuntime.Cache.Add(guid, imageBytes, null, DateTime.Now.AddMinutes(2), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
 
             //return URL
-            return host;
+            return imageUrl;
         }
 
         /// <summary>

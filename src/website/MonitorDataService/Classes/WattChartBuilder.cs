@@ -58,24 +58,20 @@ namespace Website.MonitorDataService.Classes
 					// address text.
 					if(dt.TableName.ToString() == chartInfo.DeviceAddress.ToString())
 					{
-						DataRow[] drrs = dtApplicationInfo.Select("deviceaddress = " + chartInfo.DeviceAddress);
+						DataRow[] channelAliasRows = dtApplicationInfo.Select("deviceaddress = " + chartInfo.DeviceAddress);
 
-						foreach(string t in chartInfo.Channels)
+						foreach(string channel in chartInfo.Channels)
 						{
 						
 							// Channel columns are named like "ch1watt", and the matching alias
 							// column swaps "watt" for "alias".
-							string columnAlias = t.Replace("watt","alias"); //"ch1alias"
-
-							// This name is built but never assigned. Every series keeps the
-							// default name the chart gives it.
-							string seriseName = drrs[0][columnAlias].ToString() + "_" + chartInfo.DeviceAddress;
+							string columnAlias = channel.Replace("watt","alias"); //"ch1alias"
 
 							Series series = new Series();
-							series.LegendText = drrs[0][columnAlias].ToString();
+							series.LegendText = channelAliasRows[0][columnAlias].ToString();
 							// Each point comes from one data row: the x value from "date" and the
 							// y value from the channel column.
-							series.Points.DataBind(dt.Rows, "date", t, "");
+							series.Points.DataBind(dt.Rows, "date", channel, "");
                             series.ChartType = chartDisplayType;
 							series.XValueType = ChartValueType.DateTime;
 
@@ -84,9 +80,8 @@ namespace Website.MonitorDataService.Classes
 							{
 								chart.Series.Add(series);				
 							}
-							catch(Exception ex)
+							catch(Exception)
 							{
-								string sofara = ex.Message;
 								throw;
 							}
 
