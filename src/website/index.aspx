@@ -2,7 +2,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="Master" runat="server">
     <asp:Literal ID="Lit" runat="server"></asp:Literal>
     <div>
-    <asp:Repeater ID="RepNews" runat="server">
+    <asp:Repeater ID="RepPic" runat="server">
         <ItemTemplate><a href='PicDetails.aspx?ID=<%# Eval("ID") %>'><img src='<%# Eval("path") %>' alt='<%# Eval("title") %>' width="160" /></a></ItemTemplate>
     </asp:Repeater>
     </div>

@@ -20,8 +20,8 @@ namespace WebSite
             myr.Close();
 
             DataTable DT = wDAL.ReturnDT("ID,title,path", "picture", "",4);
-            RepNews.DataSource = DT;
-            RepNews.DataBind();
+            RepPic.DataSource = DT;
+            RepPic.DataBind();
         }
     }
 }

@@ -3,6 +3,6 @@ namespace WebSite
     public partial class index
     {
         protected global::System.Web.UI.WebControls.Literal Lit;
-        protected global::System.Web.UI.WebControls.Repeater RepNews;
+        protected global::System.Web.UI.WebControls.Repeater RepPic;
     }
 }

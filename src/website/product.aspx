@@ -1,7 +1,7 @@
 <%@ Page Title="" Language="C#" MasterPageFile="~/webMain.Master" AutoEventWireup="true" CodeBehind="product.aspx.cs" Inherits="WebSite.product" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="Master" runat="server">
     <div>
-    <asp:Repeater ID="RepNews" runat="server">
+    <asp:Repeater ID="RepPic" runat="server">
         <ItemTemplate><a href='PicDetails.aspx?ID=<%# Eval("ID") %>'><img src='<%# Eval("path") %>' alt='<%# Eval("title") %>' width="160" /></a></ItemTemplate>
     </asp:Repeater>
     </div>

@@ -22,8 +22,8 @@ namespace WebSite
                 pd.DataSource = dt.DefaultView;
                 pd.AllowPaging = true;
                 pd.PageSize = 16;
-                RepNews.DataSource = pd;
-                RepNews.DataBind();
+                RepPic.DataSource = pd;
+                RepPic.DataBind();
             
         }
         protected void LinkP_Click(object sender, EventArgs e)
@@ -31,13 +31,13 @@ namespace WebSite
             if (Convert.ToInt16(LabNo.Text) - 2 < 0)
             {
                 pd.CurrentPageIndex = 0;
-                RepNews.DataBind();
+                RepPic.DataBind();
             }
             else
             {
                 LabNo.Text = (Convert.ToInt16(LabNo.Text) - 1).ToString();
                 pd.CurrentPageIndex = Convert.ToInt16(LabNo.Text) - 1;
-                RepNews.DataBind();
+                RepPic.DataBind();
             }
         }
         protected void LinkN_Click(object sender, EventArgs e)
@@ -45,13 +45,13 @@ namespace WebSite
             if (Convert.ToInt16(LabNo.Text) >= pd.PageCount)
             {
                 pd.CurrentPageIndex = pd.PageCount - 1;
-                RepNews.DataBind();
+                RepPic.DataBind();
             }
             else
             {
                 pd.CurrentPageIndex = Convert.ToInt16(LabNo.Text);
                 LabNo.Text = (Convert.ToInt16(LabNo.Text) + 1).ToString();
-                RepNews.DataBind();
+                RepPic.DataBind();
             }
         }
     }

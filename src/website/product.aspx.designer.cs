@@ -12,13 +12,13 @@ namespace WebSite
     public partial class product {
         
         /// <summary>
-        /// RepNews 控件。
+        /// RepPic 控件。
         /// </summary>
         /// <remarks>
         /// 自动生成的字段。
         /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
         /// </remarks>
-        protected global::System.Web.UI.WebControls.Repeater RepNews;
+        protected global::System.Web.UI.WebControls.Repeater RepPic;
         
         /// <summary>
         /// LinkP 控件。
