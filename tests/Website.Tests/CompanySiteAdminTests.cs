@@ -58,7 +58,7 @@ namespace Website.Tests
         [Fact]
         public void CardsArePagedTwoAPageAddedEditedAndDeleted()
         {
-            Post("admin/ManagerCardOP.aspx", ("txtUserName", "Third card"), ("txtPwd", "Third text"), ("Button1", "保存"));
+            Post("admin/ManagerCardOP.aspx", ("txtTitle", "Third card"), ("txtContent", "Third text"), ("Button1", "保存"));
             var first = Get("admin/managerCard.aspx");
             Assert.Contains("<td>诚信单位</td>", first);
             Assert.DoesNotContain("Third card", first);
@@ -72,7 +72,7 @@ namespace Website.Tests
             Assert.Contains("<span id=\"LabNo\">1</span>", back);
             Assert.Contains("<td>诚信单位</td>", Next("admin/managerCard.aspx", back, "LinkP"));
 
-            Post($"admin/ManagerCardOP.aspx?action=edit&id={id}", ("txtUserName", "Third card"), ("txtPwd", "Edited text"), ("Button1", "保存"));
+            Post($"admin/ManagerCardOP.aspx?action=edit&id={id}", ("txtTitle", "Third card"), ("txtContent", "Edited text"), ("Button1", "保存"));
             Assert.Contains("Edited text", Get($"Card.aspx?ID={id}"));
             Get($"admin/managerCard.aspx?action=del&ID={id}");
             Assert.Contains("没有找到文章。", Get($"Card.aspx?ID={id}"));
@@ -106,9 +106,9 @@ namespace Website.Tests
         [Fact]
         public void NewsAreAddedEditedListedAndDeleted()
         {
-            Post("admin/ManagerNewsOP.aspx", ("txtUserName", "Fresh news"), ("txtPwd", "<p>fresh</p>"), ("Button1", "保存"));
+            Post("admin/ManagerNewsOP.aspx", ("txtTitle", "Fresh news"), ("txtContent", "<p>fresh</p>"), ("Button1", "保存"));
             var id = IdOf(Next("admin/ManagerNews.aspx", Get("admin/ManagerNews.aspx"), "LinkN"), "<td>Fresh news", "ManagerNewsOP.aspx?action=edit&amp;id=");
-            Post($"admin/ManagerNewsOP.aspx?action=edit&id={id}", ("txtUserName", "Edited news"), ("txtPwd", "<p>edited</p>"), ("Button1", "保存"));
+            Post($"admin/ManagerNewsOP.aspx?action=edit&id={id}", ("txtTitle", "Edited news"), ("txtContent", "<p>edited</p>"), ("Button1", "保存"));
             var item = Get($"NewsDetails.aspx?ID={id}");
             Assert.Contains("<p>edited</p>", item);
             Assert.Contains($"<a href='NewsDetails.aspx?ID={id}'>Edited news</a>", item);

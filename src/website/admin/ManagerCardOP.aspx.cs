@@ -25,8 +25,8 @@ namespace WebSite.admin
                     SqlDataReader reader = wDAL.ReturnReader("ID,title,content", "card", SQLstr, 0);
                     if (reader.Read())
                     {
-                        txtUserName.Text = reader["title"].ToString();
-                        txtPwd.Text = reader["content"].ToString();
+                        txtTitle.Text = reader["title"].ToString();
+                        txtContent.Text = reader["content"].ToString();
                     }
                     reader.Close();
                 }
@@ -43,8 +43,8 @@ namespace WebSite.admin
                     SQLstr = "update card set title='{0}',content='{1}',pubTime='{3}' where id={2}";
                     int.TryParse(Request.QueryString["id"], out id);
                     string title, content;
-                    title = txtUserName.Text.Replace("'", "");
-                    content = txtPwd.Text.Replace("'", "");
+                    title = txtTitle.Text.Replace("'", "");
+                    content = txtContent.Text.Replace("'", "");
                     SQLstr = string.Format(SQLstr, title, content, id,DateTime.Now);
                     wDAL.RunSQL(SQLstr);
                 }
@@ -52,8 +52,8 @@ namespace WebSite.admin
                 {
                     SQLstr = "insert into card(title,content,pubTime) values('{0}','{1}','{2}')";
                     string title, content;
-                    title = txtUserName.Text.Replace("'", "");
-                    content = txtPwd.Text.Replace("'", "");
+                    title = txtTitle.Text.Replace("'", "");
+                    content = txtContent.Text.Replace("'", "");
                     SQLstr = string.Format(SQLstr, title, content,DateTime.Now);
                     wDAL.RunSQL(SQLstr);
                 }

@@ -25,8 +25,8 @@ namespace WebSite.admin
                     myr = wDAL.ReturnReader("ID,title,content", "News", mystr, 0, new SqlParameter("@id", id));
                     if (myr.Read())
                     {
-                        txtUserName.Text = myr["title"].ToString();
-                        txtPwd.Text = myr["content"].ToString();
+                        txtTitle.Text = myr["title"].ToString();
+                        txtContent.Text = myr["content"].ToString();
                     }
                     myr.Close();
                 }
@@ -40,8 +40,8 @@ namespace WebSite.admin
             {
                 mystr = "update news set title=@title,content=@content,pubTime=@pubTime where id=@id";
                 string id = Request.QueryString["id"];
-                string username = txtUserName.Text.Replace("'", "");
-                string pwd = txtPwd.Text.Replace("'", "");
+                string username = txtTitle.Text.Replace("'", "");
+                string pwd = txtContent.Text.Replace("'", "");
                 wDAL.RunSQL(mystr,
                     new SqlParameter("@title", username),
                     new SqlParameter("@content", pwd),
@@ -51,8 +51,8 @@ namespace WebSite.admin
             else//添加事件
             {
                 mystr = "insert into news(title,content,pubTime) values(@title,@content,@pubTime)";
-                string username = txtUserName.Text.Replace("'", "");
-                string pwd = txtPwd.Text.Replace("'", "");
+                string username = txtTitle.Text.Replace("'", "");
+                string pwd = txtContent.Text.Replace("'", "");
                 wDAL.RunSQL(mystr,
                     new SqlParameter("@title", username),
                     new SqlParameter("@content", pwd),
