@@ -40,22 +40,22 @@ namespace WebSite.admin
             {
                 mystr = "update news set title=@title,content=@content,pubTime=@pubTime where id=@id";
                 string id = Request.QueryString["id"];
-                string username = txtTitle.Text.Replace("'", "");
-                string pwd = txtContent.Text.Replace("'", "");
+                string title = txtTitle.Text.Replace("'", "");
+                string content = txtContent.Text.Replace("'", "");
                 wDAL.RunSQL(mystr,
-                    new SqlParameter("@title", username),
-                    new SqlParameter("@content", pwd),
+                    new SqlParameter("@title", title),
+                    new SqlParameter("@content", content),
                     new SqlParameter("@pubTime", System.DateTime.Now),
                     new SqlParameter("@id", id));
             }
             else//添加事件
             {
                 mystr = "insert into news(title,content,pubTime) values(@title,@content,@pubTime)";
-                string username = txtTitle.Text.Replace("'", "");
-                string pwd = txtContent.Text.Replace("'", "");
+                string title = txtTitle.Text.Replace("'", "");
+                string content = txtContent.Text.Replace("'", "");
                 wDAL.RunSQL(mystr,
-                    new SqlParameter("@title", username),
-                    new SqlParameter("@content", pwd),
+                    new SqlParameter("@title", title),
+                    new SqlParameter("@content", content),
                     new SqlParameter("@pubTime", System.DateTime.Now));
             }
         }
