@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="managerpiz.aspx.cs" Inherits="WebSite.admin.ManagerPicLoad1" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="managerpiz.aspx.cs" Inherits="WebSite.admin.ManagerPicAdd" %>
 <%@ Register Src="webLogin.ascx" TagName="webLogin" TagPrefix="uc1" %>
 <!DOCTYPE html>
 <html>

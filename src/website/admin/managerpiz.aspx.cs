@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 
 namespace WebSite.admin
 {
-    public partial class ManagerPicLoad1 : System.Web.UI.Page
+    public partial class ManagerPicAdd : System.Web.UI.Page
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -6,7 +6,7 @@
 
 namespace WebSite.admin
 {
-    public partial class ManagerPicLoad1 {
+    public partial class ManagerPicAdd {
         protected global::System.Web.UI.HtmlControls.HtmlForm form1;
         protected global::System.Web.UI.WebControls.DropDownList DropDownList1;
     }
