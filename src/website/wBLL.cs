@@ -11,7 +11,7 @@ namespace WebSite
         {
         }
 
-        public static void EditElment(HttpRequest Request,Control Ctl,string T,string F)
+        public static void EditElement(HttpRequest Request,Control Ctl,string table,string fields)
         {
             string mystr;
             SqlDataReader myr;
@@ -19,7 +19,7 @@ namespace WebSite
             {
                 mystr = "id=@id";
                 string id = Request.QueryString["id"];
-                myr = wDAL.ReturnReader(F, T, mystr, 0, new SqlParameter("@id", id));
+                myr = wDAL.ReturnReader(fields, table, mystr, 0, new SqlParameter("@id", id));
                 if (myr.Read())
                 {
                     ((TextBox)Ctl).Text = myr["className"].ToString();

@@ -15,7 +15,7 @@ namespace WebSite.admin
         {
             if (!this.Page.IsPostBack)
             {
-                wBLL.EditElment(Request, txtcls, "NewsClass", "ID,className");
+                wBLL.EditElement(Request, txtcls, "NewsClass", "ID,className");
             }
 
         }

@@ -15,7 +15,7 @@ namespace WebSite.admin
         {
             if (!this.Page.IsPostBack)
             {
-                wBLL.EditElment(Request, txtcls, "pictureClass", "ID,className");
+                wBLL.EditElement(Request, txtcls, "pictureClass", "ID,className");
             }
 
         }
