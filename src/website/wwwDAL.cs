@@ -95,19 +95,19 @@ namespace WebSite
             return myds;
         }
 
-        public static DataTable ReturnDataTable(SqlCommand Tcmd, SqlConnection cons)//执行select命令返回datatable对象
+        public static DataTable ReturnDataTable(SqlCommand Tcmd, SqlConnection con)//执行select命令返回datatable对象
         {
             SqlDataAdapter mysda = new SqlDataAdapter(Tcmd);
-            DataTable myds = new DataTable();
+            DataTable mydt = new DataTable();
             try
             {
-                mysda.Fill(myds);
+                mysda.Fill(mydt);
             }
             finally
             {
-                cons.Close();
+                con.Close();
             }
-            return myds;
+            return mydt;
         }
     }
 }
