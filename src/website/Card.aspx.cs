@@ -13,22 +13,22 @@ namespace WebSite
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            string SQLstr2 = " ID ={0}";
+            string SQLstr = " ID ={0}";
             int id;
             int.TryParse(Request.QueryString["ID"], out id);
-            SQLstr2 = string.Format(SQLstr2, id);
-            SqlDataReader reader2 = wDAL.ReturnReader("ID,title,content", "Card", SQLstr2, 0);
-            if (reader2.Read())
+            SQLstr = string.Format(SQLstr, id);
+            SqlDataReader reader = wDAL.ReturnReader("ID,title,content", "Card", SQLstr, 0);
+            if (reader.Read())
             {
-                 LabT.Text = reader2["title"].ToString();
-                 LabC.Text = reader2["content"].ToString();
+                 LabT.Text = reader["title"].ToString();
+                 LabC.Text = reader["content"].ToString();
             }
             else
             {
                 LabT.Text = "无标题";
                 LabC.Text = "没有找到文章。";
             }
-            reader2.Close();
+            reader.Close();
 
         }
     }
