@@ -141,7 +141,6 @@ namespace WebSite
         public static void RunSQL(string SQL)
         {
             SqlConnection mycon = CreateCon();
-            SqlCommand myCmd = new SqlCommand(SQL, mycon);
             wwwDAL.ExeCmd(SQL, mycon);
         }
 

@@ -22,7 +22,7 @@ namespace WebSite.admin
         protected void Button1_Click(object sender, EventArgs e)
         {
 
-                string SQLstr, ua;
+                string SQLstr;
                 int id;
                 if (Request.QueryString["action"] == "edit")
                 {
