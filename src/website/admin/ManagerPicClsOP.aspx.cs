@@ -30,7 +30,7 @@ namespace WebSite.admin
                     int.TryParse(Request.QueryString["id"], out id);
                     string cls;
                     cls = txtcls.Text.Replace("'", "");
-                    SQLstr = string.Format(SQLstr, cls, id, DateTime.Now);
+                    SQLstr = string.Format(SQLstr, cls, id);
                     wDAL.RunSQL(SQLstr);
                 }
                 else
