@@ -15,14 +15,14 @@ namespace WebSite.admin
         {
             if (!this.Page.IsPostBack)
             {
-                wBLL.EditElment(Request, txtcls, "pictureClass", "ID,className");
+                wBLL.EditElement(Request, txtcls, "pictureClass", "ID,className");
             }
 
         }
         protected void Button1_Click(object sender, EventArgs e)
         {
 
-                string SQLstr, ua;
+                string SQLstr;
                 int id;
                 if (Request.QueryString["action"] == "edit")
                 {
@@ -30,7 +30,7 @@ namespace WebSite.admin
                     int.TryParse(Request.QueryString["id"], out id);
                     string cls;
                     cls = txtcls.Text.Replace("'", "");
-                    SQLstr = string.Format(SQLstr, cls, id, DateTime.Now);
+                    SQLstr = string.Format(SQLstr, cls, id);
                     wDAL.RunSQL(SQLstr);
                 }
                 else
