@@ -215,27 +215,27 @@ public static class BingView
   {
     internal static DirectionsManager dirMgr
     {
-      get { return Handlers.ap.cg; }
-      set { Handlers.ap.cg = value; }
+      get { return Handlers.BingViewState.directionsManager; }
+      set { Handlers.BingViewState.directionsManager = value; }
     }
 
     internal static IntelliFactory.WebSharper.Bing.Map map
     {
-      get { return Handlers.ap.cf; }
-      set { Handlers.ap.cf = value; }
+      get { return Handlers.BingViewState.map; }
+      set { Handlers.BingViewState.map = value; }
     }
   }
 
   [ReflectedDefinition]
   internal static MapViewOptions MapOptions
   {
-    get { return Handlers.ap.ch; }
+    get { return Handlers.BingViewState.mapOptions; }
   }
 
   internal static MapViewOptions ActiveMapOptions
   {
-    get { return Handlers.ap.ci; }
-    set { Handlers.ap.ci = value; }
+    get { return Handlers.BingViewState.activeMapOptions; }
+    set { Handlers.BingViewState.activeMapOptions = value; }
   }
 
   // Make sure that the map has been created on the current page with some defaults

@@ -16,7 +16,7 @@ public class MobiFLWTests
     {
         Environment.SetEnvironmentVariable("GEOLOCATION", "42.3,-83.25");
         Browser.Reset();
-        Handlers.ap.cg = null;
+        Handlers.BingViewState.directionsManager = null;
         Browser.Render(Pages.RootPage);
         Browser.ShowFirstPage();
         Wait(() => JQuery.Of("#orders_ph").Length == 0);

@@ -7,14 +7,14 @@ namespace Handlers
     /// The state behind BingView.State: the directions manager (made once the directions module has
     /// loaded, null before), the map and its view options.
     /// </summary>
-    internal static class ap
+    internal static class BingViewState
     {
-        internal static DirectionsManager cg = null;
+        internal static DirectionsManager directionsManager = null;
 
-        internal static Map cf;
+        internal static Map map;
 
-        internal static MapViewOptions ch = new MapViewOptions();
+        internal static MapViewOptions mapOptions = new MapViewOptions();
 
-        internal static MapViewOptions ci;
+        internal static MapViewOptions activeMapOptions;
     }
 }
