@@ -140,7 +140,7 @@ namespace MobiFLW
         [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static IntelliFactory.Html.Html.Element<Microsoft.FSharp.Core.Unit> viewportTag
         {
-            get { return PageDefinitions.bx; }
+            get { return PageDefinitions.viewportTag; }
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace MobiFLW
         [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static IntelliFactory.WebSharper.Sitelets.Content<Action> RootPage
         {
-            get { return PageDefinitions.bz; }
+            get { return PageDefinitions.rootPage; }
         }
 
         [Serializable]

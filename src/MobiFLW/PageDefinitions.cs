@@ -12,13 +12,13 @@ namespace MobiFLW
         /// <summary>
         /// Fits the page to the phone's screen width, as jQuery Mobile expects.
         /// </summary>
-        internal static readonly IntelliFactory.Html.Html.Element<Unit> bx =
+        internal static readonly IntelliFactory.Html.Html.Element<Unit> viewportTag =
             IntelliFactory.Html.Html.NewElement<IntelliFactory.Html.Html.Attribute<Unit>, Unit>("meta", ListModule.OfArray(new[]
             {
                 new IntelliFactory.Html.Html.Attribute<Unit>("name", "viewport"),
                 new IntelliFactory.Html.Html.Attribute<Unit>("content", "width=device-width, initial-scale=1")
             }));
 
-        internal static readonly Content<Action> bz = Content<Action>.PageContent(new Pages.RootPageBuilder());
+        internal static readonly Content<Action> rootPage = Content<Action>.PageContent(new Pages.RootPageBuilder());
     }
 }
