@@ -74,7 +74,7 @@ public static partial class ClaimInput
 
     //HTML with interactions
     [ReflectedDefinition]
-    public static Element ClaimIputPage()
+    public static Element ClaimInputPage()
     {
         Element pheaderNewClaim = Default.Tags.NewTag("div", new []{Default.HTML5.Attr.Data("role", "header"), Default.HTML5.Attr.Data("theme", "b")});
 

@@ -11,7 +11,7 @@ using PageShowEvent = IntelliFactory.WebSharper.JQuery.Mobile.PageShowEvent;
 
 /// <summary>
 /// Server-side remote methods feed the client-side page builders here; the page id "policies" and
-/// its data-role=content child are the hook LoadPolices fills, so renaming either breaks loading.
+/// its data-role=content child are the hook LoadPolicies fills, so renaming either breaks loading.
 /// </summary>
 public static class Policies
 {
@@ -295,7 +295,7 @@ public static class Policies
     }
 
     [ReflectedDefinition]
-    public static FSharpAsync<Unit> LoadPolices()
+    public static FSharpAsync<Unit> LoadPolicies()
     {
         // Runs in the browser: waits for the remote call, then renders. Nothing here catches a
         // failed call, so on failure the busy indicator set on page show is left in place.
@@ -417,7 +417,7 @@ public static class Policies
                 })
             });
 
-        // Left empty on purpose: ShowBusy and LoadPolices fill it after the page is shown.
+        // Left empty on purpose: ShowBusy and LoadPolicies fill it after the page is shown.
         var content = Html.Default.Tags.NewTag<Html.IPagelet>("div", new Html.IPagelet[]
         {
             Html.Default.HTML5.Attr.Data("role", "content")
@@ -437,7 +437,7 @@ public static class Policies
             });
 
         // Handler shows the busy indicator in the content div; it must target the same selector
-        // LoadPolices later overwrites.
+        // LoadPolicies later overwrites.
         var f = FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
         {
             SiteCommon.ShowBusy(IntelliFactory.WebSharper.JQuery.JQuery.Of("#policies").Children(":jqmData(role=content)"));
@@ -450,7 +450,7 @@ public static class Policies
         var f2 = FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
         {
             // A new load starts on every page show, so each visit refetches and re-renders.
-            FSharpAsync<Unit> load = Policies.LoadPolices();
+            FSharpAsync<Unit> load = Policies.LoadPolicies();
             // Fire-and-forget: nothing awaits the async, and the default cancellation token is
             // used.
             FSharpAsync.Start(load, null);

@@ -38,11 +38,11 @@ namespace Website
         /// property name as a CSS property and eases it toward the property's value.
         /// </summary>
         [Serializable]
-        public sealed class AnimConfg
+        public sealed class AnimConfig
         {
             private readonly double opacityValue;
 
-            public AnimConfg(double opacity)
+            public AnimConfig(double opacity)
             {
                 opacityValue = opacity;
             }
@@ -101,7 +101,7 @@ namespace Website
                        FSharpAsync.Start(SubmitFeedback(), null);
                        // This fades the content to 10% opacity over 2000 ms. The content is not
                        // removed, and it stays faded until the page is shown again.
-                       var animation = JQuery.Of("#contactuscontent").Animate(new AnimConfg(0.1), 2000);
+                       var animation = JQuery.Of("#contactuscontent").Animate(new AnimConfig(0.1), 2000);
                        return null;
                    }))).Invoke(submitButton);
 

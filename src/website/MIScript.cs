@@ -37,7 +37,7 @@ namespace Website
                 var notifPage = SiteCommon.notificationPage();
                 var dlgPage = SiteCommon.dialogPage();
                 var claimsDetailPage = Claims.ClaimsDetailPage();
-                var claimInputPage = ClaimInput.ClaimIputPage();
+                var claimInputPage = ClaimInput.ClaimInputPage();
                 var billingPage = Billing.BillingPage();
                 var contactUsPage = ContactUs.ContactUsPage();
                 // Every page element goes under one root div, so all pages are in the DOM at once
