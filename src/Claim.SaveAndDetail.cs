@@ -54,7 +54,7 @@ public static partial class Claims
     {
         public override Unit Invoke(Element e)
         {
-            SiteCommon.HoverEvent(f, e);
+            SiteCommon.OnBeforeShow(f, e);
             return null;
         }
     }
@@ -63,7 +63,7 @@ public static partial class Claims
     {
         public override Unit Invoke(Element e)
         {
-            SiteCommon.PageShowEvent(f, e);
+            SiteCommon.OnShow(f, e);
             return null;
         }
     }

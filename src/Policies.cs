@@ -443,9 +443,8 @@ public static class Policies
             SiteCommon.ShowBusy(IntelliFactory.WebSharper.JQuery.JQuery.Of("#policies").Children(":jqmData(role=content)"));
             return null;
         });
-        // Despite the name, the shared helper is given the busy handler; its event is whatever
-        // SiteCommon.HoverEvent binds.
-        SiteCommon.HoverEvent(f, ele);
+        // Bound to before-show, so the busy indicator is in place before the loader below starts.
+        SiteCommon.OnBeforeShow(f, ele);
 
         var f2 = FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
         {
@@ -456,7 +455,7 @@ public static class Policies
             FSharpAsync.Start(load, null);
             return null;
         });
-        SiteCommon.PageShowEvent(f2, ele);
+        SiteCommon.OnShow(f2, ele);
 
         return ele;
     }

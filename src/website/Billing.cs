@@ -49,12 +49,12 @@ namespace Website
             Element page = Operators.op_MinusLess(
                 Default.Tags.NewTag("div", new[] { Default.Id("billing"), Default.HTML5.Attr.Data("role", "page") }),
                 new[] { header, content, SiteCommon.footer(SiteCommon.MainPages.Billing) });
-            SiteCommon.HoverEvent(FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
+            SiteCommon.OnBeforeShow(FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
             {
                 SiteCommon.ShowBusy(JQuery.Of("#billing").Children(":jqmData(role=content)"));
                 return null;
             }), page);
-            SiteCommon.PageShowEvent(FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
+            SiteCommon.OnShow(FSharpFunc<PageShowEvent, Unit>.FromConverter(_ =>
             {
                 FSharpAsync.Start(LoadBilling(), null);
                 return null;

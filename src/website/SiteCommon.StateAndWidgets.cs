@@ -34,23 +34,6 @@ namespace Website
 
     public static partial class SiteCommon
     {
-        /// <summary>
-        /// Another name for OnBeforeShow: f runs before each show of the page, so it is bound
-        /// before the loaders that PageShowEvent binds.
-        /// </summary>
-        [ReflectedDefinition, CompilationArgumentCounts(new int[] { 1, 1 })]
-        public static void HoverEvent<M>(FSharpFunc<PageShowEvent, Unit> f, M e) where M : IPagelet
-        {
-            OnBeforeShow(f, e);
-        }
-
-        /// <summary>Another name for OnShow.</summary>
-        [ReflectedDefinition, CompilationArgumentCounts(new int[] { 1, 1 })]
-        public static void PageShowEvent<M>(FSharpFunc<PageShowEvent, Unit> f, M e) where M : IPagelet
-        {
-            OnShow(f, e);
-        }
-
         /// <summary>Binds the handler on the page's show event.</summary>
         public static void OnPageShow(this Element page, Action<PageShowEvent> handler)
         {
