@@ -54,7 +54,7 @@ public static partial class ClaimInput
         // triggers "create" on the page content so jQuery Mobile enhances the newly inserted
         // markup.
         return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar => ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(Policies.getPoliciesAsync(), FSharpFunc<FSharpList<Policies.Policy>, FSharpAsync<Unit>>.FromConverter(_arg1 => {
-            Element pchoicegroup = pHtml(_arg1);
+            Element pchoicegroup = PolicyChoices(_arg1);
             // Replacing the fieldset's inner HTML also replaces the busy indicator set on page
             // show.
             JQuery.Of("#policychoice").Html(pchoicegroup.Html);
@@ -78,26 +78,26 @@ public static partial class ClaimInput
     {
         Element pheaderNewClaim = Default.Tags.NewTag("div", new []{Default.HTML5.Attr.Data("role", "header"), Default.HTML5.Attr.Data("theme", "b")});
 
-        Element headerBar = Operators.op_MinusLess(Default.Tags.NewTag("a",
+        Element cancelButton = Operators.op_MinusLess(Default.Tags.NewTag("a",
                 new[] {Default.HRef("#"), Default.HTML5.Attr.Data("role", "button"), Default.HTML5.Attr.Data("icon", "delete"), Default.HTML5.Attr.Data("inline", "true")}),
                 new[] {Default.Tags.Text("Cancel")});
         EventsPervasives.OnClick(FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
-            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClick(el, ev)))).Invoke(headerBar);
+            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClickCancel(el, ev)))).Invoke(cancelButton);
         Element h1 = Default.Tags.NewTag("h1", new[]{Default.Tags.Text("New Claim")});
 
-        Element headerbarButton = Operators.op_MinusLess(Default.Tags.NewTag("a",
+        Element saveButton = Operators.op_MinusLess(Default.Tags.NewTag("a",
             new[] {Default.HRef("#"), Default.HTML5.Attr.Data("role", "button"), Default.HTML5.Attr.Data("icon", "check"), Default.HTML5.Attr.Data("inline", "true")}),
             new[] {Default.Tags.Text("Save")});
         EventsPervasives.OnClick(FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
-            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClickSave(el, ev)))).Invoke(headerbarButton);
+            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClickSave(el, ev)))).Invoke(saveButton);
 
-        pheaderNewClaim = Operators.op_MinusLess(pheaderNewClaim, new[]{headerBar, h1, headerbarButton});
+        pheaderNewClaim = Operators.op_MinusLess(pheaderNewClaim, new[]{cancelButton, h1, saveButton});
 
         Element pcontentNewClaim = Default.Tags.NewTag("div", new[]{Default.HTML5.Attr.Data("role", "content")});
         Element fpolicy = Default.Tags.NewTag("fieldset", new []{Default.HTML5.Attr.Data("role", "controlgroup"), Default.Id("policychoice")});
         // The change handler sits on the fieldset, so it fires for whichever radio inside it
-        // changes; OnPChange then reads the checked radio rather than the element passed in.
-        EventsPervasives.OnChange(FSharpFunc<Element, Unit>.FromConverter(OnPChange)).Invoke(fpolicy);
+        // changes; OnPolicyChange then reads the checked radio rather than the element passed in.
+        EventsPervasives.OnChange(FSharpFunc<Element, Unit>.FromConverter(OnPolicyChange)).Invoke(fpolicy);
 
         Element fLocation = Operators.op_MinusLess(Default.Tags.NewTag("div", new[]{Default.HTML5.Attr.Data("role", "fieldcontain")}),
             new []
@@ -136,13 +136,13 @@ public static partial class ClaimInput
         FSharpFunc<PageShowEvent, Unit> OnShowNew = FSharpFunc<PageShowEvent, Unit>.FromConverter(OnShowNewClaim);
         OnPageShow(OnShowNew).Invoke(pNewClaim);
 
-        FSharpFunc<PageShowEvent, Unit> OnShowClaims = FSharpFunc<PageShowEvent, Unit>.FromConverter(CheckLocalClaim);
-        OnPageShow(OnShowClaims).Invoke(pNewClaim);
+        FSharpFunc<PageShowEvent, Unit> OnShowLoad = FSharpFunc<PageShowEvent, Unit>.FromConverter(LoadPoliciesAndPosition);
+        OnPageShow(OnShowLoad).Invoke(pNewClaim);
         return pNewClaim;
     }
 
     [ReflectedDefinition]
-    private static Element pHtml(FSharpList<Policies.Policy> l){
+    private static Element PolicyChoices(FSharpList<Policies.Policy> l){
         // Each policy yields an input and its label, tied by the id "p" plus the policy id; all
         // radios share the name "pchoice" so only one can be checked.
         Func<Policies.Policy, IEnumerable<Element>> pToControl = delegate (Policies.Policy p)
@@ -171,7 +171,7 @@ public static partial class ClaimInput
     #region "HTML/UI events"
 
     [ReflectedDefinition]
-    private static Unit OnClick(Element _arg2, MouseEvent _arg1)
+    private static Unit OnClickCancel(Element _arg2, MouseEvent _arg1)
     {
         SiteCommon.Nav.transitionWith(SiteCommon.Nav.SlideLeft, JQuery.Of("#claims"));
         return null;
@@ -210,7 +210,7 @@ public static partial class ClaimInput
     }
 
     [ReflectedDefinition]
-    private static Unit OnPChange(Element d) {
+    private static Unit OnPolicyChange(Element d) {
 
         // Reads the checked radio anywhere in the document, not only within the fieldset.
         object selpolicy = JQuery.Of("input[type=radio]:checked").Val();
@@ -246,7 +246,7 @@ public static partial class ClaimInput
     }
 
     [ReflectedDefinition]
-    private static Unit CheckLocalClaim(PageShowEvent p)
+    private static Unit LoadPoliciesAndPosition(PageShowEvent p)
     {
         // Uses the same Tag 0 test as OnShowNewClaim, so policies and position are fetched only on
         // the same page shows that reset the form; otherwise a stale or empty form could be filled
