@@ -227,10 +227,10 @@ public static partial class ClaimInput
 
     [ReflectedDefinition]
     private static Unit OnShowNewClaim(PageShowEvent p) {
-        // Runs only when the page is shown with a navigation direction whose Tag is 0; any other
+        // Runs only when the page is shown with the navigation direction Forward; any other
         // direction keeps the form and fields as they were left, so returning to this page does
         // not wipe what was typed.
-        if (SiteCommon.Nav.n_dir.contents.Tag == 0) {
+        if (SiteCommon.Nav.n_dir.contents.IsForward) {
             currentForm.Description = null;
             currentForm.PolicyId = null;
             currentForm.Location = new Claims.Location(0, 0);
@@ -248,10 +248,10 @@ public static partial class ClaimInput
     [ReflectedDefinition]
     private static Unit LoadPoliciesAndPosition(PageShowEvent p)
     {
-        // Uses the same Tag 0 test as OnShowNewClaim, so policies and position are fetched only on
+        // Uses the same Forward test as OnShowNewClaim, so policies and position are fetched only on
         // the same page shows that reset the form; otherwise a stale or empty form could be filled
         // with fresh data.
-        if (SiteCommon.Nav.n_dir.contents.Tag == 0)
+        if (SiteCommon.Nav.n_dir.contents.IsForward)
         {
             FSharpAsync<Unit> t = LoadPolicies();
             FSharpAsync.Start(t, null);
