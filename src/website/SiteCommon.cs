@@ -67,7 +67,7 @@ namespace Website
                                 H5.Attr.Data("iconpos", "notext")
                     });
 
-            FSharpFunc<Element,Unit> h1 = EventsPervasives.OnClick<Element>(
+            FSharpFunc<Element,Unit> homeClick = EventsPervasives.OnClick<Element>(
                             FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
                             delegate(Element w)
                             {
@@ -85,7 +85,7 @@ namespace Website
 
             // The click handler is attached to the element before it is returned, so every caller
             // gets a working button.
-            h1.Invoke(a);
+            homeClick.Invoke(a);
 
             return a;
             
@@ -98,13 +98,13 @@ namespace Website
             // Pages are told apart by their ids, messageDialog and notificationDialog. These ids,
             // and the ids of the h1 elements, must stay unique, because the show handlers look
             // them up with global selectors.
-            Element _div__ = Default.Tags.NewTag("div", new IPagelet[] { 
+            Element pageDiv = Default.Tags.NewTag("div", new IPagelet[] { 
                                 H5.Attr.Data("role", "page"),
                                 Default.Id("messageDialog"),
                                 H5.Attr.Data("theme", "e")
                     });
 
-            Element _h1_ = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
+            Element heading = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
                                                 Default.Id("messageText") 
                                         }), new IPagelet[] {
                                                 Default.Tags.Text("...")
@@ -118,7 +118,7 @@ namespace Website
                                                         Default.Tags.Text("Close")
                                                 });
 
-            FSharpFunc<Element, Unit> h1 = EventsPervasives.OnClick<Element>(
+            FSharpFunc<Element, Unit> closeClick = EventsPervasives.OnClick<Element>(
                     FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
                     delegate(Element w)
                     {
@@ -131,35 +131,35 @@ namespace Website
                                 return null;
                             });
                     }));
-            h1.Invoke(a);
+            closeClick.Invoke(a);
 
             // The heading comes before the button, so the message appears above Close.
-            Element b = Operators.op_MinusLess(_div__, new Element[] { _h1_, a });
+            Element page = Operators.op_MinusLess(pageDiv, new Element[] { heading, a });
 
             // The text is read from g_msg each time the page is shown, not when the page is built.
             // A message stored just before navigating therefore appears, and "..." shows only
             // until the first show.
-            FSharpFunc<PageShowEvent, Unit> h2 = FSharpFunc<PageShowEvent, Unit>.FromConverter(delegate(PageShowEvent p)
+            FSharpFunc<PageShowEvent, Unit> showMessage = FSharpFunc<PageShowEvent, Unit>.FromConverter(delegate(PageShowEvent p)
             {
                 JQuery c = JQuery.Of("#messageText").Text(ConfirmationState.g_msg.contents);
                 return null;
             });
 
-            SiteCommon.OnShow<Element>(h2, b);
+            SiteCommon.OnShow<Element>(showMessage, page);
 
-            return b;
+            return page;
         }
 
         [ReflectedDefinition]
         public static Element notificationPage()
         {
-            Element _div__ = Default.Tags.NewTag("div", new IPagelet[] { 
+            Element pageDiv = Default.Tags.NewTag("div", new IPagelet[] { 
                                 H5.Attr.Data("role", "page"),
                                 Default.Id("notificationDialog"),
                                 H5.Attr.Data("theme", "e")
                     });
 
-            Element _h1_ = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
+            Element heading = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
                                                 Default.Id("notificationMessage") 
                                         }), new IPagelet[] {
                                                 Default.Tags.Text("...")
@@ -173,7 +173,7 @@ namespace Website
                                                         Default.Tags.Text("Ok")
                                                 });
 
-            FSharpFunc<Element, Unit> h1 = EventsPervasives.OnClick<Element>(
+            FSharpFunc<Element, Unit> okClick = EventsPervasives.OnClick<Element>(
                 FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
                 delegate(Element w)
                 {
@@ -187,11 +187,11 @@ namespace Website
                         });
                 }));
 
-            h1.Invoke(a);
+            okClick.Invoke(a);
 
-            Element b = Operators.op_MinusLess(_div__, new Element[] { _h1_, a });
+            Element page = Operators.op_MinusLess(pageDiv, new Element[] { heading, a });
 
-            FSharpFunc<PageShowEvent, Unit> h2 = FSharpFunc<PageShowEvent, Unit>.FromConverter(
+            FSharpFunc<PageShowEvent, Unit> showMessage = FSharpFunc<PageShowEvent, Unit>.FromConverter(
                 delegate(PageShowEvent p)
                 {
                     // This reads the same g_msg as the message dialog, so both pages show whatever
@@ -200,9 +200,9 @@ namespace Website
                     return null;
                 });
 
-            SiteCommon.OnShow<Element>(h2, b);
+            SiteCommon.OnShow<Element>(showMessage, page);
 
-            return b;
+            return page;
 
         }
 
@@ -509,13 +509,13 @@ namespace Website
                 // Both ids are compared as plain strings. A page without an id attribute gives a
                 // value that can still differ from the active page's id, and that value is then
                 // stored as the previous page.
-                string _grp__pId = p.Attr("id");
-                string _grp__currId = Mobile.Instance.ActivePage.Attr("id");
-                if (!string.Equals(_grp__pId, _grp__currId))
+                string pId = p.Attr("id");
+                string currId = Mobile.Instance.ActivePage.Attr("id");
+                if (!string.Equals(pId, currId))
                 {
                     // This runs before ChangePage, so the id recorded is the page still active,
                     // not the target.
-                    SiteCommon.Nav.n_prev.contents = _grp__currId;
+                    SiteCommon.Nav.n_prev.contents = currId;
                     FSharpRef<Direction> dirRef = SiteCommon.Nav.n_dir;
                     Direction forward = SiteCommon.Nav.Direction.Forward;
                     dirRef.contents = forward;
