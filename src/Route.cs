@@ -244,20 +244,20 @@ public static class BingView
   [ReflectedDefinition]
   public static void EnsureMap()
   {
-    JQuery value = JQuery.Of("#route_map");
+    JQuery routeMap = JQuery.Of("#route_map");
     // The map is built only once; later page shows find the existing element and keep the same map
     // and directions manager.
-    if (value.Length == 0)
+    if (routeMap.Length == 0)
     {
-      JQuery value2 = JQuery.Of("#route_ph");
+      JQuery placeholder = JQuery.Of("#route_ph");
 
-      var value3 = IntelliFactory.WebSharper.Html.Default.Tags.NewTag<IntelliFactory.WebSharper.Html.IPagelet>("div", new IntelliFactory.WebSharper.Html.IPagelet[] { IntelliFactory.WebSharper.Html.Default.Id("route_map") });
+      var mapDiv = IntelliFactory.WebSharper.Html.Default.Tags.NewTag<IntelliFactory.WebSharper.Html.IPagelet>("div", new IntelliFactory.WebSharper.Html.IPagelet[] { IntelliFactory.WebSharper.Html.Default.Id("route_map") });
 
       // The placeholder is swapped for the new div before the map is bound to it, so the map
       // renders where the placeholder stood.
-      JQuery value4 = value2.ReplaceWith(value3.Body);
+      JQuery value4 = placeholder.ReplaceWith(mapDiv.Body);
 
-      State.map = new IntelliFactory.WebSharper.Bing.Map(value3.Body, MapOptions);
+      State.map = new IntelliFactory.WebSharper.Bing.Map(mapDiv.Body, MapOptions);
 
       State.map.SetMapType(MapTypeId.Road);
       // Directions need this extra module; the manager is created in its load callback because the
@@ -321,10 +321,10 @@ public static class BingView
 
     public override Waypoint Invoke(API.RoutePoint p)
     {
-      var value = new WaypointOptions();
-      value.Location = new IntelliFactory.WebSharper.Bing.Location(p.latValue, p.lonValue);
+      var options = new WaypointOptions();
+      options.Location = new IntelliFactory.WebSharper.Bing.Location(p.latValue, p.lonValue);
 
-      return new Waypoint(value);
+      return new Waypoint(options);
     }
   }
 }
