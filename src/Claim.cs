@@ -56,8 +56,7 @@ public static partial class Claims
         // one. Latitude, longitude and the claim id are joined with underscores, and %20 encodes
         // the space in the label. For example, claim "1" at 42.313735, -83.214827 is labelled
         // "Claim 1".
-        string source = loc.lat != 0.0 || loc.lon != 0.0 ? "http://bing.com/maps/default.aspx?sp=point." + loc.lat.ToString() + "_" + loc.lon.ToString() + "_Claim%20" + id : "";
-        string url = source;
+        string url = loc.lat != 0.0 || loc.lon != 0.0 ? "http://bing.com/maps/default.aspx?sp=point." + loc.lat.ToString() + "_" + loc.lon.ToString() + "_Claim%20" + id : "";
         // Callers always get a one-element list: an empty text node when there is no location,
         // otherwise the link.
         if (string.Equals(url, ""))
@@ -747,7 +746,7 @@ public static partial class Claims
             // Passing null as the reference node makes InsertBefore append the list as the last
             // child. The content div was emptied just before, so the list ends up as its only
             // child.
-            IntelliFactory.WebSharper.Dom.Node node = claimsDOM.Get(0).InsertBefore(claimsList.Dom, (IntelliFactory.WebSharper.Dom.Node)(null));
+            claimsDOM.Get(0).InsertBefore(claimsList.Dom, (IntelliFactory.WebSharper.Dom.Node)(null));
             // jQuery Mobile styles markup when a page is first set up. Triggering "create" on the
             // content div enhances the newly inserted listview and its items too. Without it the
             // list shows as plain bullets and links.

@@ -185,11 +185,9 @@ public static partial class ClaimInput
         // Saves only when both a policy and a description have been set; null means None here,
         // since the form stores null after a reset.
         if (policySaved != null) {
-            FSharpOption<string> pId = policySaved;
             if (descSaved != null) {
-                FSharpOption<string> descval = descSaved;
-                string id = pId.Value;
-                string descVal = descval.Value;
+                string id = policySaved.Value;
+                string descVal = descSaved.Value;
 
                 // The empty strings are passed as given for the other claim fields; the status is
                 // always "open". Location stays (0, 0) if no position arrived before saving.
@@ -264,8 +262,7 @@ public static partial class ClaimInput
                     {
                         Coordinates c = _arg1.Coords;
                         ClaimFormData f = CurrentClaimForm;
-                        double l = c.Longitude;
-                        f.Location = new Claims.Location(c.Latitude, l);
+                        f.Location = new Claims.Location(c.Latitude, c.Longitude);
 
                         // Builds the displayed text from the position tuple, using the invariant
                         // culture when the value is formattable so the decimal separator does not

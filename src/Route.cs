@@ -255,7 +255,7 @@ public static class BingView
 
       // The placeholder is swapped for the new div before the map is bound to it, so the map
       // renders where the placeholder stood.
-      JQuery value4 = placeholder.ReplaceWith(mapDiv.Body);
+      placeholder.ReplaceWith(mapDiv.Body);
 
       State.map = new IntelliFactory.WebSharper.Bing.Map(mapDiv.Body, MapOptions);
 
@@ -270,10 +270,9 @@ public static class BingView
   [ReflectedDefinition]
   public static void ShowRoute(FSharpList<API.RoutePoint> points)
   {
-    var value7 = State.dirMgr;
     // The directions manager is created asynchronously once the Bing directions module loads, so a
     // page shown before then gets a message instead of a route.
-    if (!LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<DirectionsManager>(value7, null))
+    if (!LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<DirectionsManager>(State.dirMgr, null))
     {
       // Clearing first stops waypoints from an earlier page show from piling up on the new route.
       State.dirMgr.ResetDirections();

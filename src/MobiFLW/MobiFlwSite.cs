@@ -100,9 +100,7 @@ namespace MobiFLW
         {
             if (this is Action)
             {
-                int num = 0;
-                num = 0;
-                return num;
+                return 0;
             }
             else
             {

@@ -101,7 +101,7 @@ namespace Website
                        FSharpAsync.Start(SubmitFeedback(), null);
                        // This fades the content to 10% opacity over 2000 ms. The content is not
                        // removed, and it stays faded until the page is shown again.
-                       var animation = JQuery.Of("#contactuscontent").Animate(new AnimConfig(0.1), 2000);
+                       JQuery.Of("#contactuscontent").Animate(new AnimConfig(0.1), 2000);
                        return null;
                    }))).Invoke(submitButton);
 
@@ -135,10 +135,10 @@ namespace Website
             // undoes the fade and drops the text from a previous submit.
             page.OnPageShow(e =>
                 {
-                    var fb = JQuery.Of("#feedbackText").Val("");
+                    JQuery.Of("#feedbackText").Val("");
                     // This selector relies on the Attr.Id("contactuscontent") set on divcontent
                     // above.
-                    var ca = JQuery.Of("#contactuscontent").Css("opacity", "1.0");
+                    JQuery.Of("#contactuscontent").Css("opacity", "1.0");
                 });
             return page;
         }

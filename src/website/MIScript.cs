@@ -52,7 +52,7 @@ namespace Website
                         {
                             // Each page is turned into a jQuery Mobile page; the returned wrapper
                             // is not used further.
-                            var eltAsJQuery = IntelliFactory.WebSharper.JQuery.Mobile.JQuery.Page(IntelliFactory.WebSharper.JQuery.JQuery.Of(elt.Body));
+                            IntelliFactory.WebSharper.JQuery.Mobile.JQuery.Page(IntelliFactory.WebSharper.JQuery.JQuery.Of(elt.Body));
                         }), pages);
 
                         var rootPageAsJQuery= IntelliFactory.WebSharper.JQuery.JQuery.Of(rootPage.Body);

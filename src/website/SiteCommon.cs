@@ -141,7 +141,7 @@ namespace Website
             // until the first show.
             FSharpFunc<PageShowEvent, Unit> showMessage = FSharpFunc<PageShowEvent, Unit>.FromConverter(delegate(PageShowEvent p)
             {
-                JQuery c = JQuery.Of("#messageText").Text(ConfirmationState.g_msg.contents);
+                JQuery.Of("#messageText").Text(ConfirmationState.g_msg.contents);
                 return null;
             });
 
@@ -196,7 +196,7 @@ namespace Website
                 {
                     // This reads the same g_msg as the message dialog, so both pages show whatever
                     // message was stored last.
-                    JQuery c = JQuery.Of("#notificationMessage").Text(ConfirmationState.g_msg.contents);
+                    JQuery.Of("#notificationMessage").Text(ConfirmationState.g_msg.contents);
                     return null;
                 });
 
@@ -516,9 +516,7 @@ namespace Website
                     // This runs before ChangePage, so the id recorded is the page still active,
                     // not the target.
                     SiteCommon.Nav.n_prev.contents = currId;
-                    FSharpRef<Direction> dirRef = SiteCommon.Nav.n_dir;
-                    Direction forward = SiteCommon.Nav.Direction.Forward;
-                    dirRef.contents = forward;
+                    SiteCommon.Nav.n_dir.contents = SiteCommon.Nav.Direction.Forward;
                 }
                 // A null option is F#'s None. In that case the page changes with jQuery Mobile's
                 // default transition, not a configured one.
@@ -529,9 +527,7 @@ namespace Website
                 }
                 // When a transition is given, its ChangePageConfig is passed unchanged to
                 // ChangePage.
-                FSharpOption<ChangePageConfig> src = txnOpt;
-                ChangePageConfig opts = src.Value;
-                Mobile.Instance.ChangePage(p, opts);
+                Mobile.Instance.ChangePage(p, txnOpt.Value);
             }
 
             #endregion
@@ -551,13 +547,10 @@ namespace Website
                 {
                     // The direction is set to Back before the page changes, so handlers that run
                     // during the change can read it.
-                    FSharpRef<Direction> dirRef = SiteCommon.Nav.n_dir;
-                    Direction back = SiteCommon.Nav.Direction.Back;
-                    dirRef.contents = back;
+                    SiteCommon.Nav.n_dir.contents = SiteCommon.Nav.Direction.Back;
                     // n_prev holds a bare element id, so "#" is prefixed to form the selector. For
                     // example, "policies" becomes "#policies".
-                    JQuery id = JQuery.Of("#" + SiteCommon.Nav.n_prev.contents);
-                    Mobile.Instance.ChangePage(id);
+                    Mobile.Instance.ChangePage(JQuery.Of("#" + SiteCommon.Nav.n_prev.contents));
 
                 }
             }
