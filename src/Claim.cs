@@ -62,7 +62,7 @@ public static partial class Claims
         if (string.Equals(url, ""))
             return FSharpList<IPagelet>.Cons(Default.Tags.Text(""), FSharpList<IPagelet>.Empty);
         // target _blank opens the map in a new browser tab or window.
-        return FSharpList<IPagelet>.Cons((IPagelet)IntelliFactory.WebSharper.Html.Operators.op_MinusLess<IPagelet>(
+        return FSharpList<IPagelet>.Cons(IntelliFactory.WebSharper.Html.Operators.op_MinusLess<IPagelet>(
             Default.Tags.NewTag<IPagelet>("a", FSharpList<IPagelet>.Cons(Default.HRef(url), FSharpList<IPagelet>.Cons(Default.Attr.Target("_blank"), FSharpList<IPagelet>.Empty))),
             FSharpList<IPagelet>.Cons(Default.Tags.Text("Map"), FSharpList<IPagelet>.Empty)),
             FSharpList<IPagelet>.Empty);
@@ -180,9 +180,9 @@ public static partial class Claims
         public int CompareTo(Location obj)
         {
             // A null argument sorts below this instance.
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     int num1;
                     System.Collections.IComparer genericComparer1 = Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer;
@@ -223,7 +223,7 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((object)obj != null)
+            else if (obj != null)
                 return -1;
             return 0;
         }
@@ -238,9 +238,9 @@ public static partial class Claims
             // Same cast rule as the single-argument overload: a non-Location object throws, and
             // null sorts lower.
             Location location = (Location)obj;
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((Location)obj != null)
+                if (location != null)
                 {
                     int num1;
                     double num2 = this.lat;
@@ -276,13 +276,13 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((Location)obj != null)
+            else if (location != null)
                 return -1;
             return 0;
         }
         public int GetHashCode(System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 int num1 = 0;
                 // Fields are folded lon first, then lat. Each step is acc = -1640531527 +
@@ -307,10 +307,10 @@ public static partial class Claims
         }
         public bool Equals(object obj, System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 Location location = obj as Location;
-                if ((object)location != null)
+                if (location != null)
                 {
                     // Coordinates are compared with plain == and comp is not consulted. So a NaN
                     // coordinate never equals anything, not even another NaN.
@@ -321,13 +321,13 @@ public static partial class Claims
                 return false;
             }
 
-            return (object)obj == null;
+            return obj == null;
         }
         public bool Equals(Location obj)
         {
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     double num1 = this.lat;
                     double num2 = obj.lat;
@@ -357,12 +357,12 @@ public static partial class Claims
                 }
                 return false;
             }
-            return (object)obj == null;
+            return obj == null;
         }
         public override sealed bool Equals(object obj)
         {
             Location location = obj as Location;
-            if ((object)location != null)
+            if (location != null)
                 return this.Equals(location);
             return false;
         }
@@ -403,9 +403,9 @@ public static partial class Claims
         }
         public int CompareTo(Claim obj)
         {
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     int num1;
                     System.Collections.IComparer genericComparer1 = Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer;
@@ -455,7 +455,7 @@ public static partial class Claims
                                     genericComparer1 = Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer;
                                     int num10;
                                     Location location1 = this.location;
-                                    object obj1 = (object)obj.location;
+                                    object obj1 = obj.location;
                                     // Location ordering is lat first, then lon.
                                     num10 = location1.CompareTo(obj1, genericComparer1);
                                     int num11 = num1 = num10;
@@ -478,7 +478,7 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((object)obj != null)
+            else if (obj != null)
                 return -1;
             else
                 return 0;
@@ -490,9 +490,9 @@ public static partial class Claims
         public int CompareTo(object obj, System.Collections.IComparer comp)
         {
             Claim claim = (Claim)obj;
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((Claim)obj != null)
+                if (claim != null)
                 {
                     int num1;
                     num1 = string.CompareOrdinal(this.id, claim.id);
@@ -532,7 +532,7 @@ public static partial class Claims
                                 {
                                     int num9;
                                     Location location1 = this.location;
-                                    object obj1 = (object)claim.location;
+                                    object obj1 = claim.location;
                                     num9 = location1.CompareTo(obj1, comp);
                                     int num10 = num1 = num9;
                                     if (num10 < 0)
@@ -553,14 +553,14 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((Claim)obj != null)
+            else if (claim != null)
                 return -1;
             else
                 return 0;
         }
         public int GetHashCode(System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 int num1 = 0;
                 // Uses the same fold as Location, but over the fields in reverse declaration
@@ -600,10 +600,10 @@ public static partial class Claims
         }
         public bool Equals(object obj, System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 Claim claim = obj as Claim;
-                if ((object)claim != null)
+                if (claim != null)
                 {
                     // String fields are compared ordinally and case-sensitively, and null equals
                     // only null.
@@ -616,7 +616,7 @@ public static partial class Claims
                                 if (string.Equals(this.description, claim.description))
                                 {
                                     Location location1 = this.location;
-                                    object obj1 = (object)claim.location;
+                                    object obj1 = claim.location;
                                     // The comparer-taking Location overload compares coordinates
                                     // with plain ==.
                                     if (location1.Equals(obj1, comp))
@@ -633,13 +633,13 @@ public static partial class Claims
                 }
                 return false;
             }
-            return (object)obj == null;
+            return obj == null;
         }
         public bool Equals(Claim obj)
         {
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     if (string.Equals(this.id, obj.id))
                     {
@@ -665,12 +665,12 @@ public static partial class Claims
                 }
                 return false;
             }
-            return (object)obj == null;
+            return obj == null;
         }
         public override sealed bool Equals(object obj)
         {
             Claim claim = obj as Claim;
-            if ((object)claim != null)
+            if (claim != null)
                 return this.Equals(claim);
             return false;
         }
@@ -746,7 +746,7 @@ public static partial class Claims
             // Passing null as the reference node makes InsertBefore append the list as the last
             // child. The content div was emptied just before, so the list ends up as its only
             // child.
-            claimsDOM.Get(0).InsertBefore(claimsList.Dom, (IntelliFactory.WebSharper.Dom.Node)(null));
+            claimsDOM.Get(0).InsertBefore(claimsList.Dom, null);
             // jQuery Mobile styles markup when a page is first set up. Triggering "create" on the
             // content div enhances the newly inserted listview and its items too. Without it the
             // list shows as plain bullets and links.
@@ -813,7 +813,7 @@ public static partial class Claims
             // Starts the load without waiting and without a cancellation token, so the handler
             // returns at once. Each pageshow starts a fresh fetch, so coming back to the page
             // reloads the list.
-            FSharpAsync.Start(loadClaims, (FSharpOption<System.Threading.CancellationToken>)null);
+            FSharpAsync.Start(loadClaims, null);
             return null;
         }
     }

@@ -305,7 +305,7 @@ namespace Website
                 MainPages objA = (MainPages)obj;
                 if (this != null)
                 {
-                    if (((MainPages)obj) != null)
+                    if (objA != null)
                     {
                         int tag = this._tag;
                         int num2 = objA._tag;
@@ -317,7 +317,7 @@ namespace Website
                     }
                     return 1;
                 }
-                if (((MainPages)obj) != null)
+                if (objA != null)
                 {
                     return -1;
                 }
@@ -637,7 +637,7 @@ namespace Website
                     Direction objA = (Direction)obj;
                     if (this != null)
                     {
-                        if (((Direction)obj) != null)
+                        if (objA != null)
                         {
                             int tag = this._tag;
                             int num2 = objA._tag;
@@ -649,7 +649,7 @@ namespace Website
                         }
                         return 1;
                     }
-                    if (((Direction)obj) != null)
+                    if (objA != null)
                     {
                         return -1;
                     }
