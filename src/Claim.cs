@@ -71,7 +71,7 @@ public static partial class Claims
     [ReflectedDefinition]
     public static Element ClaimsDetailPage()
     {
-        Element claimDetail = Default.Tags.NewTag<IPagelet>("div", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "header"), FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("theme", "b"), FSharpList<IPagelet>.Empty)));
+        Element detailHeader = Default.Tags.NewTag<IPagelet>("div", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "header"), FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("theme", "b"), FSharpList<IPagelet>.Empty)));
         Element homeButton = SiteCommon.homeButton();
         Element mainHeading = Default.Tags.NewTag<IPagelet>("h1", FSharpList<IPagelet>.Cons(Default.Tags.Text("Claim Detail"), FSharpList<IPagelet>.Empty));
         Element header;
@@ -82,7 +82,7 @@ public static partial class Claims
         // the header already carries it.
         FSharpFunc<Element, Unit> events = EventsPervasives.OnClick<Element>(new BackButtonClick());
         events.Invoke(backbutton);
-        header = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(claimDetail, FSharpList<Element>.Cons(homeButton, FSharpList<Element>.Cons(mainHeading, FSharpList<Element>.Cons(backbutton, FSharpList<Element>.Empty))));
+        header = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(detailHeader, FSharpList<Element>.Cons(homeButton, FSharpList<Element>.Cons(mainHeading, FSharpList<Element>.Cons(backbutton, FSharpList<Element>.Empty))));
         // From here backbutton holds the empty content div, not the button, which already sits in
         // the header.
         backbutton = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<IPagelet>(Default.Tags.NewTag<IPagelet>("div", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "content"), FSharpList<IPagelet>.Empty)), FSharpList<IPagelet>.Empty);
@@ -735,9 +735,9 @@ public static partial class Claims
     internal class RenderClaims : FSharpFunc<FSharpList<Claim>, FSharpAsync<Unit>>
     {
         internal RenderClaims() { }
-        public override FSharpAsync<Unit> Invoke(FSharpList<Claim> _arg1)
+        public override FSharpAsync<Unit> Invoke(FSharpList<Claim> claims)
         {
-            Element claimsList = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(Default.Tags.NewTag<IPagelet>("ul", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "listview"), FSharpList<IPagelet>.Empty)), SeqModule.ToList<Element>(ClaimItems(_arg1)));
+            Element claimsList = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(Default.Tags.NewTag<IPagelet>("ul", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "listview"), FSharpList<IPagelet>.Empty)), SeqModule.ToList<Element>(ClaimItems(claims)));
             // Emptying the content div first means each pageshow replaces the previous list
             // instead of adding another below it. It also removes anything the busy handler put
             // inside the div. The selector needs the page id "claims" and a direct child with

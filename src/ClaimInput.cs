@@ -53,8 +53,8 @@ public static partial class ClaimInput
         // Fetches the user's policies, renders them as radio buttons into #policychoice, then
         // triggers "create" on the page content so jQuery Mobile enhances the newly inserted
         // markup.
-        return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar => ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(Policies.getPoliciesAsync(), FSharpFunc<FSharpList<Policies.Policy>, FSharpAsync<Unit>>.FromConverter(_arg1 => {
-            Element pchoicegroup = PolicyChoices(_arg1);
+        return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar => ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(Policies.getPoliciesAsync(), FSharpFunc<FSharpList<Policies.Policy>, FSharpAsync<Unit>>.FromConverter(policies => {
+            Element pchoicegroup = PolicyChoices(policies);
             // Replacing the fieldset's inner HTML also replaces the busy indicator set on page
             // show.
             JQuery.Of("#policychoice").Html(pchoicegroup.Html);
@@ -258,9 +258,9 @@ public static partial class ClaimInput
                 FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar =>
                 {
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(GetPosition(),
-                        FSharpFunc<Position, FSharpAsync<Unit>>.FromConverter((_arg1 =>
+                        FSharpFunc<Position, FSharpAsync<Unit>>.FromConverter((pos =>
                     {
-                        Coordinates c = _arg1.Coords;
+                        Coordinates c = pos.Coords;
                         ClaimFormData f = CurrentClaimForm;
                         f.Location = new Claims.Location(c.Latitude, c.Longitude);
 

@@ -79,10 +79,10 @@ public static partial class OrdersPage
             // Orders alternate between these two colours by position: order 0 gets the first,
             // order 1 the second, order 2 the first again.
             string[] backgrounds = { "#B5DAFF", "#FFDAB4" };
-            IEnumerable<Element> rows = ListModule.MapIndexed<API.Order, Tuple<int, API.Order>>(new IndexedOrderMapper(), orders).SelectMany(matchValue =>
+            IEnumerable<Element> rows = ListModule.MapIndexed<API.Order, Tuple<int, API.Order>>(new IndexedOrderMapper(), orders).SelectMany(indexedOrder =>
             {
-                API.Order ord = matchValue.Item2;
-                int i = matchValue.Item1;
+                API.Order ord = indexedOrder.Item2;
+                int i = indexedOrder.Item1;
                 // The header and every item row of one order share the same colour, so each order
                 // reads as one block.
                 string bg = backgrounds[i % 2];
@@ -98,9 +98,9 @@ public static partial class OrdersPage
             {
             }
 
-            public override IPagelet Invoke(string arg00, string arg10)
+            public override IPagelet Invoke(string name, string value)
             {
-                return Default.HTML5.Attr.Data(arg00, arg10);
+                return Default.HTML5.Attr.Data(name, value);
             }
         }
 
