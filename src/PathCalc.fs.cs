@@ -17,10 +17,10 @@ public static partial class Path
             while (tour.TailOrNull != null)
             {
                 // The head - the first item in the list. This is what we are interested in
-                var zThis = tour.HeadOrDefault;
+                var head = tour.HeadOrDefault;
                 // Map the head to it's related items (places it is connected to), we get an array of them
                 // (none when the head is the only place)
-                var related = graph.ContainsKey(zThis) ? graph[zThis] : new Tuple<string, double>[0];
+                var related = graph.ContainsKey(head) ? graph[head] : new Tuple<string, double>[0];
                 // Capture the current set for the closure, because sDone is rebound to a new set
                 // at the end of each pass.
                 var visited = sDone;
@@ -93,13 +93,13 @@ public static partial class Path
                 z => Tuple.Create(z, latLong[z]));
 
             // The tour starts with the first point
-            var finalTour = FSharpList<string>.Cons(points[0].Item1, FSharpList<string>.Empty);
+            var startTour = FSharpList<string>.Cons(points[0].Item1, FSharpList<string>.Empty);
 
             // The places visited so far - the first one, where we start the tour
-            var toSee = new FSharpSet<string>(finalTour);
+            var seen = new FSharpSet<string>(startTour);
 
             // This calculates the tour over the graph, starting from the first point, and looks up the coordinates of each place
-            return ListModule.Map(locLookup, ExtendPath(distMap, finalTour, toSee));
+            return ListModule.Map(locLookup, ExtendPath(distMap, startTour, seen));
         }
     }
 }
