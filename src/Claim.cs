@@ -56,14 +56,13 @@ public static partial class Claims
         // one. Latitude, longitude and the claim id are joined with underscores, and %20 encodes
         // the space in the label. For example, claim "1" at 42.313735, -83.214827 is labelled
         // "Claim 1".
-        string source = loc.lat != 0.0 || loc.lon != 0.0 ? "http://bing.com/maps/default.aspx?sp=point." + loc.lat.ToString() + "_" + loc.lon.ToString() + "_Claim%20" + id : "";
-        string url = source;
+        string url = loc.lat != 0.0 || loc.lon != 0.0 ? "http://bing.com/maps/default.aspx?sp=point." + loc.lat.ToString() + "_" + loc.lon.ToString() + "_Claim%20" + id : "";
         // Callers always get a one-element list: an empty text node when there is no location,
         // otherwise the link.
         if (string.Equals(url, ""))
             return FSharpList<IPagelet>.Cons(Default.Tags.Text(""), FSharpList<IPagelet>.Empty);
         // target _blank opens the map in a new browser tab or window.
-        return FSharpList<IPagelet>.Cons((IPagelet)IntelliFactory.WebSharper.Html.Operators.op_MinusLess<IPagelet>(
+        return FSharpList<IPagelet>.Cons(IntelliFactory.WebSharper.Html.Operators.op_MinusLess<IPagelet>(
             Default.Tags.NewTag<IPagelet>("a", FSharpList<IPagelet>.Cons(Default.HRef(url), FSharpList<IPagelet>.Cons(Default.Attr.Target("_blank"), FSharpList<IPagelet>.Empty))),
             FSharpList<IPagelet>.Cons(Default.Tags.Text("Map"), FSharpList<IPagelet>.Empty)),
             FSharpList<IPagelet>.Empty);
@@ -72,7 +71,7 @@ public static partial class Claims
     [ReflectedDefinition]
     public static Element ClaimsDetailPage()
     {
-        Element claimDetail = Default.Tags.NewTag<IPagelet>("div", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "header"), FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("theme", "b"), FSharpList<IPagelet>.Empty)));
+        Element detailHeader = Default.Tags.NewTag<IPagelet>("div", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "header"), FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("theme", "b"), FSharpList<IPagelet>.Empty)));
         Element homeButton = SiteCommon.homeButton();
         Element mainHeading = Default.Tags.NewTag<IPagelet>("h1", FSharpList<IPagelet>.Cons(Default.Tags.Text("Claim Detail"), FSharpList<IPagelet>.Empty));
         Element header;
@@ -83,7 +82,7 @@ public static partial class Claims
         // the header already carries it.
         FSharpFunc<Element, Unit> events = EventsPervasives.OnClick<Element>(new BackButtonClick());
         events.Invoke(backbutton);
-        header = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(claimDetail, FSharpList<Element>.Cons(homeButton, FSharpList<Element>.Cons(mainHeading, FSharpList<Element>.Cons(backbutton, FSharpList<Element>.Empty))));
+        header = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(detailHeader, FSharpList<Element>.Cons(homeButton, FSharpList<Element>.Cons(mainHeading, FSharpList<Element>.Cons(backbutton, FSharpList<Element>.Empty))));
         // From here backbutton holds the empty content div, not the button, which already sits in
         // the header.
         backbutton = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<IPagelet>(Default.Tags.NewTag<IPagelet>("div", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "content"), FSharpList<IPagelet>.Empty)), FSharpList<IPagelet>.Empty);
@@ -181,9 +180,9 @@ public static partial class Claims
         public int CompareTo(Location obj)
         {
             // A null argument sorts below this instance.
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     int num1;
                     System.Collections.IComparer genericComparer1 = Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer;
@@ -224,7 +223,7 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((object)obj != null)
+            else if (obj != null)
                 return -1;
             return 0;
         }
@@ -239,9 +238,9 @@ public static partial class Claims
             // Same cast rule as the single-argument overload: a non-Location object throws, and
             // null sorts lower.
             Location location = (Location)obj;
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((Location)obj != null)
+                if (location != null)
                 {
                     int num1;
                     double num2 = this.lat;
@@ -277,13 +276,13 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((Location)obj != null)
+            else if (location != null)
                 return -1;
             return 0;
         }
         public int GetHashCode(System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 int num1 = 0;
                 // Fields are folded lon first, then lat. Each step is acc = -1640531527 +
@@ -308,10 +307,10 @@ public static partial class Claims
         }
         public bool Equals(object obj, System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 Location location = obj as Location;
-                if ((object)location != null)
+                if (location != null)
                 {
                     // Coordinates are compared with plain == and comp is not consulted. So a NaN
                     // coordinate never equals anything, not even another NaN.
@@ -322,13 +321,13 @@ public static partial class Claims
                 return false;
             }
 
-            return (object)obj == null;
+            return obj == null;
         }
         public bool Equals(Location obj)
         {
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     double num1 = this.lat;
                     double num2 = obj.lat;
@@ -358,12 +357,12 @@ public static partial class Claims
                 }
                 return false;
             }
-            return (object)obj == null;
+            return obj == null;
         }
         public override sealed bool Equals(object obj)
         {
             Location location = obj as Location;
-            if ((object)location != null)
+            if (location != null)
                 return this.Equals(location);
             return false;
         }
@@ -404,9 +403,9 @@ public static partial class Claims
         }
         public int CompareTo(Claim obj)
         {
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     int num1;
                     System.Collections.IComparer genericComparer1 = Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer;
@@ -456,7 +455,7 @@ public static partial class Claims
                                     genericComparer1 = Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer;
                                     int num10;
                                     Location location1 = this.location;
-                                    object obj1 = (object)obj.location;
+                                    object obj1 = obj.location;
                                     // Location ordering is lat first, then lon.
                                     num10 = location1.CompareTo(obj1, genericComparer1);
                                     int num11 = num1 = num10;
@@ -479,7 +478,7 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((object)obj != null)
+            else if (obj != null)
                 return -1;
             else
                 return 0;
@@ -491,9 +490,9 @@ public static partial class Claims
         public int CompareTo(object obj, System.Collections.IComparer comp)
         {
             Claim claim = (Claim)obj;
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((Claim)obj != null)
+                if (claim != null)
                 {
                     int num1;
                     num1 = string.CompareOrdinal(this.id, claim.id);
@@ -533,7 +532,7 @@ public static partial class Claims
                                 {
                                     int num9;
                                     Location location1 = this.location;
-                                    object obj1 = (object)claim.location;
+                                    object obj1 = claim.location;
                                     num9 = location1.CompareTo(obj1, comp);
                                     int num10 = num1 = num9;
                                     if (num10 < 0)
@@ -554,14 +553,14 @@ public static partial class Claims
                 else
                     return 1;
             }
-            else if ((Claim)obj != null)
+            else if (claim != null)
                 return -1;
             else
                 return 0;
         }
         public int GetHashCode(System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 int num1 = 0;
                 // Uses the same fold as Location, but over the fields in reverse declaration
@@ -601,10 +600,10 @@ public static partial class Claims
         }
         public bool Equals(object obj, System.Collections.IEqualityComparer comp)
         {
-            if ((object)this != null)
+            if (this != null)
             {
                 Claim claim = obj as Claim;
-                if ((object)claim != null)
+                if (claim != null)
                 {
                     // String fields are compared ordinally and case-sensitively, and null equals
                     // only null.
@@ -617,7 +616,7 @@ public static partial class Claims
                                 if (string.Equals(this.description, claim.description))
                                 {
                                     Location location1 = this.location;
-                                    object obj1 = (object)claim.location;
+                                    object obj1 = claim.location;
                                     // The comparer-taking Location overload compares coordinates
                                     // with plain ==.
                                     if (location1.Equals(obj1, comp))
@@ -634,13 +633,13 @@ public static partial class Claims
                 }
                 return false;
             }
-            return (object)obj == null;
+            return obj == null;
         }
         public bool Equals(Claim obj)
         {
-            if ((object)this != null)
+            if (this != null)
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     if (string.Equals(this.id, obj.id))
                     {
@@ -666,12 +665,12 @@ public static partial class Claims
                 }
                 return false;
             }
-            return (object)obj == null;
+            return obj == null;
         }
         public override sealed bool Equals(object obj)
         {
             Claim claim = obj as Claim;
-            if ((object)claim != null)
+            if (claim != null)
                 return this.Equals(claim);
             return false;
         }
@@ -736,9 +735,9 @@ public static partial class Claims
     internal class RenderClaims : FSharpFunc<FSharpList<Claim>, FSharpAsync<Unit>>
     {
         internal RenderClaims() { }
-        public override FSharpAsync<Unit> Invoke(FSharpList<Claim> _arg1)
+        public override FSharpAsync<Unit> Invoke(FSharpList<Claim> claims)
         {
-            Element claimsList = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(Default.Tags.NewTag<IPagelet>("ul", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "listview"), FSharpList<IPagelet>.Empty)), SeqModule.ToList<Element>(ClaimItems(_arg1)));
+            Element claimsList = IntelliFactory.WebSharper.Html.Operators.op_MinusLess<Element>(Default.Tags.NewTag<IPagelet>("ul", FSharpList<IPagelet>.Cons(Default.HTML5.Attr.Data("role", "listview"), FSharpList<IPagelet>.Empty)), SeqModule.ToList<Element>(ClaimItems(claims)));
             // Emptying the content div first means each pageshow replaces the previous list
             // instead of adding another below it. It also removes anything the busy handler put
             // inside the div. The selector needs the page id "claims" and a direct child with
@@ -747,7 +746,7 @@ public static partial class Claims
             // Passing null as the reference node makes InsertBefore append the list as the last
             // child. The content div was emptied just before, so the list ends up as its only
             // child.
-            IntelliFactory.WebSharper.Dom.Node node = claimsDOM.Get(0).InsertBefore(claimsList.Dom, (IntelliFactory.WebSharper.Dom.Node)(null));
+            claimsDOM.Get(0).InsertBefore(claimsList.Dom, null);
             // jQuery Mobile styles markup when a page is first set up. Triggering "create" on the
             // content div enhances the newly inserted listview and its items too. Without it the
             // list shows as plain bullets and links.
@@ -814,7 +813,7 @@ public static partial class Claims
             // Starts the load without waiting and without a cancellation token, so the handler
             // returns at once. Each pageshow starts a fresh fetch, so coming back to the page
             // reloads the list.
-            FSharpAsync.Start(loadClaims, (FSharpOption<System.Threading.CancellationToken>)null);
+            FSharpAsync.Start(loadClaims, null);
             return null;
         }
     }

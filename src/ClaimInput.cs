@@ -53,8 +53,8 @@ public static partial class ClaimInput
         // Fetches the user's policies, renders them as radio buttons into #policychoice, then
         // triggers "create" on the page content so jQuery Mobile enhances the newly inserted
         // markup.
-        return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar => ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(Policies.getPoliciesAsync(), FSharpFunc<FSharpList<Policies.Policy>, FSharpAsync<Unit>>.FromConverter(_arg1 => {
-            Element pchoicegroup = pHtml(_arg1);
+        return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar => ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(Policies.getPoliciesAsync(), FSharpFunc<FSharpList<Policies.Policy>, FSharpAsync<Unit>>.FromConverter(policies => {
+            Element pchoicegroup = PolicyChoices(policies);
             // Replacing the fieldset's inner HTML also replaces the busy indicator set on page
             // show.
             JQuery.Of("#policychoice").Html(pchoicegroup.Html);
@@ -74,30 +74,30 @@ public static partial class ClaimInput
 
     //HTML with interactions
     [ReflectedDefinition]
-    public static Element ClaimIputPage()
+    public static Element ClaimInputPage()
     {
         Element pheaderNewClaim = Default.Tags.NewTag("div", new []{Default.HTML5.Attr.Data("role", "header"), Default.HTML5.Attr.Data("theme", "b")});
 
-        Element headerBar = Operators.op_MinusLess(Default.Tags.NewTag("a",
+        Element cancelButton = Operators.op_MinusLess(Default.Tags.NewTag("a",
                 new[] {Default.HRef("#"), Default.HTML5.Attr.Data("role", "button"), Default.HTML5.Attr.Data("icon", "delete"), Default.HTML5.Attr.Data("inline", "true")}),
                 new[] {Default.Tags.Text("Cancel")});
         EventsPervasives.OnClick(FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
-            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClick(el, ev)))).Invoke(headerBar);
+            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClickCancel(el, ev)))).Invoke(cancelButton);
         Element h1 = Default.Tags.NewTag("h1", new[]{Default.Tags.Text("New Claim")});
 
-        Element headerbarButton = Operators.op_MinusLess(Default.Tags.NewTag("a",
+        Element saveButton = Operators.op_MinusLess(Default.Tags.NewTag("a",
             new[] {Default.HRef("#"), Default.HTML5.Attr.Data("role", "button"), Default.HTML5.Attr.Data("icon", "check"), Default.HTML5.Attr.Data("inline", "true")}),
             new[] {Default.Tags.Text("Save")});
         EventsPervasives.OnClick(FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
-            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClickSave(el, ev)))).Invoke(headerbarButton);
+            el => FSharpFunc<MouseEvent, Unit>.FromConverter(ev => OnClickSave(el, ev)))).Invoke(saveButton);
 
-        pheaderNewClaim = Operators.op_MinusLess(pheaderNewClaim, new[]{headerBar, h1, headerbarButton});
+        pheaderNewClaim = Operators.op_MinusLess(pheaderNewClaim, new[]{cancelButton, h1, saveButton});
 
         Element pcontentNewClaim = Default.Tags.NewTag("div", new[]{Default.HTML5.Attr.Data("role", "content")});
         Element fpolicy = Default.Tags.NewTag("fieldset", new []{Default.HTML5.Attr.Data("role", "controlgroup"), Default.Id("policychoice")});
         // The change handler sits on the fieldset, so it fires for whichever radio inside it
-        // changes; OnPChange then reads the checked radio rather than the element passed in.
-        EventsPervasives.OnChange(FSharpFunc<Element, Unit>.FromConverter(OnPChange)).Invoke(fpolicy);
+        // changes; OnPolicyChange then reads the checked radio rather than the element passed in.
+        EventsPervasives.OnChange(FSharpFunc<Element, Unit>.FromConverter(OnPolicyChange)).Invoke(fpolicy);
 
         Element fLocation = Operators.op_MinusLess(Default.Tags.NewTag("div", new[]{Default.HTML5.Attr.Data("role", "fieldcontain")}),
             new []
@@ -136,13 +136,13 @@ public static partial class ClaimInput
         FSharpFunc<PageShowEvent, Unit> OnShowNew = FSharpFunc<PageShowEvent, Unit>.FromConverter(OnShowNewClaim);
         OnPageShow(OnShowNew).Invoke(pNewClaim);
 
-        FSharpFunc<PageShowEvent, Unit> OnShowClaims = FSharpFunc<PageShowEvent, Unit>.FromConverter(CheckLocalClaim);
-        OnPageShow(OnShowClaims).Invoke(pNewClaim);
+        FSharpFunc<PageShowEvent, Unit> OnShowLoad = FSharpFunc<PageShowEvent, Unit>.FromConverter(LoadPoliciesAndPosition);
+        OnPageShow(OnShowLoad).Invoke(pNewClaim);
         return pNewClaim;
     }
 
     [ReflectedDefinition]
-    private static Element pHtml(FSharpList<Policies.Policy> l){
+    private static Element PolicyChoices(FSharpList<Policies.Policy> l){
         // Each policy yields an input and its label, tied by the id "p" plus the policy id; all
         // radios share the name "pchoice" so only one can be checked.
         Func<Policies.Policy, IEnumerable<Element>> pToControl = delegate (Policies.Policy p)
@@ -171,7 +171,7 @@ public static partial class ClaimInput
     #region "HTML/UI events"
 
     [ReflectedDefinition]
-    private static Unit OnClick(Element _arg2, MouseEvent _arg1)
+    private static Unit OnClickCancel(Element _arg2, MouseEvent _arg1)
     {
         SiteCommon.Nav.transitionWith(SiteCommon.Nav.SlideLeft, JQuery.Of("#claims"));
         return null;
@@ -185,11 +185,9 @@ public static partial class ClaimInput
         // Saves only when both a policy and a description have been set; null means None here,
         // since the form stores null after a reset.
         if (policySaved != null) {
-            FSharpOption<string> pId = policySaved;
             if (descSaved != null) {
-                FSharpOption<string> descval = descSaved;
-                string id = pId.Value;
-                string descVal = descval.Value;
+                string id = policySaved.Value;
+                string descVal = descSaved.Value;
 
                 // The empty strings are passed as given for the other claim fields; the status is
                 // always "open". Location stays (0, 0) if no position arrived before saving.
@@ -210,7 +208,7 @@ public static partial class ClaimInput
     }
 
     [ReflectedDefinition]
-    private static Unit OnPChange(Element d) {
+    private static Unit OnPolicyChange(Element d) {
 
         // Reads the checked radio anywhere in the document, not only within the fieldset.
         object selpolicy = JQuery.Of("input[type=radio]:checked").Val();
@@ -227,10 +225,10 @@ public static partial class ClaimInput
 
     [ReflectedDefinition]
     private static Unit OnShowNewClaim(PageShowEvent p) {
-        // Runs only when the page is shown with a navigation direction whose Tag is 0; any other
+        // Runs only when the page is shown with the navigation direction Forward; any other
         // direction keeps the form and fields as they were left, so returning to this page does
         // not wipe what was typed.
-        if (SiteCommon.Nav.n_dir.contents.Tag == 0) {
+        if (SiteCommon.Nav.n_dir.contents.IsForward) {
             currentForm.Description = null;
             currentForm.PolicyId = null;
             currentForm.Location = new Claims.Location(0, 0);
@@ -246,12 +244,12 @@ public static partial class ClaimInput
     }
 
     [ReflectedDefinition]
-    private static Unit CheckLocalClaim(PageShowEvent p)
+    private static Unit LoadPoliciesAndPosition(PageShowEvent p)
     {
-        // Uses the same Tag 0 test as OnShowNewClaim, so policies and position are fetched only on
+        // Uses the same Forward test as OnShowNewClaim, so policies and position are fetched only on
         // the same page shows that reset the form; otherwise a stale or empty form could be filled
         // with fresh data.
-        if (SiteCommon.Nav.n_dir.contents.Tag == 0)
+        if (SiteCommon.Nav.n_dir.contents.IsForward)
         {
             FSharpAsync<Unit> t = LoadPolicies();
             FSharpAsync.Start(t, null);
@@ -260,12 +258,11 @@ public static partial class ClaimInput
                 FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(unitVar =>
                 {
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(GetPosition(),
-                        FSharpFunc<Position, FSharpAsync<Unit>>.FromConverter((_arg1 =>
+                        FSharpFunc<Position, FSharpAsync<Unit>>.FromConverter((pos =>
                     {
-                        Coordinates c = _arg1.Coords;
+                        Coordinates c = pos.Coords;
                         ClaimFormData f = CurrentClaimForm;
-                        double l = c.Longitude;
-                        f.Location = new Claims.Location(c.Latitude, l);
+                        f.Location = new Claims.Location(c.Latitude, c.Longitude);
 
                         // Builds the displayed text from the position tuple, using the invariant
                         // culture when the value is formattable so the decimal separator does not

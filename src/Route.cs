@@ -215,27 +215,27 @@ public static class BingView
   {
     internal static DirectionsManager dirMgr
     {
-      get { return Handlers.ap.cg; }
-      set { Handlers.ap.cg = value; }
+      get { return Handlers.BingViewState.directionsManager; }
+      set { Handlers.BingViewState.directionsManager = value; }
     }
 
     internal static IntelliFactory.WebSharper.Bing.Map map
     {
-      get { return Handlers.ap.cf; }
-      set { Handlers.ap.cf = value; }
+      get { return Handlers.BingViewState.map; }
+      set { Handlers.BingViewState.map = value; }
     }
   }
 
   [ReflectedDefinition]
   internal static MapViewOptions MapOptions
   {
-    get { return Handlers.ap.ch; }
+    get { return Handlers.BingViewState.mapOptions; }
   }
 
   internal static MapViewOptions ActiveMapOptions
   {
-    get { return Handlers.ap.ci; }
-    set { Handlers.ap.ci = value; }
+    get { return Handlers.BingViewState.activeMapOptions; }
+    set { Handlers.BingViewState.activeMapOptions = value; }
   }
 
   // Make sure that the map has been created on the current page with some defaults
@@ -244,20 +244,20 @@ public static class BingView
   [ReflectedDefinition]
   public static void EnsureMap()
   {
-    JQuery value = JQuery.Of("#route_map");
+    JQuery routeMap = JQuery.Of("#route_map");
     // The map is built only once; later page shows find the existing element and keep the same map
     // and directions manager.
-    if (value.Length == 0)
+    if (routeMap.Length == 0)
     {
-      JQuery value2 = JQuery.Of("#route_ph");
+      JQuery placeholder = JQuery.Of("#route_ph");
 
-      var value3 = IntelliFactory.WebSharper.Html.Default.Tags.NewTag<IntelliFactory.WebSharper.Html.IPagelet>("div", new IntelliFactory.WebSharper.Html.IPagelet[] { IntelliFactory.WebSharper.Html.Default.Id("route_map") });
+      var mapDiv = IntelliFactory.WebSharper.Html.Default.Tags.NewTag<IntelliFactory.WebSharper.Html.IPagelet>("div", new IntelliFactory.WebSharper.Html.IPagelet[] { IntelliFactory.WebSharper.Html.Default.Id("route_map") });
 
       // The placeholder is swapped for the new div before the map is bound to it, so the map
       // renders where the placeholder stood.
-      JQuery value4 = value2.ReplaceWith(value3.Body);
+      placeholder.ReplaceWith(mapDiv.Body);
 
-      State.map = new IntelliFactory.WebSharper.Bing.Map(value3.Body, MapOptions);
+      State.map = new IntelliFactory.WebSharper.Bing.Map(mapDiv.Body, MapOptions);
 
       State.map.SetMapType(MapTypeId.Road);
       // Directions need this extra module; the manager is created in its load callback because the
@@ -270,10 +270,9 @@ public static class BingView
   [ReflectedDefinition]
   public static void ShowRoute(FSharpList<API.RoutePoint> points)
   {
-    var value7 = State.dirMgr;
     // The directions manager is created asynchronously once the Bing directions module loads, so a
     // page shown before then gets a message instead of a route.
-    if (!LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<DirectionsManager>(value7, null))
+    if (!LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<DirectionsManager>(State.dirMgr, null))
     {
       // Clearing first stops waypoints from an earlier page show from piling up on the new route.
       State.dirMgr.ResetDirections();
@@ -321,10 +320,10 @@ public static class BingView
 
     public override Waypoint Invoke(API.RoutePoint p)
     {
-      var value = new WaypointOptions();
-      value.Location = new IntelliFactory.WebSharper.Bing.Location(p.latValue, p.lonValue);
+      var options = new WaypointOptions();
+      options.Location = new IntelliFactory.WebSharper.Bing.Location(p.latValue, p.lonValue);
 
-      return new Waypoint(value);
+      return new Waypoint(options);
     }
   }
 }

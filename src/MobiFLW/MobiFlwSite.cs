@@ -100,9 +100,7 @@ namespace MobiFLW
         {
             if (this is Action)
             {
-                int num = 0;
-                num = 0;
-                return num;
+                return 0;
             }
             else
             {
@@ -140,7 +138,7 @@ namespace MobiFLW
         [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static IntelliFactory.Html.Html.Element<Microsoft.FSharp.Core.Unit> viewportTag
         {
-            get { return PageDefinitions.bx; }
+            get { return PageDefinitions.viewportTag; }
         }
 
         /// <summary>
@@ -156,7 +154,7 @@ namespace MobiFLW
         [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static IntelliFactory.WebSharper.Sitelets.Content<Action> RootPage
         {
-            get { return PageDefinitions.bz; }
+            get { return PageDefinitions.rootPage; }
         }
 
         [Serializable]

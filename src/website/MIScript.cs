@@ -37,7 +37,7 @@ namespace Website
                 var notifPage = SiteCommon.notificationPage();
                 var dlgPage = SiteCommon.dialogPage();
                 var claimsDetailPage = Claims.ClaimsDetailPage();
-                var claimInputPage = ClaimInput.ClaimIputPage();
+                var claimInputPage = ClaimInput.ClaimInputPage();
                 var billingPage = Billing.BillingPage();
                 var contactUsPage = ContactUs.ContactUsPage();
                 // Every page element goes under one root div, so all pages are in the DOM at once
@@ -52,7 +52,7 @@ namespace Website
                         {
                             // Each page is turned into a jQuery Mobile page; the returned wrapper
                             // is not used further.
-                            var eltAsJQuery = IntelliFactory.WebSharper.JQuery.Mobile.JQuery.Page(IntelliFactory.WebSharper.JQuery.JQuery.Of(elt.Body));
+                            IntelliFactory.WebSharper.JQuery.Mobile.JQuery.Page(IntelliFactory.WebSharper.JQuery.JQuery.Of(elt.Body));
                         }), pages);
 
                         var rootPageAsJQuery= IntelliFactory.WebSharper.JQuery.JQuery.Of(rootPage.Body);

@@ -67,7 +67,7 @@ namespace Website
                                 H5.Attr.Data("iconpos", "notext")
                     });
 
-            FSharpFunc<Element,Unit> h1 = EventsPervasives.OnClick<Element>(
+            FSharpFunc<Element,Unit> homeClick = EventsPervasives.OnClick<Element>(
                             FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
                             delegate(Element w)
                             {
@@ -85,7 +85,7 @@ namespace Website
 
             // The click handler is attached to the element before it is returned, so every caller
             // gets a working button.
-            h1.Invoke(a);
+            homeClick.Invoke(a);
 
             return a;
             
@@ -98,13 +98,13 @@ namespace Website
             // Pages are told apart by their ids, messageDialog and notificationDialog. These ids,
             // and the ids of the h1 elements, must stay unique, because the show handlers look
             // them up with global selectors.
-            Element _div__ = Default.Tags.NewTag("div", new IPagelet[] { 
+            Element pageDiv = Default.Tags.NewTag("div", new IPagelet[] { 
                                 H5.Attr.Data("role", "page"),
                                 Default.Id("messageDialog"),
                                 H5.Attr.Data("theme", "e")
                     });
 
-            Element _h1_ = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
+            Element heading = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
                                                 Default.Id("messageText") 
                                         }), new IPagelet[] {
                                                 Default.Tags.Text("...")
@@ -118,7 +118,7 @@ namespace Website
                                                         Default.Tags.Text("Close")
                                                 });
 
-            FSharpFunc<Element, Unit> h1 = EventsPervasives.OnClick<Element>(
+            FSharpFunc<Element, Unit> closeClick = EventsPervasives.OnClick<Element>(
                     FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
                     delegate(Element w)
                     {
@@ -131,35 +131,35 @@ namespace Website
                                 return null;
                             });
                     }));
-            h1.Invoke(a);
+            closeClick.Invoke(a);
 
             // The heading comes before the button, so the message appears above Close.
-            Element b = Operators.op_MinusLess(_div__, new Element[] { _h1_, a });
+            Element page = Operators.op_MinusLess(pageDiv, new Element[] { heading, a });
 
             // The text is read from g_msg each time the page is shown, not when the page is built.
             // A message stored just before navigating therefore appears, and "..." shows only
             // until the first show.
-            FSharpFunc<PageShowEvent, Unit> h2 = FSharpFunc<PageShowEvent, Unit>.FromConverter(delegate(PageShowEvent p)
+            FSharpFunc<PageShowEvent, Unit> showMessage = FSharpFunc<PageShowEvent, Unit>.FromConverter(delegate(PageShowEvent p)
             {
-                JQuery c = JQuery.Of("#messageText").Text(ConfirmationState.g_msg.contents);
+                JQuery.Of("#messageText").Text(ConfirmationState.g_msg.contents);
                 return null;
             });
 
-            SiteCommon.OnShow<Element>(h2, b);
+            SiteCommon.OnShow<Element>(showMessage, page);
 
-            return b;
+            return page;
         }
 
         [ReflectedDefinition]
         public static Element notificationPage()
         {
-            Element _div__ = Default.Tags.NewTag("div", new IPagelet[] { 
+            Element pageDiv = Default.Tags.NewTag("div", new IPagelet[] { 
                                 H5.Attr.Data("role", "page"),
                                 Default.Id("notificationDialog"),
                                 H5.Attr.Data("theme", "e")
                     });
 
-            Element _h1_ = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
+            Element heading = Operators.op_MinusLess(Default.Tags.NewTag("h1", new IPagelet[] { 
                                                 Default.Id("notificationMessage") 
                                         }), new IPagelet[] {
                                                 Default.Tags.Text("...")
@@ -173,7 +173,7 @@ namespace Website
                                                         Default.Tags.Text("Ok")
                                                 });
 
-            FSharpFunc<Element, Unit> h1 = EventsPervasives.OnClick<Element>(
+            FSharpFunc<Element, Unit> okClick = EventsPervasives.OnClick<Element>(
                 FSharpFunc<Element, FSharpFunc<MouseEvent, Unit>>.FromConverter(
                 delegate(Element w)
                 {
@@ -187,22 +187,22 @@ namespace Website
                         });
                 }));
 
-            h1.Invoke(a);
+            okClick.Invoke(a);
 
-            Element b = Operators.op_MinusLess(_div__, new Element[] { _h1_, a });
+            Element page = Operators.op_MinusLess(pageDiv, new Element[] { heading, a });
 
-            FSharpFunc<PageShowEvent, Unit> h2 = FSharpFunc<PageShowEvent, Unit>.FromConverter(
+            FSharpFunc<PageShowEvent, Unit> showMessage = FSharpFunc<PageShowEvent, Unit>.FromConverter(
                 delegate(PageShowEvent p)
                 {
                     // This reads the same g_msg as the message dialog, so both pages show whatever
                     // message was stored last.
-                    JQuery c = JQuery.Of("#notificationMessage").Text(ConfirmationState.g_msg.contents);
+                    JQuery.Of("#notificationMessage").Text(ConfirmationState.g_msg.contents);
                     return null;
                 });
 
-            SiteCommon.OnShow<Element>(h2, b);
+            SiteCommon.OnShow<Element>(showMessage, page);
 
-            return b;
+            return page;
 
         }
 
@@ -305,7 +305,7 @@ namespace Website
                 MainPages objA = (MainPages)obj;
                 if (this != null)
                 {
-                    if (((MainPages)obj) != null)
+                    if (objA != null)
                     {
                         int tag = this._tag;
                         int num2 = objA._tag;
@@ -317,7 +317,7 @@ namespace Website
                     }
                     return 1;
                 }
-                if (((MainPages)obj) != null)
+                if (objA != null)
                 {
                     return -1;
                 }
@@ -509,16 +509,14 @@ namespace Website
                 // Both ids are compared as plain strings. A page without an id attribute gives a
                 // value that can still differ from the active page's id, and that value is then
                 // stored as the previous page.
-                string _grp__pId = p.Attr("id");
-                string _grp__currId = Mobile.Instance.ActivePage.Attr("id");
-                if (!string.Equals(_grp__pId, _grp__currId))
+                string pId = p.Attr("id");
+                string currId = Mobile.Instance.ActivePage.Attr("id");
+                if (!string.Equals(pId, currId))
                 {
                     // This runs before ChangePage, so the id recorded is the page still active,
                     // not the target.
-                    SiteCommon.Nav.n_prev.contents = _grp__currId;
-                    FSharpRef<Direction> dirRef = SiteCommon.Nav.n_dir;
-                    Direction forward = SiteCommon.Nav.Direction.Forward;
-                    dirRef.contents = forward;
+                    SiteCommon.Nav.n_prev.contents = currId;
+                    SiteCommon.Nav.n_dir.contents = SiteCommon.Nav.Direction.Forward;
                 }
                 // A null option is F#'s None. In that case the page changes with jQuery Mobile's
                 // default transition, not a configured one.
@@ -529,9 +527,7 @@ namespace Website
                 }
                 // When a transition is given, its ChangePageConfig is passed unchanged to
                 // ChangePage.
-                FSharpOption<ChangePageConfig> src = txnOpt;
-                ChangePageConfig opts = src.Value;
-                Mobile.Instance.ChangePage(p, opts);
+                Mobile.Instance.ChangePage(p, txnOpt.Value);
             }
 
             #endregion
@@ -551,13 +547,10 @@ namespace Website
                 {
                     // The direction is set to Back before the page changes, so handlers that run
                     // during the change can read it.
-                    FSharpRef<Direction> dirRef = SiteCommon.Nav.n_dir;
-                    Direction back = SiteCommon.Nav.Direction.Back;
-                    dirRef.contents = back;
+                    SiteCommon.Nav.n_dir.contents = SiteCommon.Nav.Direction.Back;
                     // n_prev holds a bare element id, so "#" is prefixed to form the selector. For
                     // example, "policies" becomes "#policies".
-                    JQuery id = JQuery.Of("#" + SiteCommon.Nav.n_prev.contents);
-                    Mobile.Instance.ChangePage(id);
+                    Mobile.Instance.ChangePage(JQuery.Of("#" + SiteCommon.Nav.n_prev.contents));
 
                 }
             }
@@ -644,7 +637,7 @@ namespace Website
                     Direction objA = (Direction)obj;
                     if (this != null)
                     {
-                        if (((Direction)obj) != null)
+                        if (objA != null)
                         {
                             int tag = this._tag;
                             int num2 = objA._tag;
@@ -656,7 +649,7 @@ namespace Website
                         }
                         return 1;
                     }
-                    if (((Direction)obj) != null)
+                    if (objA != null)
                     {
                         return -1;
                     }
